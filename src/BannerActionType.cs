@@ -1,0 +1,10 @@
+/// <summary>
+/// バナー動作タイプ
+/// </summary>
+public enum BannerActionType
+{
+	/// <summary>
+	/// Only none exists. Other casted values compile but match no member.
+	/// </summary>
+	none = 0,
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FealtyUp
+{
+	public int id;
+	public int fealty;
+}

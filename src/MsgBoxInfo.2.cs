@@ -1,0 +1,4 @@
+/// <summary>
+/// 処理内容
+/// </summary>
+public delegate void OnMsgBoxEvent();

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour; it adds no state or logic of its own.
+/// </summary>
+public class UIMenu_VipShopSpecial : MonoBehaviour {
+}
