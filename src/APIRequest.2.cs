@@ -15,7 +15,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     {
 		// The arena call is skipped while any tutorial phase is still pending, so nothing in the
 		// arena data is loaded or changed during the tutorial.
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != PhaseType.None)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			yield break;
 
 		string url = "pvp/top";
@@ -568,7 +568,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     public IEnumerator coMissionGetPlayerMissionList()
     {
         // Mission data is not loaded while a tutorial phase is pending.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != PhaseType.None)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             yield break;
 
         string url = "mission/getPlayerMissionList";

@@ -9,7 +9,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 	public IEnumerator coPresentGetPresentList (int nFilter)
 	{
 		// チュートリアルトップならリクエスト送らない
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.NEXT_TutorialPhaseEnum.None) yield break;
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) yield break;
 
 		string url = "present/getPresentList";
 		// The argument is a fresh, unstarted copy of this coroutine. CheckInternetReachability can
@@ -199,7 +199,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 	public IEnumerator coQuestGetQuestList (string type)
 	{
 		// チュートリアルトップならリクエスト送らない
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.NEXT_TutorialPhaseEnum.None) yield break;
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) yield break;
 
 		string url = "quest/getQuestList";
 		if (!CheckInternetReachability (coQuestGetQuestList (type))) {
@@ -635,7 +635,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 	/// </summary>
 	public IEnumerator coUnitAcceptProposal (int player_unit_id, int pos, WorldActor actor)
 	{
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.NEXT_TutorialPhaseEnum.None) yield break;
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) yield break;
 
         string url = "unit/acceptProposal";
 		if (!CheckInternetReachability (coUnitAcceptProposal (player_unit_id, pos, actor))) {

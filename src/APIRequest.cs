@@ -79,7 +79,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     {
         // Skipped entirely while any tutorial phase is pending, so the local equipment list keeps
         // whatever it had.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.NONE)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             yield break;
 
         string url = "player/getEquipmentList";
@@ -125,7 +125,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     /// </summary>
     public IEnumerator coUnitGetPlayerUnitEquipList(string unit_id, int nType = 1, Action<List<PlayerUnitEquipment>> cbResponse = null)
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.NONE)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             yield break;
 
         string url = "unit/getPlayerUnitEquipList";

@@ -14,7 +14,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     {
         // During a tutorial only the gacha phases load scripted data; every other phase returns
         // without any request.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.NONE)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.gacha_scenario
                 || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.gacha_execute)
@@ -62,7 +62,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             {
                 // Checked again after the request because the tutorial phase may have changed
                 // while waiting for the response.
-                if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.NONE)
+                if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
                 {
                     MonoSingleton<GachaDataProcess>.Instance.setData(web.rp.body.data);
                     // Soul fragment counts are refreshed before the menu is built so the screen
@@ -75,7 +75,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 {
                     // Outside the tutorial the menu uses the server data; otherwise it uses the
                     // tutorial's scripted list.
-                    if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.NONE)
+                    if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
                         scr.SetGachaMenu(web.rp.body.data);
                     else
                         scr.SetGachaMenu(MonoSingleton<TutorialDataProcess>.Instance.GachaDataList);
@@ -93,7 +93,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     {
         // Any pending tutorial phase routes the draw to the tutorial handler instead of the
         // server.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.NONE)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             yield return coTutorialSetData_GachaExecute();
             yield break;
@@ -227,13 +227,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                     UIPopup_ShopBuyComplete popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ShopBuyComplete>(PopupType.ShopBuyComplete);
 
                     if (popup != null)
-                        popup.Set(web.rp.body.data[0].item_id, web.rp.body.data[0].item_count);
+                        popup.Set(web.rp.body.data[0].item_id, web.rp.body.data[0].item_count, 2);
                 }
                 else if(web.rp.body.data.Count > 1)
                 {
                     UIPopup_ItemGetAll popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemGetAll>(PopupType.ItemGetAll);
                     if(popup != null)
-                        popup.Set(GetItemType.BOX, web.rp.body.data);
+                        popup.Set(GetItemType.Box, web.rp.body.data);
                 }
             }
         }
@@ -290,7 +290,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
                 var popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ShopBuyComplete>(PopupType.ShopBuyComplete);
                 if (popup != null)
-                    popup.Set(item_id, use_count);
+                    popup.Set(item_id, use_count, 2);
             }
         }
         else

@@ -210,7 +210,7 @@ public class AccountManager : MonoSingleton<AccountManager>
 
             // While the tutorial still has a next phase, the server's action points are replaced
             // by 30/30. The name comes from a locally saved tutorial name when one exists.
-            if(TutorialDataProcess.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+            if(TutorialDataProcess.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             {
                 MyPageData.action_point_now = MyPageData.action_point_max = 30;
 
@@ -242,7 +242,7 @@ public class AccountManager : MonoSingleton<AccountManager>
     {
         MyPageData = pdData;
 
-        if (TutorialDataProcess.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+        if (TutorialDataProcess.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             MyPageData.action_point_now = MyPageData.action_point_max = 30;
 

@@ -396,7 +396,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 				{
 					// Bosses get the boss gauge, other PvP opponents get the assist gauge, and
 					// quest enemies get the enemy gauge.
-					BattleActor.GaugeType gaugeType = ((!enemyData.IsBoss) ? ((BattleMode == BattleModeType.PvP) ? BattleActor.GaugeType.Assist : BattleActor.GaugeType.Enemy) : BattleActor.GaugeType.Boss);
+					BattleActor.GaugeType gaugeType = ((!enemyData.IsBoss) ? ((BattleMode == BattleModeType.PvP) ? BattleActor.GaugeType.EnemyPvP : BattleActor.GaugeType.Enemy) : BattleActor.GaugeType.Boss);
 					if (BattleMode != BattleModeType.Tutorial_Opening)
 					{
 						x.CreateFloatingGauge(gaugeType, GetGameScreen().FloatRoot);
@@ -619,7 +619,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 			bool shouldWait = false;
 			for (int j = 0; j < forcedSortEnemies.Count; j++)
 			{
-				if (forcedSortEnemies[j].State != BattleActor.StateType.Dead && forcedSortEnemies[j].State != BattleActor.StateType.Wait)
+				if (forcedSortEnemies[j].State != BattleActor.StateType.Dead && forcedSortEnemies[j].State != BattleActor.StateType.Ready)
 				{
 					if (forcedSortEnemies[j].State == BattleActor.StateType.Move)
 					{
@@ -777,7 +777,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 			bool shouldWait = false;
 			for (int j = 0; j < actors.Count; j++)
 			{
-				if (actors[j].State != BattleActor.StateType.Dead && actors[j].State != BattleActor.StateType.Wait)
+				if (actors[j].State != BattleActor.StateType.Dead && actors[j].State != BattleActor.StateType.Ready)
 				{
 					if (actors[j].State == BattleActor.StateType.Move)
 					{
@@ -1363,7 +1363,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 		for (int i = 0; i < Actors.Count; i++)
 		{
 			Actors[i].UseMysterySkillAsAuto = BattleMode == BattleModeType.PvP;
-			if (Actors[i].State == BattleActor.StateType.Wait)
+			if (Actors[i].State == BattleActor.StateType.Ready)
 			{
 				Actors[i].ChangeState(BattleActor.StateType.Move);
 			}
@@ -1465,7 +1465,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 				bool shouldWait = false;
 				for (int i = 0; i < Actors.Count; i++)
 				{
-					if (Actors[i].State != BattleActor.StateType.Dead && Actors[i].State != BattleActor.StateType.Wait)
+					if (Actors[i].State != BattleActor.StateType.Dead && Actors[i].State != BattleActor.StateType.Ready)
 					{
 						if (Actors[i].State == BattleActor.StateType.Move)
 						{
@@ -1539,7 +1539,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 				}
 				// While any tutorial phase is pending, the result goes to the tutorial endpoint
 				// instead of the quest result, and the phase is advanced inside the reply.
-				if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+				if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 				{
 					yield return MonoSingleton<APIRequest>.Instance.RequestAsync("tutorial/setData", null, delegate(TutorialSetData_QuestFirstVictory x)
 					{

@@ -476,7 +476,7 @@ public class CharInfoScreen : ScreenBase
             }
         }
 
-        charScrollview.Init("UI/Prefab/Ico_CharaIcon", sortedCharList.Count, EventListUpdate, initPosition: true);
+        charScrollview.Init("UI/Prefab/Ico_CharaIcon", sortedCharList.Count, EventListUpdate, isRecycle: true);
         charScrollview.InitPosition();
 
         if (selectedUnitData != null)
@@ -2352,7 +2352,7 @@ public class CharInfoScreen : ScreenBase
 
         MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.UnitUnlockProgress);
 
-        charScrollview.Init("UI/Prefab/Ico_CharaIcon", sortedCharList.Count, EventListUpdate, initPosition: true);
+        charScrollview.Init("UI/Prefab/Ico_CharaIcon", sortedCharList.Count, EventListUpdate, isRecycle: true);
         charScrollview.InitPosition();
     }
 

@@ -9,9 +9,15 @@ using System.Text.RegularExpressions;
 
 public class ChatDataProcess : MonoSingleton<ChatDataProcess> 
 {
-    public List<MasterChatRoom> ChatRoomList;
+    public List<master_chat_roomRow> ChatRoomList;
 
-    public MasterChatRoom CurrentChatRoom;
+    public master_chat_roomRow CurrentChatRoom;
+
+    /// <summary>chat_room room_type values; Tell (whisper to one player) is 3.</summary>
+    public enum ChatRoomType
+    {
+        Tell = 3,
+    }
 
     public Dictionary<int, List<MessageList>> MessageList = new Dictionary<int, List<global::MessageList>>();
 
@@ -49,12 +55,12 @@ public class ChatDataProcess : MonoSingleton<ChatDataProcess>
         }
     }
 
-    public void SetChatRoomList(List<MasterChatRoom> chatRoomList)
+    public void SetChatRoomList(List<master_chat_roomRow> chatRoomList)
     {
         this.ChatRoomList = chatRoomList;
     }
 
-    public void SetCurrentChatRoom(MasterChatRoom chatRoom)
+    public void SetCurrentChatRoom(master_chat_roomRow chatRoom)
     {
         this.CurrentChatRoom = chatRoom;
     }

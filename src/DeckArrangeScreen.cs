@@ -102,7 +102,7 @@ public class DeckArrangeScreen : ScreenBase
 
 		// Outside the tutorial the list is shown in position_order. During the tutorial it keeps
 		// CharacterDataProcess's own order.
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
 		{
 			sortedCharList = sortedCharList.OrderBy(x => ( x.Base.position_order )).ToList();
 		}
@@ -243,7 +243,7 @@ public class DeckArrangeScreen : ScreenBase
 	
 	void EventSelectCharClose(GameObject go)
 	{
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 		
 		SetSelectCharList(false);
@@ -253,7 +253,7 @@ public class DeckArrangeScreen : ScreenBase
 	{
 		bool bTemp = true;
 		
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.quest_second_arrange)
 			{
@@ -281,7 +281,7 @@ public class DeckArrangeScreen : ScreenBase
 		{				
 			ReleaseScroll();
 		
-			if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.none)
+			if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
 			{
 				sortedCharList = sortedCharList.OrderBy(x => ( x.Base.position_order )).ToList();
 			}
@@ -340,7 +340,7 @@ public class DeckArrangeScreen : ScreenBase
 			}
 			
 			//튜토리얼 처리
-			if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+			if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			{
 				int nCount = 0;
 				nCount += (deck.player_unit_id_1 > 0) ? 1 : 0;
@@ -649,7 +649,7 @@ public class DeckArrangeScreen : ScreenBase
 	
 	void onSelectDeckUnit(UnitData unit)
 	{
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 
 		if (IsForceJoinUnit(unit))
@@ -702,7 +702,7 @@ public class DeckArrangeScreen : ScreenBase
 	/// </summary>
 	void UpdateDeckUnit(UnitData unit, UnitData exchangeUnit=null)
 	{	
-		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			// During the tutorial, the unit whose Base.id is 2 cannot be changed. Edits are also
 			// refused once the deck holds more than one unit.
@@ -895,7 +895,7 @@ public class DeckArrangeScreen : ScreenBase
 	
 	public IEnumerator coDeckSendAPI()
 	{
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			yield break;
 		
 		PlayerDeck deck = MonoSingleton<AccountManager>.Instance.GetDeck(currentDeckType);
@@ -925,7 +925,7 @@ public class DeckArrangeScreen : ScreenBase
 	void EventRecommend(GameObject go)
 	{
 		// 튜토리얼 종료까지는 버튼 동작 X
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 				
 		// Takes the five highest total_power units and seats them in position_order. When fewer
@@ -965,7 +965,7 @@ public class DeckArrangeScreen : ScreenBase
 	void EventEquip(GameObject go)
 	{
 		// 튜토리얼 종료까지는 버튼 동작 X
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 
 		TransparentLoading.Process(true, coAutoEquipAllUnit());
@@ -999,7 +999,7 @@ public class DeckArrangeScreen : ScreenBase
 	void EventEmptySlot(GameObject go)
 	{
 		// 튜토리얼 종료까지는 버튼 동작 X
-		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+		if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 		
 		MonoSingletonDontDestroyed<SoundManager>.Instance.Play("select_tab");

@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using Utils;
 
 /// <summary>
 /// Adds no members, so it behaves exactly like ScreenBase.

@@ -496,7 +496,7 @@ public class FacilityProcess : MonoBehaviour
             if (facilityData != null)
             {
                 var popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_FacilityInfo>(PopupType.FacilityInfo, true, false);
-                popup.Set(facilityData);
+                popup.Set(facilityData, 0);
             }
         }
 

@@ -188,7 +188,7 @@ public class GachaScreen : ScreenBase {
 		int select_gacha_id = 0;
 		MonoSingletonDontDestroyed<GD>.Instance.ParseGachaScreenString(ref select_gacha_id);
 
-		yield return TransparentLoading.ProcessAsync(true, MonoSingleton<APIRequest>.Instance.coGachaGetGachaObjects());
+		yield return TransparentLoading.ProcessAsync(true, MonoSingleton<APIRequest>.Instance.coGachaGetGachaObjects(0, string.Empty));
 		SetPickUpMenu(string.Empty);
 
 		SetLayerArrangeForDetailCharView();
@@ -593,7 +593,7 @@ public class GachaScreen : ScreenBase {
 	void EventGachaConsecution(GameObject go) 
 	{
         //Return on input if in tutorial and is not on tutorial gacha phase
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_scenario && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_execute)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_scenario && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_execute)
             return;
 		if(selectGachaData == null) return;
         //Open Summon Check Popup
@@ -613,7 +613,7 @@ public class GachaScreen : ScreenBase {
 	void EventGacha(GameObject go)
 	{
         //Return on input if in tutorial and is not on tutorial gacha phase
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_scenario && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_execute)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_scenario && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.gacha_execute)
             return;
         
 		if(selectGachaData == null) return;
@@ -1157,7 +1157,7 @@ public class GachaScreen : ScreenBase {
 	void EventDetailType1(GameObject _go)
 	{
         // Drop rates cannot be opened during any tutorial phase.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             return;
 
         // Passes the current menu state to the probability popup through the screen manager.

@@ -644,7 +644,7 @@ public class GameScreen : ScreenBase
 		
 		switch ( BattleManager.BattleMode )
 		{
-		case BattleManager.BattleModeType.StoryQuest:
+		case BattleManager.BattleModeType.Quest:
 			this.treasureRoot.SetActive( true );
 			this.pvpInfoRoot.SetActive( false );
 			this.waveRoot.SetActive( true );

@@ -124,22 +124,22 @@ public class GameScreenCharacter : MonoBehaviour
 
 			if ( this.hpFireEffectObject != null )
 			{
-				this.hpFireEffectObject.SetActive( states[(int)BattleActor.BuffType.HpFire] );
+				this.hpFireEffectObject.SetActive( states[(int)BattleActor.BuffType.Burn] );
 			}
 
 			if ( this.hpPoisonEffectObject != null )
 			{
-				this.hpPoisonEffectObject.SetActive( states[(int)BattleActor.BuffType.HpPoison] );
+				this.hpPoisonEffectObject.SetActive( states[(int)BattleActor.BuffType.Poison] );
 			}
 
 			if ( this.spEnhanceEffectObject != null )
 			{
-				this.spEnhanceEffectObject.SetActive( states[(int)BattleActor.BuffType.SpEnhance] );
+				this.spEnhanceEffectObject.SetActive( states[(int)BattleActor.BuffType.Enhancement] );
 			}
 
 			if ( this.resuscitationIconObject != null )
 			{
-				this.resuscitationIconObject.SetActive( states[(int)BattleActor.BuffType.ResucitationSpecialMove  ] );
+				this.resuscitationIconObject.SetActive( states[(int)BattleActor.BuffType.Revive  ] );
 			}
 
 			if ( this.offenceUpIconObject != null )
@@ -157,40 +157,40 @@ public class GameScreenCharacter : MonoBehaviour
 				UISprite Img = this.spSlider.foregroundWidget as UISprite;
 				if ( Img != null  )
 				{
-					Img.Grayscale = states[(int)BattleActor.BuffType.NoChargeSpecialMove] || states[(int)BattleActor.BuffType.SlowChargeSpecialMove];
+					Img.Grayscale = states[(int)BattleActor.BuffType.Depression] || states[(int)BattleActor.BuffType.Slowness];
 				}
 			}
 
 			if ( this.bubbleStateObject != null && this.bubbleStateToggle != null )
 			{
-				// The first matching state in this order wins the single bubble. For example, Stop
-				// hides Confuse.
+				// The first matching state in this order wins the single bubble. For example, Freeze
+				// hides Confusion.
 				bool anyState = true;
-				if ( states[(int)BattleActor.BuffType.Stop] )
+				if ( states[(int)BattleActor.BuffType.Freeze] )
 				{
 					this.bubbleStateToggle.SetToggleState( 0 );
 				}
-				else if ( states[(int)BattleActor.BuffType.Confuse] )
+				else if ( states[(int)BattleActor.BuffType.Confusion] )
 				{
 					this.bubbleStateToggle.SetToggleState( 1 );
 				}
-				else if ( states[(int)BattleActor.BuffType.NoChargeSpecialMove] )
+				else if ( states[(int)BattleActor.BuffType.Depression] )
 				{
 					this.bubbleStateToggle.SetToggleState( 2 );
 				}
-				else if ( states[(int)BattleActor.BuffType.NoSpecialMove] || states[(int)BattleActor.BuffType.NoSkill] )
+				else if ( states[(int)BattleActor.BuffType.Silence] || states[(int)BattleActor.BuffType.Silence] )
 				{
 					this.bubbleStateToggle.SetToggleState( 3 );
 				}
-				else if ( states[(int)BattleActor.BuffType.NoMove] )
+				else if ( states[(int)BattleActor.BuffType.Petrifaction] )
 				{
 					this.bubbleStateToggle.SetToggleState( 4 );
 				}
-				else if ( states[(int)BattleActor.BuffType.Stan] )
+				else if ( states[(int)BattleActor.BuffType.Palalysis] )
 				{
 					this.bubbleStateToggle.SetToggleState( 5 );
 				}
-				else if ( states[(int)BattleActor.BuffType.SlowChargeSpecialMove] )
+				else if ( states[(int)BattleActor.BuffType.Slowness] )
 				{
 					this.bubbleStateToggle.SetToggleState( 6 );
 				}

@@ -13,8 +13,6 @@ using UnityEngine;
 
 using BestHTTP;
 
-using myDebug = nn.Debug;
-using SB = SmartBox;
 
 public class GlobalGameDataProcess : MonoSingleton<GlobalGameDataProcess>
 {

@@ -4,7 +4,6 @@
 
 using System.Collections.Generic;
 
-using myDebug = nn.Debug;
 
 public class ItemDataProcess : MonoSingleton<ItemDataProcess>
 {

@@ -4,8 +4,6 @@
 
 using System.Collections.Generic;
 
-using myDebug = nn.Debug;
-using SB = SmartBox;
 
 public class MissionDataProcess : MonoSingleton<MissionDataProcess>
 {

@@ -4,10 +4,7 @@
 
 using System.Collections.Generic;
 using UnityEngine;
-using CharacterPartSystem;
 
-using myDebug = nn.Debug;
-using SB = SmartBox;
 
 public class MyPageDataProcess : MonoSingleton<MyPageDataProcess>
 {
@@ -232,7 +229,7 @@ public class MyPageDataProcess : MonoSingleton<MyPageDataProcess>
 		int retId = 0;
 
 		// While a tutorial is running, continent 1 is always used and 0 is returned.
-		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.TutorialPhase.NONE)
+		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			Continent = Singleton<TableManager>.Instance.continentList.GetRow(1);
 			scenename = Continent.scene_name;
@@ -317,7 +314,7 @@ public class MyPageDataProcess : MonoSingleton<MyPageDataProcess>
 	public void SetHomeIndexData()
 	{
 		// Nothing is applied during a tutorial, so home data stays as it was.
-		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.TutorialPhase.NONE)
+		if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 			return;
 
 		MonoSingleton<AccountManager>.Instance.SetAllMyPageData(responseData.body.player_manage_data, responseData.body.player_data);

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using myDebug = nn.Debug;
-using SB = SmartBox;
 
 public class NaviDataProcess : MonoSingleton<NaviDataProcess>
 {	

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using myDebug = nn.Debug;
 
 public class PresentDataProcess : MonoSingleton<PresentDataProcess>
 {

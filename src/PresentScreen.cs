@@ -638,7 +638,7 @@ public class PresentScreen : ScreenBase
 			UIPopup_ItemGetAll popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemGetAll>(PopupType.ItemGetAll, true);
 
 			if(popup != null)
-				popup.Set(GetItemType.Item, dataList);
+				popup.Set(GetItemType.Present, dataList);
 		}
 		
 		dataList.Clear();

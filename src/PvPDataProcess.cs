@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameButtonData;
 
 /// <summary>
 /// PvP 정보 등을 가지고 있는 Data 클래스

@@ -121,7 +121,7 @@ public class QuestAreaInfoScreen : ScreenBase
     void OnClickBackButton()
     {
         // During any tutorial phase Back does nothing, so the player cannot leave the guided flow.
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             return;
 
         StartCoroutine(coSaveDeckMove(false));
@@ -129,7 +129,7 @@ public class QuestAreaInfoScreen : ScreenBase
 
     void OnClickStartButton()
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             // In the tutorial only the two victory phases may start a battle; the energy and level
             // checks are skipped there.
@@ -164,7 +164,7 @@ public class QuestAreaInfoScreen : ScreenBase
                         {
 
                         }
-                       );
+                       , true);
 
                     return;
                 }
@@ -185,7 +185,7 @@ public class QuestAreaInfoScreen : ScreenBase
             isScenarioSkippable = false;
             TransparentLoading.Process(true, coSaveDeckMove(true));
         }
-            );
+            , true);
         }
         else
         {
@@ -234,7 +234,7 @@ public class QuestAreaInfoScreen : ScreenBase
 
     IEnumerator DoGameStart()
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
         {
             // Cleared before the request so a failed start leaves it null and the battle setup
             // below is skipped; in the tutorial the value set elsewhere is used.
@@ -557,7 +557,7 @@ public class QuestAreaInfoScreen : ScreenBase
 
     IEnumerator coGetDeckProcess(int deck_type)
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
         {
             // Request to APIServer.
             yield return MonoSingleton<APIRequest>.Instance.coUnitGetPlayerDeck(deck_type);

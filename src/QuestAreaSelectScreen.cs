@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
-using GameDataEnum;
-using TableEnum;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -220,7 +218,7 @@ public class QuestAreaSelectScreen : ScreenBase
     {
         if (menuState == Menu.limit)
         {
-            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.limited));
+            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited));
             int tabIndex = MonoSingleton<QuestDataProcess>.Instance.GetLimitedQuestTabIndex(MonoSingleton<QuestDataProcess>.Instance.CurQuestIndex);
             UIPopup_QuestLimitedList popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_QuestLimitedList>(PopupType.QuestLimitedList);
             popup.Set(tabIndex);
@@ -259,7 +257,7 @@ public class QuestAreaSelectScreen : ScreenBase
         // When the screen is entered on another menu, the main quest list is not fetched here. The
         // story row is added to the menu list in either case.
         if (menuState == Menu.story)
-            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.main));
+            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.main));
         questMenuList.Add(Menu.story);
 
         int menuIndex = 0;
@@ -287,12 +285,12 @@ public class QuestAreaSelectScreen : ScreenBase
         // character row is added to the menu list either way.
         int lockLevel = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.unit_quest));
         if (lockLevel == 0)
-            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.unit));
+            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.unit));
         questMenuList.Add(Menu.character);
 
         lockLevel = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.limited_quest));
         if (lockLevel == 0)
-            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.limited));
+            yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited));
         questMenuList.Add(Menu.limit);
 
         lockLevel = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.event_quest));
@@ -301,7 +299,7 @@ public class QuestAreaSelectScreen : ScreenBase
             // The event list is only fetched when none is cached. The event row appears only if
             // that leaves at least one event quest.
             if (MonoSingleton<QuestDataProcess>.Instance.EventQuestList.Count == 0)
-                yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.event_quest));
+                yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.event_quest));
 
             if (MonoSingleton<QuestDataProcess>.Instance.EventQuestList.Count > 0)
                 questMenuList.Add(Menu.event_quest);
@@ -504,11 +502,11 @@ public class QuestAreaSelectScreen : ScreenBase
     }
 
     /// <summary>
-    /// Leaving is blocked until the tutorial is finished (phase Max).
+    /// Leaving is blocked until the tutorial is finished (phase complete).
     /// </summary>
     void OnClickBackButton()
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.Max)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             return;  
 
         MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.MyPage);
@@ -572,7 +570,7 @@ public class QuestAreaSelectScreen : ScreenBase
             return;
         }
 
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.Max)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             MonoStaticUI<UIStaticHeader>.Instance.SetTutorialBG(false, Vector3.zero, 300.0f, 300.0f);
         }
@@ -770,7 +768,7 @@ public class QuestAreaSelectScreen : ScreenBase
         }
         else
         {
-            if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.Max)
+            if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
             {
                 if (MonoSingleton<QuestDataProcess>.Instance.FirstClear_Mission01 == true ||
                     MonoSingleton<QuestDataProcess>.Instance.FirstClear_Mission02 == true)
@@ -912,7 +910,7 @@ public class QuestAreaSelectScreen : ScreenBase
         switch (menuState)
         {
             case Menu.story:
-                yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.main));
+                yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.main));
 
                 // Saves "0" as the menu string, so the next entry returns to the story menu.
                 MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend = menuIndex.ToString();
@@ -981,7 +979,7 @@ public class QuestAreaSelectScreen : ScreenBase
     /// </summary>
     IEnumerator coLoadUnitQuest(int unit_id)
     {
-        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.unit));
+        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.unit));
         yield return MonoSingleton<APIRequest>.Instance.coPlayerGetItemList(GD.ItemCategory.toStr(Item_Category.soul_fragment));
 
         if (unit_id == 0)
@@ -1030,7 +1028,7 @@ public class QuestAreaSelectScreen : ScreenBase
 
     IEnumerator coLoadLimitedQuest(int tabIndex)
     {
-        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.limited));
+        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited));
 
         UIPopup_QuestLimitedList popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_QuestLimitedList>(PopupType.QuestLimitedList);
         popup.Set(tabIndex);
@@ -1041,7 +1039,7 @@ public class QuestAreaSelectScreen : ScreenBase
 
     IEnumerator coLoadEventQuest(int tabIndex)
     {
-        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(GameDataEnum.QuestType.event_quest));
+        yield return MonoSingleton<APIRequest>.Instance.coQuestGetQuestList(GD.QuestType.toStr(QuestType.event_quest));
 
         UIPopup_QuestEventList popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_QuestEventList>(PopupType.QuestEventList);
         popup.Set(tabIndex);
@@ -1058,13 +1056,13 @@ public class QuestAreaSelectScreen : ScreenBase
         if (quest == null || quest.quest_id == 0)
             return;
 
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.Max)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             if (quest.clear_count > 0)
                 return;
         }
 
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.Max)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             MonoStaticUI<UIStaticHeader>.Instance.SetTutorialBG(false, Vector3.zero, 300.0f, 300.0f);
         }
@@ -1081,7 +1079,7 @@ public class QuestAreaSelectScreen : ScreenBase
     /// </summary>
     void EventWorldMap(GameObject go)
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.Max)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             return;
 
         mapState = State.worldmap;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameButtonData;
 using UnityEngine;
 /// <summary>
 /// 퀘스트 베이스 데이터 클래스

@@ -154,7 +154,7 @@ public class QuestMapManager : MonoSingleton<QuestMapManager>
 
     void OnPanning(Vector2 pan)
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != tutorial_DataList.TutorialPhase.None)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             return;
         }

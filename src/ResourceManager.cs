@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Unity.IO.Compression;
+using System.IO.Compression;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -568,7 +568,7 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 	private IEnumerator SendRequestWithProgress(UnityWebRequest request, string requestName, ulong expectedByte = 0uL)
 	{
 		request.Send();
-		TransparentLoading.Process(animate: false, LoadingProgressHelper(request));
+		TransparentLoading.Process(blockInput: false, LoadingProgressHelper(request));
 		string downloadProgress = string.Empty;
 		while (!request.isDone)
 		{

@@ -135,7 +135,7 @@ public class ScreenManager : MonoSingletonDontDestroyed<ScreenManager>
 
 	public void Set(ScreenState state, Action<object> cbHandOver = null)
 	{
-		FadeLoading.Process(TransparentLoading.ProcessAsync(animate: false, SetAsync(state, cbHandOver)));
+		FadeLoading.Process(TransparentLoading.ProcessAsync(blockInput: false, SetAsync(state, cbHandOver)));
 	}
 
 	public IEnumerator SetAsync(ScreenState state, Action<object> cbHandOver = null)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Purchasing;
 
 //proposal(勧誘)
 [System.Serializable]

@@ -33,6 +33,8 @@ public class Setting {
 	 * <br><br>アップデートかどうか別、ブラウザのタイトルが変わっているので確認用
 	 */ 
 	public int ViewTagType = 1;
+	// ViewTagType value that sends requests encrypted.
+	public enum view_tag { Release = 1 }
 
 	/*
 	 * Webサーバアドレス

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEnum;
 
 /// <summary>
 /// Shop screen: shop tabs, the item list of the current shop, refresh, owned currency, reset
@@ -351,7 +350,7 @@ public class ShopScreen : ScreenBase
 			{
 				// Premium currencies are read from account totals; other use items from the
 				// player's inventory count.
-				if( GD.ItemCategory.toEnum(m_ShopUseItemRow.category) == ItemCategory.premiums )
+				if( GD.ItemCategory.toEnum(m_ShopUseItemRow.category) == Item_Category.token )
 				{
 					switch( GD.ItemEffectType.toEnum( m_ShopUseItemRow.effect_type ) )
 					{

@@ -232,7 +232,7 @@ public class TutorialDataProcess : MonoSingleton<TutorialDataProcess>
     }
 
     // Next Phase Setting // 여기서 서버 호출로 저수 업데이트
-    public void NextPhase(string value, WorldActor actor = null)
+    public void NextPhase(string value = "", WorldActor actor = null)
     {
         // Chooses the server call by the phase about to be entered, not the current one.
         switch (NEXT_TutorialPhase)
@@ -249,35 +249,35 @@ public class TutorialDataProcess : MonoSingleton<TutorialDataProcess>
             case Phase.fragment_scenario:
             case Phase.end_scenario:
             case Phase.notice:
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialGetData());
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialGetData());
                 break;
 
             case Phase.quest_second_scenario:
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialGetData_QuestSecondScenario());
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialGetData_QuestSecondScenario());
                 break;
 
             case Phase.quest_first_scenario:
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialGetData_QuestFirstScenario());
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialGetData_QuestFirstScenario());
                 break;
 
             case Phase.fragment_detail:
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialGetData_Fragment_detail());
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialGetData_Fragment_detail());
                 break;
 
             case Phase.inspection_fealtyup://deck insert process
             case Phase.quest_second_victory://전투 결과 끝난 이후
             case Phase.tutorial_end:
                 // These phases only save progress with no extra payload.
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialSetData(string.Empty));
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialSetData(string.Empty));
                 break;
             case Phase.playername:
                 // value is sent only here, as the player's chosen name; other branches ignore it.
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialSetData(value));
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialSetData(value));
                 break;
 
             case Phase.facility_create:
                 // actor is used only in this branch; other phases ignore it.
-                TransparentLoading.Process(coroutine: MonoSingleton<APIRequest>.Instance.coTutorialSetData_FacilityCreate(actor));
+                TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coTutorialSetData_FacilityCreate(actor));
                 break;
         };
     }

@@ -347,7 +347,7 @@ public class UICont_SpecialShop : UIContent
 		UIPopup_ItemGetAll popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemGetAll>( PopupType.ItemGetAll, true );
 		if( null != popup )
 		{
-			popup.Set( GetItemType.vip, _listRow );
+			popup.Set( GetItemType.Special, _listRow );
 		}
 	}
 	#endregion

@@ -21,7 +21,7 @@ public class UIMissionBanner : MonoBehaviour
     {
         // Clicks are ignored while a tutorial phase is pending, so a banner cannot open an article
         // mid-tutorial.
-        if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialProcess_Phase.NONE)
+        if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             return;
         }

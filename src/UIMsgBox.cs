@@ -75,7 +75,7 @@ public class UIMsgBox : UIPopupScale
     /// </summary>
     public UILabel labelApply = null;
 
-    private MsgBoxInfo m_info = null;
+    private MsgBoxInfo m_info;
    
     void Awake()
     {

@@ -1,4 +1,3 @@
-using CapabilityCommon;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -545,7 +544,7 @@ public class UIPopup_BattleResult : UIPopup
         // refreshed quest and unit lists.
         yield return ProcessDataSave();
 
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.none)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
         {
             MonoSingletonDontDestroyed<ScreenManager>.Instance.backScreen(false);
             MonoSingleton<BattleManager>.Instance.GetGameScreen().Exit();

@@ -1,4 +1,3 @@
-using GD;
 using System.Collections.Generic;
 using UnityEngine;
 

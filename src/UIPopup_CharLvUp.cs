@@ -87,7 +87,7 @@ public class UIPopup_CharLvUp : UIPopup
 		// 캐릭터 아이콘 설정
 		goDestCharIcon = UIPool.Instance.GetGameObject("UI/Prefab/Ico_CharaIcon", tsmDestCharIcon);
 		destCharIcon = goDestCharIcon.GetComponent<CharIcon>();
-		destCharIcon.Set(destUnit);
+		destCharIcon.Set(destUnit, null);
 
 		// 경험치 아이템 설정
 		for (int i = 0; i < MaxExpItemCount; i++)

@@ -34,7 +34,7 @@ public class UIPopup_ChatDestinationList : UIPopup
                 continue;
             }
 
-            if (list[i].TalkType == UIPopup_ChatTop.Talk_Type.npc)
+            if (list[i].TalkType == UIPopup_ChatTop.TalkType.empty)
             {
                 continue;
             }

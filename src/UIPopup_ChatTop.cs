@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameDataEnvironment;
-using gs;
 
 // ====== チャットトップ画面 ポップアップ ======
 public class UIPopup_ChatTop : UIPopup

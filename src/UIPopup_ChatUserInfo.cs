@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEnvironment;
 
 using System;
 using System.Collections;

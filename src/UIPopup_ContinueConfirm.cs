@@ -19,7 +19,7 @@ public class UIPopup_ContinueConfirm : UIPopup
 	public UIButton btnCancel;
 	public UIButton btnOK;
 
-	ConnectionPlayerData Data;
+	BasicInfo Data;
 	string continueCode = string.Empty;
 
 	void Awake()
@@ -32,7 +32,7 @@ public class UIPopup_ContinueConfirm : UIPopup
 		btnOK.SetEventOnClick(EventOK);
 	}
 
-	public void Set(ConnectionPlayerData data, string code)
+	public void Set(BasicInfo data, string code)
 	{
 		continueCode = code;
 		Data = data;

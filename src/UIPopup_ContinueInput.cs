@@ -10,7 +10,7 @@ public class UIPopup_ContinueInput : UIPopup
 	public UIButton btnCancel;
 	public UIButton btnOk;
 	public UIButton btnClose;
-	System.Action<ConnectionPlayerData> callback;
+	System.Action<BasicInfo> callback;
 
 	#region Common Popup Functions
 	void Awake()
@@ -33,7 +33,7 @@ public class UIPopup_ContinueInput : UIPopup
 	}
 	#endregion
 
-	public void Set(System.Action<ConnectionPlayerData> cb)
+	public void Set(System.Action<BasicInfo> cb)
 	{
 		callback = cb;	
 	}

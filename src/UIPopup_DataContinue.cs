@@ -50,7 +50,7 @@ public class UIPopup_DataContinue : UIPopup
 		ClosePopup();
 	}
 
-	void onInputCode(ConnectionPlayerData data)
+	void onInputCode(BasicInfo data)
 	{
 	}
 

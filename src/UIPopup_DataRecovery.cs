@@ -48,12 +48,12 @@ public class UIPopup_DataRecovery : UIPopup
 
 	void EventCache(GameObject go)
 	{
-		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_question"), onCacheDelete, onCancel);
+		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_question"), onCacheDelete, onCancel, false);
 	}
 
 	void EventInit(GameObject go)
 	{
-		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_userdata_question"), onResetAll, onCancel);
+		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_userdata_question"), onResetAll, onCancel, false);
 	}
 
 	void onResetAll()
@@ -62,7 +62,7 @@ public class UIPopup_DataRecovery : UIPopup
 		// 0 so no old login is used.
 		PlayerPrefs.DeleteAll();
 		MonoSingleton<AccountManager>.Instance.LoginData.id = 0;
-		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_userdata_complete"), onUserDataDeleteComplete);
+		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_userdata_complete"), onUserDataDeleteComplete, false);
 	}
 
 	void onCancel()
@@ -93,11 +93,11 @@ public class UIPopup_DataRecovery : UIPopup
 					File.Delete(fullpath);
 				}
 			}
-			MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_complete"), onCacheDeleteComplete);
+			MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_complete"), onCacheDeleteComplete, false);
 		}
 		else
 		{
-			MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_failed"), onCancel);
+			MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("label_delete_cache_failed"), onCancel, false);
 		}
 	}
 

@@ -214,7 +214,7 @@ public class UIPopup_FacilityEvent : UIPopup
     /// </summary>
     void EventDetail( GameObject go )
     {
-        if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase!=TutorialProcess.E_TUTORIAL_PROCSSS.NO)
+        if(MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase!=TutorialDataProcess.Phase.complete)
         {
             return;
         }

@@ -168,7 +168,7 @@ public class UIPopup_ItemHowToGet : UIPopup
                             () =>
                             {
                             }
-                            );
+                            , true);
                         return;
                     }
 

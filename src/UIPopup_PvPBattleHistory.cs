@@ -106,7 +106,7 @@ public class UIPopup_PvPBattleHistory : UIPopup
 				SystemString.Get("word_ok"),
 				SystemString.Get("word_cancel"),
 				onBattleReadyLower,
-				onBattleCancel);
+				onBattleCancel, true);
 		}
 	}
 

@@ -13,6 +13,13 @@ public class UIPopup_PvPBuyRefreshCount : UIPopup
 		Quest
 	};
 
+	/// <summary>What the callback gets: OK to spend on the refill, Buy to go to the coin shop.</summary>
+	public enum ResultStatus
+	{
+		OK = 0,
+		Buy = 1,
+	}
+
 	#region INSPECTOR
 	[SerializeField] UILabel		m_labelTitle;
 	[SerializeField] UILabel		m_labelDesc01;

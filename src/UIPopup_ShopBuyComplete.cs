@@ -130,7 +130,7 @@ public class UIPopup_ShopBuyComplete : UIPopup
 
         goItemIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", tsmItemIcon);
         RewardIcon iconItem = goItemIcon.GetComponent<RewardIcon>();
-        iconItem.SetUnit(unit.unit_id);
+        iconItem.SetUnit(unit.unit_id, 1);
 		iconItem.SetUnitGrade(unit.grade, unit.sub_grade);
 		iconItem.SetAbilityPower(1);
 

@@ -170,12 +170,12 @@ public class UIPopup_Textbox : UIPopup
 			// Firing onPress at once releases whatever tap the script is waiting for, so skipping
 			// goes on without input.
 			EventDelegate.Execute(BackgroundEventTrigger.onPress);
-		});
+		}, false);
 	}
 
 	void OnClickCloseButton()
 	{
-		ClosePopup(closed: true);
+		ClosePopup(forcequit: true);
 	}
 
 	void OnClickMenuOnButton()
@@ -200,7 +200,7 @@ public class UIPopup_Textbox : UIPopup
 		{
 			// Shows the popup so the preload can run on it, but keeps both roots hidden. The popup
 			// stays open after this preload-only path.
-			UIPopup_Textbox textboxPopup = UIPopupManager.Instance.ShowPopup<UIPopup_Textbox>(PopupType.Textbox, isVisibleHud: true, hideOtherPopups: false);
+			UIPopup_Textbox textboxPopup = UIPopupManager.Instance.ShowPopup<UIPopup_Textbox>(PopupType.Textbox);
 
 			// process text tags
 			script = ReplaceIgnoreCase(script, "%(USER_NAME)", AccountManager.Instance.UserName);
@@ -222,7 +222,7 @@ public class UIPopup_Textbox : UIPopup
 		yield return TransparentLoading.ProcessAsync(true, GlobalUtils.LoadDataTextAsync("Scripts/" + scriptName + ".txt", (x) => script = x));
 		if (script != null)
 		{
-			UIPopup_Textbox textboxPopup = UIPopupManager.Instance.ShowPopup<UIPopup_Textbox>(PopupType.Textbox, isVisibleHud: true, hideOtherPopups: false);
+			UIPopup_Textbox textboxPopup = UIPopupManager.Instance.ShowPopup<UIPopup_Textbox>(PopupType.Textbox);
 
 			// process text tags
 			script = ReplaceIgnoreCase(script, "%(USER_NAME)", AccountManager.Instance.UserName);

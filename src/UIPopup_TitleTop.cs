@@ -915,7 +915,7 @@ public class UIPopup_TitleTop : UIPopup
         }
         else if (type == 1)
         {
-            MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_restart_game"), MonoSingleton<APIRequest>.Instance.OnClickTitle);
+            MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_restart_game"), MonoSingleton<APIRequest>.Instance.OnClickTitle, false);
         }
     }
 

@@ -4,6 +4,15 @@ using System.Collections.Generic;
 
 public class UIPopup_UnitDetail : UIPopup 
 {
+	/// <summary>
+	/// Where the detail is opened from, passed as Set's level: CHAR_INFO is 0, "not given", so the
+	/// unit shows at the maximum player level.
+	/// </summary>
+	public static class eDefine_State
+	{
+		public const int CHAR_INFO = 0;
+	}
+
 	[SerializeField]	private UIButton		m_btnClose;
 
 	[SerializeField]	private UILabel			m_labelName;

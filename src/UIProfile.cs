@@ -319,14 +319,14 @@ public class UIProfile : MonoBehaviour
 	private void EventEnable(GameObject _go)
 	{
         // 教學中不能取消
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataPhase.COMPLETE) return;
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) return;
 
         setEnableUI(!m_bIsUiEnable);
 	}
 	private void EventModelChange(GameObject _go)
 	{
         // 教學中不能取消
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataPhase.COMPLETE) return;
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) return;
 
         setChangeChaDisplay(!m_bIsModelPlay);
 	}
@@ -334,7 +334,7 @@ public class UIProfile : MonoBehaviour
 	private void EventReturn(GameObject _go)
 	{
         // 教學中不能取消
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataPhase.COMPLETE) return;
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete) return;
 
         switch (returnType) 
 		{
@@ -349,7 +349,7 @@ public class UIProfile : MonoBehaviour
 				}
 				break;
 			case 2://開啟碎片圖標功能
-				UIPopup_ItemHowToGet popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemHowToGet> (PopupType.ItemHowToGet, ignoreCharShadingUi: true); 
+				UIPopup_ItemHowToGet popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemHowToGet> (PopupType.ItemHowToGet); 
 				if (popup != null) 
 				{
 					popup.SetItem (fragmentIcon.ItemIndex); 

@@ -645,7 +645,7 @@ public class UIRecycleScrollView : MonoBehaviour
                 int maxPerLine = mGrid.maxPerLine == 0 ? 1 : mGrid.maxPerLine;
 
                 int row = mMaxSize / maxPerLine + ((0 >= mMaxSize % maxPerLine) ? 0 : 1);
-                if (UIGrid.Arrangement.Horizontal == mGrid.arrangement)
+                if (UIRecycleGrid.Arrangement.Horizontal == mGrid.arrangement)
                 {
                     cellWidth = (mGrid.maxPerLine > mMaxSize) ? mGrid.cellWidth * mMaxSize : mGrid.cellWidth * maxPerLine;
                     cellHeight = mGrid.cellHeight * row;

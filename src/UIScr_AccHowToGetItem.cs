@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using GameDataEnum;
 
 /// <summary>
 /// Scroll row that shows one way to obtain an item: a shop entry, a gacha entry or a quest with its

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataEnum;
 
 /// <summary>
 /// Scroll row for one level reward: it can be claimed once the fund bonus is active, the mission is

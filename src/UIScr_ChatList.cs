@@ -163,7 +163,7 @@ public class UIScr_ChatList : UIRecycleScrollItem
 
     void onSelectPlayer(int id, int unit_id)
     {        
-        UIPopup_ChatUserInfo p = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ChatUserInfo>(PopupType.ChatUserInfo, bDisableBackKey:true);
+        UIPopup_ChatUserInfo p = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ChatUserInfo>(PopupType.ChatUserInfo);
         if (p != null)
         {
             p.Set(id, unit_id, cbTell);

@@ -32,7 +32,7 @@ public class UIScr_FacilityProposalUnit : UIRecycleScrollItem
 			goCharIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject ("UI/Prefab/Ico_CharaIcon", tsmCharIcon);
 			charIcon = goCharIcon.GetComponent<CharIcon> ();
 
-			charIcon.Set (unitData);
+			charIcon.Set (unitData, null);
 
 			labelName.text = unitData.Base.name_ja;
 			labelLevel.text = SB.Str (unitData.Data.level);

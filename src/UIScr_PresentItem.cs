@@ -23,7 +23,7 @@ public class UIScr_PresentItem : UIRecycleScrollItem
 	private PlayerPresent	m_cData			= null;
 	private Action<PlayerPresent> m_Action	= null;
 	private Coroutine		m_coLimitDate	= null;
-	private UIPopup_ItemDetail.ItemType		m_eType			= UIPopup_ItemDetail.ItemType.Empty;
+	private UIPopup_ItemDetail.ItemType		m_eType			= UIPopup_ItemDetail.ItemType.Item;
 
 	private void Awake()
 	{

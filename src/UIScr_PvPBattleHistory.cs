@@ -136,7 +136,7 @@ public class UIScr_PvPBattleHistory : UIRecycleScrollItem
 	private void EventReplay( GameObject go )
 	{
 		// Replay first asks for confirmation naming the opponent; the callback runs only on OK.
-		UIPopupManager.Instance.ShowMsgBox( SB.FormatStr( SystemString.Get( "msg_ranker_replay_confirm" ), data.target_player_name ), onReplayOk );
+		UIPopupManager.Instance.ShowMsgBox( SB.FormatStr( SystemString.Get( "msg_ranker_replay_confirm" ), data.target_player_name ), onReplayOk, null, true );
 	}
 
 	private void onReplayOk()

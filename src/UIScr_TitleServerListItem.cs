@@ -72,7 +72,7 @@ public class UIScr_TitleServerListItem : MonoBehaviour
 				master_unitRow row = Singleton<TableManager>.Instance.unitList.GetRow(localServerData.recommend_unit_id);
 				if (row != null)
 				{
-					component.Set(row, null, isButton: false);
+					component.Set(row, null, _bIsPressExclusive: false);
 					component.SetSize(0.6f);
 					component.SetLevel(localServerData.level);
 				}

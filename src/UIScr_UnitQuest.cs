@@ -78,7 +78,7 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		}
 		goCharIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_CharaIcon", tsmUnitIcon);
 		charIcon = goCharIcon.GetComponent<CharIcon>();
-		charIcon.Set(row, null, isButton: false);
+		charIcon.Set(row, null, _bIsPressExclusive: false);
 		// Uses row.id even when the lookup above failed, so a missing unit row throws here.
 		UnitData unitDataByItemIndex = MonoSingleton<CharacterDataProcess>.Instance.GetUnitDataByItemIndex(row.id);
 		charIcon.SetGrayScale(unitDataByItemIndex == null);
@@ -181,7 +181,7 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		}
 		for (int k = 0; k < toggleFocus.Length; k++)
 		{
-			toggleFocus[k].SetActive(active: false);
+			toggleFocus[k].SetActive(tf: false);
 		}
 		// A focus marker shows on each quest whose waves drop unit shards; state 1 for reached
 		// quests, 0 for ones not yet reached.
@@ -198,7 +198,7 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 						master_itemRow row4 = Singleton<TableManager>.Instance.itemList.GetRow(value3[n].item_id);
 						if (row4 != null && row4.effect_type == GD.ItemEffectType.toStr(Item_EffectType.unit_fragment))
 						{
-							toggleFocus[l].SetActive(active: true);
+							toggleFocus[l].SetActive(tf: true);
 							if (l < dataList.Count)
 							{
 								toggleFocus[l].SetToggleState(1);
@@ -221,10 +221,10 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		goFragmentIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_ItemIcon", tsmFragmentIcon);
 		fragmentIcon = goFragmentIcon.GetComponent<ItemIcon>();
 		// Frame and count are hidden after the icon loads, since SetAsync finishes later.
-		StartCoroutine(fragmentIcon.SetAsync(id, null, isButton: true, delegate
+		StartCoroutine(fragmentIcon.SetAsync(id, null, bIsUnselected: true, delegate
 		{
-			fragmentIcon.SetActiveFrame(active: false);
-			fragmentIcon.SetActiveCount(active: false);
+			fragmentIcon.SetActiveFrame(value: false);
+			fragmentIcon.SetActiveCount(flag: false);
 		}));
 		callback = cb;
 	}

@@ -194,7 +194,7 @@ public class UIScr_UnitQuestDetail : UIRecycleScrollItem
 					{
 						RefreshRemainCount();
 					});
-					TransparentLoading.Process(isLoading: true, recoveryRoutine);
+					TransparentLoading.Process(blockInput: true, recoveryRoutine);
 				}
 				else if (x == 1)
 				{

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SimpleSQL;
-using SmallJSON;
-using GameDataEditor;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
@@ -865,7 +862,7 @@ public class UIStaticHeader : MonoStaticUI<UIStaticHeader>
     void EventTitle(GameObject go)
     {
         EventSubMenuClose(go);
-        MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_go_to_title"), onGotoTitle);
+        MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_go_to_title"), onGotoTitle, false);
     }
 
     void EventSNS(GameObject go)

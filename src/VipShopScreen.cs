@@ -1,8 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using MiniJSON;
-using GameDataDefine;
-using MasterDataTable;
 using UnityEngine;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using AI;
 using System;
 using UniRx;
 using UniRx.Triggers;
@@ -735,11 +734,11 @@ public class WorldActor : MonoBehaviour
     /// </summary>
     public void OnActorPressed(bool inspectionAll = false)
     {
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.NONE)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
         {
             // Outside the tutorial, the icon state decides which callback runs. A request is
             // skipped when inspectionAll is set.
-            if (worldIcon.State == WorldActorIcon.info)
+            if (worldIcon.State == WorldActorIcon.adv)
             {
                 infoCB(this);
             }

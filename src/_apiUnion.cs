@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using KnightsWarRequest;
-using Protocols;
 using UnityEngine.UI;
 
 #region Union_OfficerRequestList

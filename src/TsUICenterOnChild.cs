@@ -1,0 +1,6 @@
+/// <summary>
+/// The Ts library's centring component; works as UICenterOnChild.
+/// </summary>
+public class TsUICenterOnChild : UICenterOnChild
+{
+}

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIDragScrollView: passes drags on its object to a scroll view; no dragging runs here.
+using UnityEngine;
+
+public class UIDragScrollView : MonoBehaviour
+{
+}

@@ -1,0 +1,230 @@
+// Stand-in for the game server's player store, part of the server stand-in: the seed file's player data in memory, its records in the shapes the client reads.
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+
+namespace GameServerStandIn
+{
+    /// <summary>
+    /// Root keys of seed.json: player (PlayerData), units (PlayerUnit), items (PlayerItem), equipments
+    /// (PlayerEquipment), unit_equipments (PlayerUnitEquipment), decks (PlayerDeck), presents
+    /// (PlayerPresent), missions (PlayerMissionData), quests (PlayerQuest), facilities (PlayerFacility),
+    /// gachas (GachaData), shops (MasterShopType) and the server's own rules: item_types ("id":
+    /// "category/effect_type"), power_up, gacha_contents, shop_items, mission_rewards, box_contents.
+    /// </summary>
+    public class PlayerState
+    {
+        public readonly JsonObject Root;
+
+        public PlayerState(JsonObject root)
+        {
+            Root = root;
+        }
+
+        public static PlayerState FromSeed()
+        {
+            using (Stream s = typeof(PlayerState).Assembly.GetManifestResourceStream("seed.json"))
+            using (StreamReader r = new StreamReader(s))
+                return new PlayerState((JsonObject)JsonNode.Parse(r.ReadToEnd()));
+        }
+
+        public JsonObject Player
+        {
+            get { return (JsonObject)Root["player"]; }
+        }
+
+        public JsonArray List(string name)
+        {
+            return (JsonArray)Root[name];
+        }
+
+        public JsonObject Rule(string name)
+        {
+            return (JsonObject)Root[name];
+        }
+
+        /// <summary>The record of list whose field equals value, or null.</summary>
+        public JsonObject Find(string list, string field, int value)
+        {
+            foreach (JsonNode n in List(list))
+            {
+                if (I(n[field]) == value) return (JsonObject)n;
+            }
+            return null;
+        }
+
+        /// <summary>As Find by id, but an unknown id is an error answer.</summary>
+        public JsonObject Get(string list, int id)
+        {
+            JsonObject o = Find(list, "id", id);
+            if (o == null) throw new ApiError(ErrorCode.UnknownId, "Unknown id " + id + " in " + list + ".");
+            return o;
+        }
+
+        public int NextId(string list)
+        {
+            int max = 0;
+            foreach (JsonNode n in List(list))
+                max = Math.Max(max, I(n["id"]));
+            return max + 1;
+        }
+
+        /// <summary>A JSON number as long, whatever .NET type it was stored with.</summary>
+        public static long L(JsonNode n)
+        {
+            return n == null ? 0 : (long)double.Parse(n.ToJsonString(), System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static int I(JsonNode n)
+        {
+            return (int)L(n);
+        }
+
+        public static string Now()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        }
+
+        /// <summary>"category/effect_type" of an item of the master table, as the seed lists them.</summary>
+        public string[] ItemType(int itemId)
+        {
+            JsonNode t = Rule("item_types")[itemId.ToString()];
+            if (t == null) throw new ApiError(ErrorCode.UnknownId, "Unknown item " + itemId + ".");
+            return t.ToString().Split('/');
+        }
+
+        /// <summary>The PlayerData field that holds a currency item, or null for an item of the item list.</summary>
+        private string CurrencyField(int itemId)
+        {
+            switch (ItemType(itemId)[1])
+            {
+                case "game_coin": return "game_coin_1";
+                case "elixir": return "elixir";
+                case "colosseo_coin": return "colosseo_coin";
+                case "platform_coin": return "pf_coin_1";
+                case "paid_pf_coin": return "paid_pf_coin_1";
+                default: return null;
+            }
+        }
+
+        public long Count(int itemId)
+        {
+            string field = CurrencyField(itemId);
+            if (field != null) return L(Player[field]);
+            JsonObject item = Find("items", "item_id", itemId);
+            return item == null ? 0 : I(item["item_count"]);
+        }
+
+        /// <summary>Takes count of an item or currency; too few is an error answer and changes nothing.</summary>
+        public void Spend(int itemId, int count)
+        {
+            if (Count(itemId) < count)
+            {
+                string field = CurrencyField(itemId);
+                throw new ApiError(field != null ? ErrorCode.NotEnoughCoins : ErrorCode.NotEnoughItems,
+                    (field != null ? "Not enough " : "Not enough of item ") + (field ?? itemId.ToString()) + ".");
+            }
+            Add(itemId, -count);
+        }
+
+        /// <summary>Takes each [item id, count] of costs, or none of them when one is short.</summary>
+        public void SpendAll(JsonArray costs)
+        {
+            foreach (JsonNode c in costs)
+            {
+                if (Count(I(c[0])) < I(c[1])) Spend(I(c[0]), I(c[1]));
+            }
+            foreach (JsonNode c in costs)
+                Spend(I(c[0]), I(c[1]));
+        }
+
+        /// <summary>Adds count (may be negative) and returns the item as AddItem/UseItem carry it.</summary>
+        public JsonObject Add(int itemId, int count)
+        {
+            string[] type = ItemType(itemId);
+            string field = CurrencyField(itemId);
+            if (field != null)
+            {
+                Player[field] = L(Player[field]) + count;
+                if (field == "pf_coin_1" && count > 0)
+                    Player["total_pf_coin_1"] = L(Player["total_pf_coin_1"]) + count;
+            }
+            else
+            {
+                JsonObject item = Find("items", "item_id", itemId);
+                if (item == null)
+                {
+                    item = new JsonObject
+                    {
+                        ["id"] = NextId("items"),
+                        ["player_id"] = I(Player["id"]),
+                        ["item_category"] = type[0],
+                        ["item_effect_type"] = type[1],
+                        ["item_id"] = itemId,
+                        ["item_count"] = 0,
+                        ["got_count"] = 0,
+                        ["created"] = Now(),
+                        ["modified"] = Now(),
+                    };
+                    List("items").Add(item);
+                }
+                item["item_count"] = I(item["item_count"]) + count;
+                if (count > 0) item["got_count"] = I(item["got_count"]) + count;
+                item["modified"] = Now();
+            }
+            return new JsonObject
+            {
+                ["id"] = itemId,
+                ["player_id"] = I(Player["id"]),
+                ["item_category"] = type[0],
+                ["item_effect_type"] = type[1],
+                ["item_id"] = itemId,
+                ["item_count"] = count,
+            };
+        }
+
+        /// <summary>Gives an equipment (one more of it) and returns its PlayerEquipment.</summary>
+        public JsonObject AddEquipment(int equipmentId, int count)
+        {
+            JsonObject eq = Find("equipments", "equipment_id", equipmentId);
+            if (eq == null)
+            {
+                eq = new JsonObject
+                {
+                    ["id"] = NextId("equipments"),
+                    ["player_id"] = I(Player["id"]),
+                    ["equipment_id"] = equipmentId,
+                    ["item_count"] = 0,
+                    ["equip_count"] = 0,
+                    ["created"] = Now(),
+                    ["modified"] = Now(),
+                };
+                List("equipments").Add(eq);
+            }
+            eq["item_count"] = I(eq["item_count"]) + count;
+            eq["modified"] = Now();
+            return eq;
+        }
+
+        /// <summary>A unit of the master table given to the player, or its fragments when it is owned.</summary>
+        public JsonObject AddUnit(int unitId)
+        {
+            JsonObject unit = Find("units", "unit_id", unitId);
+            if (unit != null) return unit;
+            unit = (JsonObject)List("units")[0].DeepClone();
+            unit["id"] = NextId("units");
+            unit["unit_id"] = unitId;
+            unit["level"] = 1;
+            unit["exp"] = 0;
+            unit["grade"] = 1;
+            unit["sub_grade"] = 1;
+            unit["power_level"] = 1;
+            unit["fealty"] = 0;
+            unit["player_deck_ids"] = "";
+            unit["created"] = Now();
+            unit["modified"] = Now();
+            List("units").Add(unit);
+            return unit;
+        }
+    }
+}

@@ -1,0 +1,92 @@
+// Stand-in for the game server's gacha API (part of the server stand-in): the gacha list and draws from the seed's gacha_contents.
+using System;
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class GachaRoutes
+    {
+        private static readonly Random s_Random = new Random();
+
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("gacha/getGachaObjects", GetGachaObjects);
+            GameServer.Route("gacha/execute", Execute);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>All gachas, or the one of gacha_id.</summary>
+        private static JsonNode GetGachaObjects(Request rq)
+        {
+            if (rq.Int("gacha_id") > 0)
+                return Reply.Data(new JsonArray(S.Get("gachas", rq.Int("gacha_id")).DeepClone()));
+            return Reply.Data(Reply.Where(S.List("gachas"), null, null));
+        }
+
+        /// <summary>
+        /// count draws for use_amount each of use_item_id (a single draw is free while free_num lasts; ten at once
+        /// get continuous_discount_rate off), each drawing one of gacha_contents.
+        /// </summary>
+        private static JsonNode Execute(Request rq)
+        {
+            JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
+            int count = Math.Max(1, rq.Int("count"));
+            // The client sends no "free" flag: a single draw is the free one while free_num lasts.
+            if (count == 1 && I(gacha["free_num"]) > 0)
+            {
+                gacha["free_num"] = I(gacha["free_num"]) - 1;
+            }
+            else
+            {
+                int price = I(gacha["use_amount"]) * count;
+                if (count >= 10)
+                    price -= price * I(gacha["continuous_discount_rate"]) / 100;
+                S.Spend(I(gacha["use_item_id"]), price);
+            }
+            gacha["num"] = I(gacha["num"]) + count;
+            GachaPointRoutes.Progress(gacha, count);
+
+            JsonArray contents = (JsonArray)S.Rule("gacha_contents")[I(gacha["id"]).ToString()];
+            JsonArray drawn = new JsonArray();
+            for (int i = 0; i < count; i++)
+                drawn.Add(contents[s_Random.Next(contents.Count)].DeepClone());
+            return Reply.Data(Give(drawn));
+        }
+
+        /// <summary>
+        /// Gives each [type ("item", "unit", "equipment"), id, amount] and returns them as the client's
+        /// GachaResult (item, unit, equipment lists).
+        /// </summary>
+        internal static JsonObject Give(JsonArray rewards)
+        {
+            JsonArray items = new JsonArray(), units = new JsonArray(), equipments = new JsonArray();
+            foreach (JsonNode r in rewards)
+            {
+                string type = r[0].ToString();
+                int id = I(r[1]), amount = I(r[2]);
+                if (type == "unit")
+                {
+                    S.AddUnit(id);
+                    units.Add(new JsonObject { ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1 });
+                }
+                else if (type == "equipment")
+                {
+                    S.AddEquipment(id, amount);
+                    equipments.Add(new JsonObject { ["equipment_id"] = id, ["effect_type"] = "", ["rarity"] = 1 });
+                }
+                else
+                {
+                    S.Add(id, amount);
+                    items.Add(new JsonObject { ["item_id"] = id, ["count"] = amount, ["unit_id"] = 0, ["grade"] = 0, ["sub_grade"] = 0 });
+                }
+            }
+            return new JsonObject { ["item"] = items, ["unit"] = units, ["equipment"] = equipments };
+        }
+    }
+}

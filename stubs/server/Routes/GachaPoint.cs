@@ -1,0 +1,80 @@
+// Stand-in for the game server's gacha extras (part of the server stand-in): drop rates from the seed's gacha_contents and the point box of each gacha's missionList.
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class GachaPointRoutes
+    {
+        /// <summary>PlayerMissionData.status: 0 open, 1 cleared, 2 reward received.</summary>
+        private const int Cleared = 1;
+        private const int Received = 2;
+
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("gacha/getProvision", GetProvision);
+            GameServer.Route("gacha/receiveReward", ReceiveReward);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>
+        /// What the gacha of gacha_id can give, as a GachaResult; every entry of gacha_contents is drawn
+        /// alike (gacha/execute), so each has the same share of 100.
+        /// </summary>
+        private static JsonNode GetProvision(Request rq)
+        {
+            JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
+            JsonArray contents = (JsonArray)S.Rule("gacha_contents")[I(gacha["id"]).ToString()];
+            float provision = 100f / contents.Count;
+            JsonArray items = new JsonArray(), units = new JsonArray(), equipments = new JsonArray();
+            foreach (JsonNode c in contents)
+            {
+                string type = c[0].ToString();
+                int id = I(c[1]), amount = I(c[2]);
+                if (type == "unit")
+                    units.Add(new JsonObject { ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1, ["provision"] = provision });
+                else if (type == "equipment")
+                    equipments.Add(new JsonObject { ["equipment_id"] = id, ["effect_type"] = "", ["effect_value"] = 0, ["provision"] = provision, ["rarity"] = 1 });
+                else
+                    items.Add(new JsonObject { ["item_id"] = id, ["count"] = amount, ["provision"] = provision, ["unit_id"] = 0, ["grade"] = 0, ["sub_grade"] = 0 });
+            }
+            return Reply.Data(new JsonObject { ["item"] = items, ["unit"] = units, ["equipment"] = equipments });
+        }
+
+        /// <summary>The rewards (seed mission_rewards) of a cleared mission of the gacha's point box.</summary>
+        private static JsonNode ReceiveReward(Request rq)
+        {
+            JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
+            JsonObject mission = null;
+            foreach (JsonNode m in (JsonArray)gacha["missionList"])
+            {
+                if (I(m["mission_id"]) == rq.Int("mission_id")) mission = (JsonObject)m;
+            }
+            if (mission == null)
+                throw new ApiError(ErrorCode.UnknownId, "Unknown mission " + rq.Int("mission_id") + " of gacha " + rq.Int("gacha_id") + ".");
+            if (I(mission["status"]) != Cleared)
+                throw new ApiError(ErrorCode.NotAllowed, "Mission " + rq.Int("mission_id") + " has no reward to receive.");
+
+            mission["status"] = Received;
+            JsonArray rewards = (JsonArray)S.Rule("mission_rewards")[rq.Int("mission_id").ToString()];
+            return Reply.Data(GachaRoutes.Give(rewards == null ? new JsonArray() : (JsonArray)rewards.DeepClone()));
+        }
+
+        /// <summary>Each draw counts for the open missions of the gacha's point box; one reaching its
+        /// threshold is cleared.</summary>
+        internal static void Progress(JsonObject gacha, int count)
+        {
+            foreach (JsonNode m in (JsonArray)gacha["missionList"])
+            {
+                if (I(m["status"]) != 0) continue;
+                m["progress"] = I(m["progress"]) + count;
+                if (I(m["progress"]) >= I(m["threshold_number"])) m["status"] = Cleared;
+            }
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for the game server's magic stone fund API (part of the server stand-in): mining camp, alchemy, level bonus and dark matter.
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class MagicStoneFundRoutes
+    {
+        private const int AlchemyPrice = 50;
+        private const int AlchemyGold = 1000;
+        private const int LevelBonusPrice = 1000;
+        private const int LevelBonusVip = 1;
+        private const string Start = "2020-01-01 00:00:00";
+        private const string Finish = "2030-12-31 23:59:59";
+
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("magicStoneFund/miningCampTop", MiningCampTop);
+            GameServer.Route("magicStoneFund/alchemyTop", AlchemyTop);
+            GameServer.Route("magicStoneFund/alchemyMake", AlchemyMake);
+            GameServer.Route("magicStoneFund/levelBonusTop", LevelBonusTop);
+            GameServer.Route("magicStoneFund/openLevelBonus", OpenLevelBonus);
+            GameServer.Route("magicStoneFund/darkMatterTop", DarkMatterTop);
+            GameServer.Route("magicStoneFund/openDarkMatterBonus", OpenDarkMatterBonus);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        private static JsonObject Fund
+        {
+            get { return S.Rule("magic_stone_fund"); }
+        }
+
+        private static JsonNode MiningCampTop(Request rq)
+        {
+            return Reply.Data(new JsonObject
+            {
+                ["facility_id"] = 5,
+                ["remaining"] = 0,
+                ["facility"] = Reply.Where(S.List("facilities"), "facility_id", "5"),
+                ["info"] = new JsonArray(),
+            });
+        }
+
+        private static JsonNode AlchemyTop(Request rq)
+        {
+            int rest = I(Fund["alchemy_rest"]);
+            return Reply.Data(new JsonObject
+            {
+                ["started_at"] = Start,
+                ["finished_at"] = Finish,
+                ["is_shortage"] = S.Count(226) < AlchemyPrice,
+                ["rest_make_count"] = rest,
+                ["require_coin_count"] = AlchemyPrice,
+                ["lower_count"] = AlchemyGold,
+                ["upper_lower_count"] = AlchemyGold,
+                ["shortage_coin_count"] = (int)System.Math.Max(0, AlchemyPrice - S.Count(226)),
+            });
+        }
+
+        /// <summary>Platform coins into gold, a few times a day.</summary>
+        private static JsonNode AlchemyMake(Request rq)
+        {
+            if (I(Fund["alchemy_rest"]) <= 0)
+                throw new ApiError(ErrorCode.NotAllowed, "No alchemy left today.");
+            S.Spend(226, AlchemyPrice);
+            Fund["alchemy_rest"] = I(Fund["alchemy_rest"]) - 1;
+            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(2, AlchemyGold) });
+        }
+
+        private static JsonNode LevelBonusTop(Request rq)
+        {
+            return Reply.Data(new JsonObject
+            {
+                ["level_bonus_open_cost"] = LevelBonusPrice,
+                ["level_bonus_open_vip"] = LevelBonusVip,
+                ["magic_stone_fund_level_bonus"] = I(S.Player["magic_stone_fund_level_bonus"]),
+                ["player_vip"] = I(S.Player["vip"]),
+                ["missionList"] = Reply.Where(S.List("missions"), "period_type", "fund_level_bonus"),
+            });
+        }
+
+        private static JsonNode OpenLevelBonus(Request rq)
+        {
+            if (I(S.Player["vip"]) < LevelBonusVip)
+                throw new ApiError(ErrorCode.NotAllowed, "The level bonus needs VIP " + LevelBonusVip + ".");
+            if (I(S.Player["magic_stone_fund_level_bonus"]) != 0)
+                throw new ApiError(ErrorCode.NotAllowed, "The level bonus is open already.");
+            S.Spend(226, LevelBonusPrice);
+            S.Player["magic_stone_fund_level_bonus"] = 1;
+            return Reply.Empty();
+        }
+
+        private static JsonNode DarkMatterTop(Request rq)
+        {
+            return Reply.Data(new JsonObject
+            {
+                ["enable_get_dark_matter_count"] = 1,
+                ["got_dark_matter_count"] = I(Fund["dark_matter_got"]),
+                ["started_at"] = Start,
+                ["finished_at"] = Finish,
+                ["open_reward_list"] = new JsonObject { ["pot_1"] = 1, ["pot_2"] = 2, ["pot_3"] = 3 },
+            });
+        }
+
+        /// <summary>One pot a day: select_id dark matter.</summary>
+        private static JsonNode OpenDarkMatterBonus(Request rq)
+        {
+            if (I(Fund["dark_matter_got"]) >= 1)
+                throw new ApiError(ErrorCode.NotAllowed, "The dark matter bonus was taken today.");
+            int select = rq.Int("select_id");
+            if (select < 1 || select > 3)
+                throw new ApiError(ErrorCode.UnknownId, "Unknown pot " + select + ".");
+            Fund["dark_matter_got"] = 1;
+            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(1, select) });
+        }
+    }
+}

@@ -1,0 +1,140 @@
+// Stand-in for the game server's player API (part of the server stand-in): items, equipment list, other players, AP and gold purchases, config.
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class PlayerRoutes
+    {
+        /// <summary>Platform coins per AP or gold purchase, and purchases a day.</summary>
+        private const int PurchasePrice = 50;
+        private const int PurchasesPerDay = 5;
+        private const int GoldPerPurchase = 10000;
+
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("player/getEquipmentList", rq => Reply.Data(Reply.Where(S.List("equipments"), null, null)));
+            GameServer.Route("player/getItemList", GetItemList);
+            GameServer.Route("player/getSelfObjects", rq => Reply.Empty(), false);
+            GameServer.Route("player/getPlayerObjects", GetPlayerObjects, false);
+            GameServer.Route("player/useItem", UseItem);
+            GameServer.Route("player/addActionPoint", AddActionPoint, false);
+            GameServer.Route("player/getPurchaseInfo", GetPurchaseInfo, false);
+            GameServer.Route("player/addGameCoin", AddGameCoin, false);
+            GameServer.Route("player/updateBirthday", UpdateBirthday, false);
+            GameServer.Route("player/getConfigData", rq => Reply.Data(new JsonObject { ["mute"] = S.Root["mute"] == null ? new JsonArray() : S.Root["mute"].DeepClone() }), false);
+            GameServer.Route("player/dropMute", DropMute, false);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>The items of a category ("" for all), and of an effect type when one is sent.</summary>
+        private static JsonNode GetItemList(Request rq)
+        {
+            JsonArray list = Reply.Where(S.List("items"), rq.Str("category").Length > 0 ? "item_category" : null, rq.Str("category"));
+            if (rq.Str("effect_type").Length > 0)
+                list = Reply.Where(list, "item_effect_type", rq.Str("effect_type"));
+            return Reply.Data(list);
+        }
+
+        /// <summary>The seed's player for its own id, the other players (pvp_players) as PlayerData.</summary>
+        private static JsonNode GetPlayerObjects(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("player_id_array"))
+                list.Add(UnionRoutes.AsPlayerData(UnionRoutes.AnyPlayer(id)));
+            return Reply.Data(list);
+        }
+
+        /// <summary>
+        /// Uses items: an AP potion adds its AP (item_types carries no amount: 50 a potion, as the
+        /// master table's AP Potion), a box gives its box_contents; the items given are the reply.
+        /// </summary>
+        private static JsonNode UseItem(Request rq)
+        {
+            int itemId = rq.Int("item_id");
+            int count = rq.Int("use_count");
+            if (count <= 0)
+                throw new ApiError(ErrorCode.NotAllowed, "Nothing to use.");
+            string[] type = S.ItemType(itemId);
+            JsonArray got = new JsonArray();
+            if (type[1] == "action_point")
+            {
+                S.Spend(itemId, count);
+                S.Player["action_point_now"] = I(S.Player["action_point_now"]) + 50 * count;
+            }
+            else if (type[0] == "box_item" && S.Rule("box_contents")[itemId.ToString()] != null)
+            {
+                S.Spend(itemId, count);
+                foreach (JsonNode c in (JsonArray)S.Rule("box_contents")[itemId.ToString()])
+                    got.Add(S.Add(I(c[0]), I(c[1]) * count));
+            }
+            else
+            {
+                throw new ApiError(ErrorCode.NotAllowed, "Item " + itemId + " can't be used here.");
+            }
+            return Reply.Data(got);
+        }
+
+        /// <summary>Fills AP to the maximum for platform coins.</summary>
+        private static JsonNode AddActionPoint(Request rq)
+        {
+            if (I(S.Player["action_point_add_count"]) >= PurchasesPerDay)
+                throw new ApiError(ErrorCode.NotAllowed, "No more AP purchases today.");
+            S.Spend(226, PurchasePrice);
+            S.Player["action_point_now"] = I(S.Player["action_point_now"]) + I(S.Player["action_point_max"]);
+            S.Player["action_point_add_count"] = I(S.Player["action_point_add_count"]) + 1;
+            return Reply.Empty();
+        }
+
+        /// <summary>Gold (the amount getPurchaseInfo offers) for platform coins.</summary>
+        private static JsonNode AddGameCoin(Request rq)
+        {
+            if (I(S.Player["game_coin_1_add_count"]) >= PurchasesPerDay)
+                throw new ApiError(ErrorCode.NotAllowed, "No more gold purchases today.");
+            S.Spend(226, PurchasePrice);
+            S.Player["game_coin_1"] = L(S.Player["game_coin_1"]) + GoldPerPurchase;
+            S.Player["game_coin_1_add_count"] = I(S.Player["game_coin_1_add_count"]) + 1;
+            return Reply.Empty();
+        }
+
+        /// <summary>The birthday of the age check, "yyyy-MM-dd HH:mm:ss".</summary>
+        private static JsonNode UpdateBirthday(Request rq)
+        {
+            System.DateTime birthday;
+            if (!System.DateTime.TryParseExact(rq.Str("birthday"), "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out birthday))
+                throw new ApiError(ErrorCode.NotAllowed, "Birthday " + rq.Str("birthday") + " can't be read.");
+            S.Root["birthday"] = rq.Str("birthday");
+            return Reply.Empty();
+        }
+
+        private static JsonNode GetPurchaseInfo(Request rq)
+        {
+            bool gold = rq.Str("type") == "gold";
+            return Reply.Data(new JsonObject
+            {
+                ["add_num"] = gold ? GoldPerPurchase : I(S.Player["action_point_max"]),
+                ["added_count"] = I(S.Player[gold ? "game_coin_1_add_count" : "action_point_add_count"]),
+                ["max_add_count"] = PurchasesPerDay,
+                ["use_num"] = PurchasePrice,
+            });
+        }
+
+        private static JsonNode DropMute(Request rq)
+        {
+            JsonArray mute = S.Root["mute"] as JsonArray;
+            if (mute != null)
+            {
+                foreach (JsonNode m in mute)
+                {
+                    if (I(m["id"]) == rq.Int("target_player_id")) { mute.Remove(m); break; }
+                }
+            }
+            return Reply.Empty();
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the game server's present box API (part of the server stand-in): the list and receiving presents.
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class PresentRoutes
+    {
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("present/getPresentList", GetPresentList);
+            GameServer.Route("present/receive", Receive);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>filter 2 (PresentType.Receive) lists the received presents, any other the waiting ones.</summary>
+        private static JsonNode GetPresentList(Request rq)
+        {
+            return Reply.Data(Reply.Where(S.List("presents"), "is_received", rq.Int("filter") == 2 ? "1" : "0"));
+        }
+
+        /// <summary>Gives each present of present_id_array; a present unknown or already received is an error.</summary>
+        private static JsonNode Receive(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("present_id_array"))
+            {
+                JsonObject present = S.Get("presents", id);
+                if (I(present["is_received"]) != 0)
+                    throw new ApiError(ErrorCode.NotAllowed, "Present " + id + " was already received.");
+            }
+            foreach (int id in rq.IntList("present_id_array"))
+            {
+                JsonObject present = S.Get("presents", id);
+                JsonObject entry = new JsonObject();
+                if (I(present["equipment_id"]) != 0)
+                {
+                    S.AddEquipment(I(present["equipment_id"]), I(present["count"]));
+                    entry["equipment"] = new JsonObject
+                    {
+                        ["item_category"] = "equipment",
+                        ["item_effect_type"] = "",
+                        ["item_id"] = I(present["equipment_id"]),
+                        ["item_count"] = I(present["count"]),
+                    };
+                }
+                else
+                {
+                    JsonObject got = S.Add(I(present["item_id"]), I(present["count"]));
+                    entry["item"] = new JsonObject
+                    {
+                        ["item_category"] = got["item_category"].DeepClone(),
+                        ["item_effect_type"] = got["item_effect_type"].DeepClone(),
+                        ["item_id"] = I(got["item_id"]),
+                        ["item_count"] = I(got["item_count"]),
+                    };
+                }
+                present["is_received"] = 1;
+                present["received_time"] = Now();
+                S.Player["present_count"] = I(S.Player["present_count"]) - 1;
+                list.Add(entry);
+            }
+            return Reply.Data(list);
+        }
+    }
+}

@@ -1,0 +1,111 @@
+// Stand-in for the game server's ranking API (part of the server stand-in): the player and the seed's arena players ranked by arena rank, deck power, best unit power or one unit's power.
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class RankRoutes
+    {
+        private const int TopCount = 10;
+
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("ranking/getList", GetList, false);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>One ranked player: the value it is ranked by and its RankData.</summary>
+        private class Entry
+        {
+            public int Value;
+            public JsonObject Row;
+        }
+
+        private static JsonObject Row(int playerId, string name, int level, int playerType, int unitId, int power)
+        {
+            return new JsonObject
+            {
+                ["player_id"] = playerId,
+                ["name"] = name,
+                ["level"] = level,
+                ["player_type"] = playerType,
+                ["recommend_unit_id"] = unitId,
+                ["total_power"] = power,
+            };
+        }
+
+        /// <summary>
+        /// The value a player is ranked by for type (0 arena rank, 1 deck power, 2 best unit power,
+        /// 3 the power of unit targetId), or null when the player has no such value.
+        /// </summary>
+        private static int? Value(int type, int targetId, int rank, int deckPower, IEnumerable<JsonNode> units)
+        {
+            int best = 0;
+            int? unitPower = null;
+            foreach (JsonNode u in units)
+            {
+                best = System.Math.Max(best, I(u["total_power"]));
+                if (I(u["unit_id"]) == targetId) unitPower = I(u["total_power"]);
+            }
+            switch (type)
+            {
+                case 0: return rank;
+                case 1: return deckPower;
+                case 2: return best;
+                case 3: return unitPower;
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// Rank_GetList: top is the first TopCount, self the rows around the player. Arena ranks keep
+        /// their own numbers; the power rankings are numbered from the highest value.
+        /// </summary>
+        private static JsonNode GetList(Request rq)
+        {
+            int type = rq.Int("type");
+            int targetId = rq.Int("target_id");
+            List<Entry> entries = new List<Entry>();
+
+            int myDeckPower = 0;
+            foreach (JsonNode d in S.List("decks")) myDeckPower = System.Math.Max(myDeckPower, I(d["total_power"]));
+            List<JsonNode> myUnits = new List<JsonNode>(S.List("units"));
+            int? mine = Value(type, targetId, I(S.Rule("pvp")["rank"]), myDeckPower, myUnits);
+            if (mine != null)
+                entries.Add(new Entry { Value = mine.Value, Row = Row(I(S.Player["id"]), S.Player["name"].ToString(), I(S.Player["level"]), 0, I(S.Player["recommend_unit_id"]), myDeckPower) });
+
+            foreach (JsonNode n in PvpRoutes.Players)
+            {
+                JsonObject p = (JsonObject)n;
+                int power = I(PvpRoutes.DeckOf(p)["total_power"]);
+                int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"]);
+                if (v != null)
+                    entries.Add(new Entry { Value = v.Value, Row = Row(I(p["id"]), p["name"].ToString(), I(p["level"]), I(p["player_type"]), I(((JsonArray)p["units"])[0]["unit_id"]), power) });
+            }
+
+            if (type == 0) entries.Sort((a, b) => a.Value.CompareTo(b.Value));
+            else entries.Sort((a, b) => b.Value.CompareTo(a.Value));
+            int me = -1;
+            for (int i = 0; i < entries.Count; i++)
+            {
+                entries[i].Row["rank"] = type == 0 ? entries[i].Value : i + 1;
+                if (I(entries[i].Row["player_id"]) == I(S.Player["id"])) me = i;
+            }
+
+            JsonArray top = new JsonArray();
+            JsonArray self = new JsonArray();
+            for (int i = 0; i < entries.Count; i++)
+            {
+                if (i < TopCount) top.Add(entries[i].Row.DeepClone());
+                if (me >= 0 && i >= me - 2 && i <= me + 2) self.Add(entries[i].Row.DeepClone());
+            }
+            return Reply.Data(new JsonObject { ["self"] = self, ["top"] = top });
+        }
+    }
+}

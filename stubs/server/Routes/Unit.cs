@@ -1,0 +1,143 @@
+// Stand-in for the game server's unit API (part of the server stand-in): power up, equipment, fealty and proposals.
+using System.Text.Json.Nodes;
+using static GameServerStandIn.PlayerState;
+
+namespace GameServerStandIn
+{
+    internal static class UnitRoutes
+    {
+        [Routes]
+        private static void Register()
+        {
+            GameServer.Route("unit/powerUp", PowerUp);
+            GameServer.Route("unit/getPlayerUnitEquipList", GetPlayerUnitEquipList);
+            GameServer.Route("unit/setEquipment", rq => Reply.Data(SetEquipment(rq.Int("player_unit_id"), rq.Int("player_equipment_id"))));
+            GameServer.Route("unit/setEquipments", SetEquipments);
+            GameServer.Route("unit/detachEquipment", rq => Reply.Data(Detach(rq.Int("player_unit_id"), rq.Int("player_equipment_id"))));
+            GameServer.Route("unit/detachEquipments", DetachEquipments);
+            GameServer.Route("unit/fealtyUp", FealtyUp, false);
+            GameServer.Route("unit/acceptProposal", AcceptProposal);
+        }
+
+        private static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
+
+        /// <summary>Spends the costs of the unit's power level (seed power_up) and raises it by one.</summary>
+        private static JsonNode PowerUp(Request rq)
+        {
+            JsonObject unit = S.Get("units", rq.Int("player_unit_id"));
+            JsonArray costs = (JsonArray)S.Rule("power_up")[I(unit["power_level"]).ToString()];
+            if (costs == null)
+                throw new ApiError(ErrorCode.NotAllowed, "The unit's power level is at its limit.");
+            S.SpendAll(costs);
+
+            JsonNode before = unit.DeepClone();
+            unit["power_level"] = I(unit["power_level"]) + 1;
+            unit["modified"] = Now();
+            return Reply.Data(new JsonObject { ["before"] = before, ["after"] = unit.DeepClone() });
+        }
+
+        private static JsonNode GetPlayerUnitEquipList(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("playerUnitIdArray"))
+            {
+                foreach (JsonNode ue in S.List("unit_equipments"))
+                {
+                    if (I(ue["player_unit_id"]) == id) list.Add(ue.DeepClone());
+                }
+            }
+            return Reply.Data(new JsonObject { ["playerUnitEquipment"] = list });
+        }
+
+        private static JsonObject SetEquipment(int playerUnitId, int playerEquipmentId)
+        {
+            JsonObject unit = S.Get("units", playerUnitId);
+            JsonObject eq = S.Get("equipments", playerEquipmentId);
+            if (I(eq["equip_count"]) >= I(eq["item_count"]))
+                throw new ApiError(ErrorCode.NotEnoughItems, "Every piece of this equipment is in use.");
+            JsonObject ue = new JsonObject
+            {
+                ["id"] = S.NextId("unit_equipments"),
+                ["player_unit_id"] = playerUnitId,
+                ["player_equipment_id"] = playerEquipmentId,
+                ["proficiency"] = 0,
+                ["is_equip"] = 1,
+                ["is_master"] = 0,
+                ["created"] = Now(),
+                ["modified"] = Now(),
+            };
+            S.List("unit_equipments").Add(ue);
+            eq["equip_count"] = I(eq["equip_count"]) + 1;
+            return new JsonObject { ["playerUnitEquipment"] = ue.DeepClone(), ["playerEquipment"] = eq.DeepClone(), ["playerUnit"] = unit.DeepClone() };
+        }
+
+        private static JsonNode SetEquipments(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("player_equipment_ids"))
+                list.Add(SetEquipment(rq.Int("player_unit_id"), id));
+            return Reply.Data(list);
+        }
+
+        private static JsonObject Detach(int playerUnitId, int playerEquipmentId)
+        {
+            JsonArray all = S.List("unit_equipments");
+            foreach (JsonNode n in all)
+            {
+                if (I(n["player_unit_id"]) != playerUnitId || I(n["player_equipment_id"]) != playerEquipmentId) continue;
+                all.Remove(n);
+                JsonObject eq = S.Get("equipments", playerEquipmentId);
+                eq["equip_count"] = I(eq["equip_count"]) - 1;
+                n["is_equip"] = 0;
+                n["modified"] = Now();
+                return new JsonObject { ["playerUnitEquipment"] = n, ["playerEquipment"] = eq.DeepClone() };
+            }
+            throw new ApiError(ErrorCode.UnknownId, "The unit does not wear equipment " + playerEquipmentId + ".");
+        }
+
+        private static JsonNode DetachEquipments(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("player_equipment_ids"))
+                list.Add(Detach(rq.Int("player_unit_id"), id));
+            return Reply.Data(list);
+        }
+
+        /// <summary>One point of fealty for each unit named (FealtyUp: id, fealty).</summary>
+        private static JsonNode FealtyUp(Request rq)
+        {
+            JsonArray list = new JsonArray();
+            foreach (int id in rq.IntList("playerUnitIdArray"))
+            {
+                JsonObject unit = S.Get("units", id);
+                unit["fealty"] = I(unit["fealty"]) + 1;
+                unit["last_fealty_up_time"] = Now();
+                list.Add(new JsonObject { ["id"] = id, ["fealty"] = I(unit["fealty"]) });
+            }
+            return Reply.Data(list);
+        }
+
+        /// <summary>The unit proposes to raise the facility at position pos (its id) one level.</summary>
+        private static JsonNode AcceptProposal(Request rq)
+        {
+            JsonObject unit = S.Get("units", rq.Int("playerUnitId"));
+            JsonObject facility = S.Get("facilities", rq.Int("pos"));
+            facility["facility_level"] = I(facility["facility_level"]) + 1;
+            return Reply.Data(new JsonObject
+            {
+                ["id"] = I(unit["unit_id"]),
+                ["player_unit_id"] = I(unit["id"]),
+                ["proposal"] = new JsonObject
+                {
+                    ["facility_id"] = I(facility["facility_id"]),
+                    ["facility_level"] = I(facility["facility_level"]),
+                    ["production_volume"] = I(facility["production_volume"]),
+                },
+                ["type"] = "facility",
+            });
+        }
+    }
+}

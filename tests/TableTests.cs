@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using Xunit;
+
+/// <summary>
+/// The master tables: CSV text through the tables' own SetRow, and TableManager loading the shipped
+/// Resources/ tables.
+/// </summary>
+public class TableTests
+{
+    [Fact]
+    public void SetRowReadsQuotedCellsEmptyNumbersAndRepeatedIds()
+    {
+        var items = new master_itemList();
+        items.SetRow("7,\"Gem, blue\",token,game_coin,\"say \"\"hi\"\"\",,0,0,2\n"
+            + "8,Other,token,game_coin,x,5,0,0,1\n"
+            + "7,\"Gem, red\",token,game_coin,\"two\nlines\",3,0,0,4\n");
+
+        Assert.Equal(2, items.Data.Count);
+        master_itemRow gem = items.GetRow(7);
+        Assert.Equal("Gem, red", gem.name);
+        Assert.Equal("two\nlines", gem.description);
+        Assert.Equal(3, gem.effect_value);
+        Assert.Equal(0, items.GetRow(8).expiration_minutes);
+
+        items.SetRow("9,\"Plain\",token,game_coin,\"say \"\"hi\"\"\",,0,0,2");
+        Assert.Equal("say \"hi\"", items.GetRow(9).description);
+        Assert.Equal(0, items.GetRow(9).effect_value);
+    }
+
+    [Fact]
+    public void NonNumericCellStopsThatTablesLoad()
+    {
+        var exp = new master_player_expList();
+        Assert.Throws<FormatException>(() => exp.SetRow("1,0,50,10,0\n2,abc,55,11,0\n3,150,60,12,0\n"));
+        Assert.NotNull(exp.GetRow(1));
+        Assert.Null(exp.GetRow(2));
+        Assert.Null(exp.GetRow(3));
+    }
+
+    [Fact]
+    public void InitializeLoadsTheShippedTables()
+    {
+        TableManager tables = Singleton<TableManager>.Instance;
+        IEnumerator init = tables.Initialize();
+        while (init.MoveNext()) { }
+
+        Assert.Equal("Dark Matter", tables.itemList.GetRow(1).name);
+        Assert.Equal("Aria", tables.unitList.GetRow(1001).name_ja);
+        Assert.Equal(new[] { 5, 6 }, tables.waveDictionary[103].ConvertAll(w => w.id).ToArray());
+        Assert.Equal(10, tables.MaxPlayerLevel);
+        UnitGradeGrowthData growth = tables.GetUnitGradeGrowthRateData(1002, 3);
+        Assert.Equal(0.7f, growth.strengthGrowthRate);
+        Assert.Equal(0.02f, growth.strengthMinimumGrowthRate);
+    }
+}
