@@ -572,8 +572,9 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     // 튜토리얼 진행
     public IEnumerator coTutorialGetData()
     {
-        // Saves one tutorial step on the server; the server moves the player's tutorial_status on
-        // by one and the local phase follows.
+        // A scenario step: the server saves it when NEXT is a step of this call; at other phases
+        // (e.g. playername, after the opening battle) it only hands over the player, so my page has
+        // it. The local phase moves on when the server's tutorial_status did.
         string url = "tutorial/getData";
         if (!CheckInternetReachability(coTutorialGetData()))
             yield break;
@@ -598,7 +599,9 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             if (web.rp.code == GD.httpPacket.success)
             {
-                TutorialPhaseDone();
+                if (web.rp.body.player_data.tutorial_status != (int)MonoSingleton<TutorialDataProcess>.Instance.CUR_TutorialPhase)
+                    TutorialPhaseDone();
+                MonoSingleton<AccountManager>.Instance.SetMyPageDataOnly(web.rp.body.player_data);
             }
         }
         else

@@ -678,8 +678,14 @@ public class Quest_SweepResult { }
 
 // ---------------------------------------------------------------- tutorial
 
+/// <summary>
+/// The player after the step, its tutorial_status the phase the server has saved.
+/// </summary>
 [Serializable]
-public class Tutorial_GetData { }
+public class Tutorial_GetData
+{
+    public PlayerData player_data;
+}
 
 [Serializable]
 public class Tutorial_SetData { }

@@ -332,4 +332,5 @@ public class apiUnitSetEquipments {
 public class RDUnitDetachEquipments : ResponseDefault<UnitDetachEquipments> { }
 [Serializable]
 public class apiUnitDetachEquipments {
+	public RDUnitDetachEquipments result;
 }

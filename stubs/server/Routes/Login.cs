@@ -38,7 +38,7 @@ namespace GameServerStandIn
         private static JsonNode Login(Request rq)
         {
             JsonObject auth = (JsonObject)S.Root["player_auth"];
-            if (rq.Has("device_uniq_id"))
+            if (rq.Has("platform"))
             {
                 Manage["device_id"] = rq.Str("device_uniq_id");
             }

@@ -7,7 +7,13 @@ namespace GameServerStandIn
     internal static class MagicStoneFundRoutes
     {
         private const int AlchemyPrice = 50;
-        private const int AlchemyGold = 1000;
+        private const int AlchemyLower = 50;
+        private const int AlchemyUpper = 500;
+        private const int DarkMatterDraws = 10;
+        private const int DarkMatterStones = 10;
+        private const int DarkMatterLower = 10;
+        private const int DarkMatterUpper = 100;
+        private static readonly System.Random Dice = new System.Random();
         private const int LevelBonusPrice = 1000;
         private const int LevelBonusVip = 1;
         private const string Start = "2020-01-01 00:00:00";
@@ -56,20 +62,20 @@ namespace GameServerStandIn
                 ["is_shortage"] = S.Count(226) < AlchemyPrice,
                 ["rest_make_count"] = rest,
                 ["require_coin_count"] = AlchemyPrice,
-                ["lower_count"] = AlchemyGold,
-                ["upper_lower_count"] = AlchemyGold,
+                ["lower_count"] = AlchemyLower,
+                ["upper_lower_count"] = AlchemyUpper,
                 ["shortage_coin_count"] = (int)System.Math.Max(0, AlchemyPrice - S.Count(226)),
             });
         }
 
-        /// <summary>Platform coins into gold, a few times a day.</summary>
+        /// <summary>Platform coins (stones) into between AlchemyLower and AlchemyUpper stones, a few times a day.</summary>
         private static JsonNode AlchemyMake(Request rq)
         {
             if (I(Fund["alchemy_rest"]) <= 0)
                 throw new ApiError(ErrorCode.NotAllowed, "No alchemy left today.");
             S.Spend(226, AlchemyPrice);
             Fund["alchemy_rest"] = I(Fund["alchemy_rest"]) - 1;
-            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(2, AlchemyGold) });
+            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(226, Dice.Next(AlchemyLower, AlchemyUpper + 1)) });
         }
 
         private static JsonNode LevelBonusTop(Request rq)
@@ -99,24 +105,43 @@ namespace GameServerStandIn
         {
             return Reply.Data(new JsonObject
             {
-                ["enable_get_dark_matter_count"] = 1,
+                ["enable_get_dark_matter_count"] = DarkMatterDraws - I(Fund["dark_matter_got"]),
                 ["got_dark_matter_count"] = I(Fund["dark_matter_got"]),
                 ["started_at"] = Start,
                 ["finished_at"] = Finish,
-                ["open_reward_list"] = new JsonObject { ["pot_1"] = 1, ["pot_2"] = 2, ["pot_3"] = 3 },
+                ["open_reward_list"] = new JsonObject { ["pot_1"] = Pot(1), ["pot_2"] = Pot(2), ["pot_3"] = Pot(3) },
             });
         }
 
-        /// <summary>One pot a day: select_id dark matter.</summary>
+        /// <summary>True when flask n is opened already.</summary>
+        private static bool Pot(int n)
+        {
+            return (bool)Fund["pot_" + n];
+        }
+
+        /// <summary>
+        /// Flask select_id opened for one dark matter and DarkMatterStones stones: between
+        /// DarkMatterLower and DarkMatterUpper stones, DarkMatterDraws times in all; when the three
+        /// flasks are open they close again.
+        /// </summary>
         private static JsonNode OpenDarkMatterBonus(Request rq)
         {
-            if (I(Fund["dark_matter_got"]) >= 1)
-                throw new ApiError(ErrorCode.NotAllowed, "The dark matter bonus was taken today.");
+            if (I(Fund["dark_matter_got"]) >= DarkMatterDraws)
+                throw new ApiError(ErrorCode.NotAllowed, "No dark matter draw left.");
             int select = rq.Int("select_id");
             if (select < 1 || select > 3)
                 throw new ApiError(ErrorCode.UnknownId, "Unknown pot " + select + ".");
-            Fund["dark_matter_got"] = 1;
-            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(1, select) });
+            if (Pot(select))
+                throw new ApiError(ErrorCode.NotAllowed, "Flask " + select + " is open already.");
+            S.SpendAll(new JsonArray(new JsonArray(1, 1), new JsonArray(226, DarkMatterStones)));
+            Fund["dark_matter_got"] = I(Fund["dark_matter_got"]) + 1;
+            Fund["pot_" + select] = true;
+            if (Pot(1) && Pot(2) && Pot(3))
+            {
+                for (int n = 1; n <= 3; n++)
+                    Fund["pot_" + n] = false;
+            }
+            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(226, Dice.Next(DarkMatterLower, DarkMatterUpper + 1)) });
         }
     }
 }

@@ -268,7 +268,8 @@ namespace GameServerStandIn
             {
                 ["playerData"] = S.Player.DeepClone(),
                 ["ranking"] = MyData(),
-                ["nextUsePfCoin"] = RefreshPrice,
+                // coPvpAddColosseoPoint stores this as the price of the next opponent refresh.
+                ["nextUsePfCoin"] = NextUpdatePrice(),
                 ["maxPoint"] = I(Pvp["max_point"]),
                 ["maxRecoveryPoint"] = MaxCount,
             });

@@ -26,7 +26,8 @@ namespace GameServerStandIn
         {
             GameServer.Route("quest/getQuestList", rq => Reply.Data(QuestList(rq.Str("type"))));
             GameServer.Route("quest/questStart", QuestStart);
-            GameServer.Route("quest/questResult", QuestResult);
+            // BattleManager reads the reply through RequestAsync without encryptData: a plain reply.
+            GameServer.Route("quest/questResult", QuestResult, false);
             GameServer.Route("quest/getSweepList", Sweep);
             GameServer.Route("quest/recoveryLimitCount", RecoveryLimitCount);
         }

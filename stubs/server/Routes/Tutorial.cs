@@ -10,13 +10,19 @@ namespace GameServerStandIn
         private const int PlayerName = 7;
         private const int QuestFirstVictory = 13;
         private const int GachaExecute = 15;
+        private const int QuestSecondArrange = 17;
         private const int QuestSecondVictory = 18;
         private const int TutorialEnd = 23;
+
+        /// <summary>The phases saved by tutorial/setData (TutorialDataProcess.NextPhase and the
+        /// tutorial battles); quest_second_arrange is the client's own and saved by none. Every
+        /// other phase is a scenario step of tutorial/getData.</summary>
+        private static readonly int[] SetDataPhases = { PlayerName, 9, 11, QuestFirstVictory, GachaExecute, QuestSecondVictory, TutorialEnd };
 
         [Routes]
         private static void Register()
         {
-            GameServer.Route("tutorial/getData", rq => { Advance(); return Reply.Empty(); });
+            GameServer.Route("tutorial/getData", GetData);
             GameServer.Route("tutorial/getGachaData", rq => Reply.Data(Reply.Where(S.List("gachas"), null, null)));
             GameServer.Route("tutorial/setData", SetData);
         }
@@ -26,18 +32,45 @@ namespace GameServerStandIn
             get { return GameServer.State; }
         }
 
-        /// <summary>
-        /// Moves tutorial_status on one phase and returns the phase reached; after the last phase the
-        /// player's tutorial_status is 0 (finished). A finished tutorial has no step left.
-        /// </summary>
-        private static int Advance()
+        private static int Status
         {
-            int status = I(S.Player["tutorial_status"]);
-            if (status == 0)
-                throw new ApiError(ErrorCode.NotAllowed, "The tutorial is over.");
-            int phase = status + 1;
+            get
+            {
+                int status = I(S.Player["tutorial_status"]);
+                if (status == 0)
+                    throw new ApiError(ErrorCode.NotAllowed, "The tutorial is over.");
+                return status;
+            }
+        }
+
+        /// <summary>Saves phase as the player's tutorial_status; the last phase saves 0 (finished).</summary>
+        private static int Save(int phase)
+        {
             S.Player["tutorial_status"] = phase >= TutorialEnd ? 0 : phase;
             return phase;
+        }
+
+        /// <summary>
+        /// Saves the next phase when it is a scenario step; at a phase that setData saves it changes
+        /// nothing. The body holds the player.
+        /// </summary>
+        private static JsonNode GetData(Request rq)
+        {
+            int next = Status + 1;
+            if (System.Array.IndexOf(SetDataPhases, next) < 0 && next != QuestSecondArrange)
+                Save(next);
+            return new JsonObject { ["player_data"] = S.Player.DeepClone() };
+        }
+
+        /// <summary>Saves the first setData phase after the saved one (skipping the client's own).</summary>
+        private static int Advance()
+        {
+            int status = Status;
+            foreach (int phase in SetDataPhases)
+            {
+                if (phase > status) return Save(phase);
+            }
+            throw new ApiError(ErrorCode.NotAllowed, "The tutorial is over.");
         }
 
         /// <summary>

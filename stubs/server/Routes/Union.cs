@@ -159,21 +159,12 @@ namespace GameServerStandIn
             return Reply.Data(union.DeepClone());
         }
 
-        /// <summary>officer: the player and the other officers of the player's union; servant: the
-        /// player's servants in order, each with its player.</summary>
+        /// <summary>officer: the family's head, the player asked for (with its union_id); servant:
+        /// its servants in order, each with its player.</summary>
         private static JsonNode MyFamilyList(Request rq)
         {
             JsonObject player = AnyPlayer(rq.Int("player_id"));
-            int unionId = I(player["union_id"]);
             JsonArray officers = new JsonArray { Officer(player) };
-            if (unionId > 0)
-            {
-                foreach (JsonNode p in S.List("pvp_players"))
-                {
-                    if (p != player && I(p["union_id"]) == unionId) officers.Add(Officer((JsonObject)p));
-                }
-                if (player != S.Player && I(S.Player["union_id"]) == unionId) officers.Add(Officer(S.Player));
-            }
             JsonArray servants = new JsonArray();
             foreach (JsonNode s in S.List("union_servants"))
             {

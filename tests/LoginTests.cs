@@ -1,0 +1,193 @@
+extern alias server;
+
+using System.Text.Json.Nodes;
+using Xunit;
+using GameServer = server::GameServerStandIn.GameServer;
+using Phase = TutorialDataProcess.Phase;
+
+/// <summary>
+/// Title to my page: terms, server list, login, server select, batch download, the continue code,
+/// the SNS link, maintenance, home and badges, and the tutorial gate, through the APIRequest
+/// coroutines and the data processes against the server stand-in.
+/// </summary>
+[Collection("game")]
+public class LoginTests
+{
+    private readonly GameFixture game;
+
+    public LoginTests(GameFixture fixture)
+    {
+        game = fixture;
+        game.ResetServer();
+        MonoSingleton<AccountManager>.Instance.LoginData = new PlayerManage();
+        MonoSingleton<GameSettingManager>.Instance.serverList.Clear();
+        MonoSingletonDontDestroyed<GetDeviceID>.Instance.Init();
+    }
+
+    private static APIRequest Api
+    {
+        get { return MonoSingleton<APIRequest>.Instance; }
+    }
+
+    /// <summary>Server list, first login, login again with the saved local id, server select.</summary>
+    private void LogIn(int serverId)
+    {
+        game.Run(Api.coServerIndex());
+        game.Run(Api.coLogin(0));
+        game.Run(Api.coLogin(MonoSingleton<AccountManager>.Instance.UserID));
+        game.Run(Api.coServerSelect(serverId));
+    }
+
+    [Fact]
+    public void LoginWithLocalIdAndServerSelectFillAccountAndMyPage()
+    {
+        LogIn(2);
+
+        AccountManager account = MonoSingleton<AccountManager>.Instance;
+        Assert.Equal(new[] { 1, 2 }, MonoSingleton<GameSettingManager>.Instance.serverList.Keys);
+        Assert.False(game.Logged("code:2004"));
+        Assert.Equal(2, account.LoginData.login_count);
+        Assert.Equal(2, account.ServerIndex);
+        Assert.Equal("Player", account.MyPageData.name);
+        account.RefreshLocalId();
+        Assert.Equal(1, account.UserID);
+    }
+
+    [Fact]
+    public void LoginWithAnotherDevicesIdIsRefused()
+    {
+        game.Run(Api.coLogin(0));
+        GameServer.State.Root["player_auth"]["hash"] = "other";
+
+        game.Run(Api.coLogin(1));
+
+        Assert.True(game.Logged("code:2004"));
+        Assert.Equal(1, MonoSingleton<AccountManager>.Instance.LoginData.login_count);
+    }
+
+    [Fact]
+    public void MaintenanceStopsLoginAtTheServerList()
+    {
+        GameServer.Maintenance = new JsonObject { ["message"] = "Maintenance", ["startDate"] = "", ["endDate"] = "" };
+
+        game.Run(Api.coServerIndex());
+
+        Assert.True(MonoSingleton<GlobalGameDataProcess>.Instance.IsMaintenance);
+        Assert.Empty(MonoSingleton<GameSettingManager>.Instance.serverList);
+    }
+
+    [Fact]
+    public void TermsPageComesAsHtml()
+    {
+        string html = null;
+
+        game.Run(Api.coPrivacyPolicyView(x => html = x));
+
+        Assert.StartsWith("<html>", html);
+    }
+
+    [Fact]
+    public void BatchDownloadMarksTheAccount()
+    {
+        LogIn(1);
+
+        game.Run(Api.coBootAllDownload());
+        game.Run(Api.coServerSelect(1));
+
+        Assert.Equal(1, MonoSingleton<AccountManager>.Instance.LoginData.is_all_download);
+    }
+
+    [Fact]
+    public void ContinueCodeIsIssuedConfirmedAndConnected()
+    {
+        string code = null;
+        BasicInfo wrong = new BasicInfo();
+        BasicInfo found = null;
+
+        game.Run(Api.coDataCode(x => code = x));
+        game.Run(Api.coDataConfirm("NOCODE", x => wrong = x));
+        game.Run(Api.coDataConfirm(code, x => found = x));
+        game.Run(Api.coDataConnect(code, found.id));
+
+        Assert.Null(wrong);
+        Assert.Equal("Player", found.name);
+        Assert.False(game.Logged("code:2001"));
+        MonoSingleton<AccountManager>.Instance.RefreshLocalId();
+        Assert.Equal(1, MonoSingleton<AccountManager>.Instance.UserID);
+    }
+
+    [Fact]
+    public void SnsLinkAcceptsTwitterAndFacebookOnly()
+    {
+        game.Run(Api.coDataLoginSNS(2));
+        Assert.False(game.Logged("code:2004"));
+
+        game.Run(Api.coDataLoginSNS(3));
+        Assert.True(game.Logged("code:2004"));
+    }
+
+    [Fact]
+    public void HomeIndexRefreshesMyPageAndBadges()
+    {
+        LogIn(1);
+        GameServer.State.Player["level"] = 9;
+        Home_Badge.Data badges = null;
+
+        game.Run(Api.coHomeIndex(true));
+        Assert.Equal("home/badge", GameServer.LastRequest.Action);
+        game.Run(Api.coHomeBadge(x => badges = x));
+
+        Assert.Equal(9, MonoSingleton<AccountManager>.Instance.MyPageData.level);
+        Assert.Equal(5, MonoSingleton<MyPageDataProcess>.Instance.Facilities.Count);
+        Assert.True(badges.presentBadge);
+        Assert.False(badges.colosseoBadge);
+    }
+
+    [Fact]
+    public void TutorialGateFollowsTheServersTutorialStatus()
+    {
+        TutorialDataProcess tutorial = MonoSingleton<TutorialDataProcess>.Instance;
+
+        // Finished tutorial: both phases complete, and a tutorial step is refused.
+        LogIn(1);
+        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+        game.Run(Api.coTutorialGetData());
+        Assert.True(game.Logged("code:2004"));
+        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+
+        // Mid tutorial: the phase after the saved one is next, with 30/30 AP.
+        GameServer.State.Player["tutorial_status"] = (int)Phase.download_phase;
+        game.Run(Api.coServerSelect(1));
+        Assert.Equal(Phase.download_phase, tutorial.CUR_TutorialPhase);
+        Assert.Equal(Phase.playername, tutorial.NEXT_TutorialPhase);
+        Assert.Equal(30, MonoSingleton<AccountManager>.Instance.MyPageData.action_point_max);
+
+        // After the opening battle getData only fetches: the name step is setData's.
+        game.Run(Api.coTutorialGetData());
+        Assert.Equal(Phase.playername, tutorial.NEXT_TutorialPhase);
+
+        // The name step saves the name and moves both sides on.
+        game.Run(Api.coTutorialSetData("Hero"));
+        Assert.Equal(Phase.inspection_scenario, tutorial.NEXT_TutorialPhase);
+        Assert.Equal("Hero", MonoSingleton<AccountManager>.Instance.MyPageData.name);
+        game.Run(Api.coServerSelect(1));
+        Assert.Equal(Phase.inspection_scenario, tutorial.NEXT_TutorialPhase);
+
+        // The gacha menu is read without a step; getData takes the scenario step.
+        GameServer.State.Player["tutorial_status"] = (int)Phase.quest_first_victory;
+        game.Run(Api.coServerSelect(1));
+        game.Run(Api.coTutorialGetData_GachaScenario());
+        Assert.Equal(2, tutorial.GachaDataList.Count);
+        Assert.Equal(Phase.gacha_scenario, tutorial.NEXT_TutorialPhase);
+        game.Run(Api.coTutorialGetData());
+        Assert.Equal(Phase.gacha_execute, tutorial.NEXT_TutorialPhase);
+
+        // The last step ends the tutorial on both sides.
+        GameServer.State.Player["tutorial_status"] = (int)Phase.notice;
+        game.Run(Api.coServerSelect(1));
+        game.Run(Api.coTutorialSetData(string.Empty));
+        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+        game.Run(Api.coServerSelect(1));
+        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+    }
+}
