@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class TsSound : MonoBehaviour
 {
 	/// <summary>
-	/// Clips loaded by path, kept for the next play. A path that loaded nothing is kept as null.
+	/// Clips loaded by path, kept for the next play.
 	/// </summary>
 	public static Dictionary<string, AudioClip>	ClipList	= new Dictionary<string, AudioClip>();
 
@@ -47,15 +47,17 @@ public class TsSound : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads the clip from Resources by path (once; later calls take it from ClipList).
+	/// Loads the clip from the sound bundles by path (GlobalUtils.GetBundleSoundPath's paths, which
+	/// the screens load ahead); once loaded, later calls take it from ClipList.
 	/// </summary>
 	public void Set(SoundManager.SoundType type, string path, bool loop, float vol)
 	{
 		AudioClip clip;
 		if (ClipList.TryGetValue(path, out clip) == false)
 		{
-			clip = Resources.Load(path) as AudioClip;
-			ClipList[path] = clip;
+			clip = ResourceManager.Instance.LoadAsset<AudioClip>(path);
+			if (clip != null)
+				ClipList[path] = clip;
 		}
 
 		Set(type, clip, loop, vol);

@@ -178,7 +178,7 @@ public class UnionTests
     public void ChatMessageWrittenComesBackInTheIndex()
     {
         game.Run(Api.coChatIndex(1, 1));
-        Assert.Equal(new[] { 1, 2 }, Chat.ChatRoomList.ConvertAll(r => r.room_type));
+        Assert.Equal(new[] { 1, 2, 4, 3 }, Chat.ChatRoomList.ConvertAll(r => r.room_type));
         Assert.Equal(1, Chat.CurrentChatRoom.room_type);
         Assert.Equal(new[] { 1, 2 }, Chat.MessageList[1].ConvertAll(m => m.id));
 

@@ -18,14 +18,18 @@ namespace GameServerStandIn
             get { return GameServer.State; }
         }
 
-        /// <summary>The facilities of facility_ids (their player facility ids), all when none are named.</summary>
+        /// <summary>The facilities of facility_ids (master facility ids, as InspectionControll and UICont_AlchemyDaily send them), all when none are named.</summary>
         private static JsonArray Named(Request rq)
         {
             if (rq.IntList("facility_ids").Count == 0)
                 return Reply.Where(S.List("facilities"), null, null);
             JsonArray list = new JsonArray();
             foreach (int id in rq.IntList("facility_ids"))
-                list.Add(S.Get("facilities", id).DeepClone());
+            {
+                JsonObject facility = S.Find("facilities", "facility_id", id);
+                if (facility == null) throw new ApiError(ErrorCode.UnknownId, "No facility " + id + ".");
+                list.Add(facility.DeepClone());
+            }
             return list;
         }
 
@@ -39,6 +43,7 @@ namespace GameServerStandIn
                 JsonNode product = S.Rule("facility_products")[I(facility["facility_id"]).ToString()];
                 if (product == null) continue;
                 JsonObject added = S.Add(I(product), I(facility["production_volume"]));
+                facility["production_volume"] = 0;
                 facility["last_visit_time"] = Now();
                 got.Add(new JsonObject
                 {

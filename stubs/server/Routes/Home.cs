@@ -14,7 +14,7 @@ namespace GameServerStandIn
             {
                 ["player_manage_data"] = S.Root["player_manage"].DeepClone(),
                 ["player_data"] = S.Player.DeepClone(),
-                ["proposals"] = new JsonArray(),
+                ["proposals"] = S.List("proposals").DeepClone(),
                 ["player_facilities"] = Reply.Where(S.List("facilities"), null, null),
                 ["inspection_units"] = new JsonArray(),
             });

@@ -13,6 +13,8 @@ namespace GameServerStandIn
         private const int DarkMatterStones = 10;
         private const int DarkMatterLower = 10;
         private const int DarkMatterUpper = 100;
+        private const int MiningCampPrice = 980;
+        private static readonly int[] MiningCamps = { 4, 5 };
         private static readonly System.Random Dice = new System.Random();
         private const int LevelBonusPrice = 1000;
         private const int LevelBonusVip = 1;
@@ -41,15 +43,18 @@ namespace GameServerStandIn
             get { return S.Rule("magic_stone_fund"); }
         }
 
+        /// <summary>The two mining camps (facilities 4 and 5) the player has and the price to release each.</summary>
         private static JsonNode MiningCampTop(Request rq)
         {
-            return Reply.Data(new JsonObject
+            JsonArray facility = new JsonArray();
+            JsonArray info = new JsonArray();
+            foreach (int id in MiningCamps)
             {
-                ["facility_id"] = 5,
-                ["remaining"] = 0,
-                ["facility"] = Reply.Where(S.List("facilities"), "facility_id", "5"),
-                ["info"] = new JsonArray(),
-            });
+                foreach (JsonNode f in Reply.Where(S.List("facilities"), "facility_id", id.ToString()))
+                    facility.Add(f);
+                info.Add(new JsonObject { ["facility_id"] = id, ["remaining"] = MiningCampPrice });
+            }
+            return Reply.Data(new JsonObject { ["facility"] = facility, ["info"] = info });
         }
 
         private static JsonNode AlchemyTop(Request rq)

@@ -106,7 +106,10 @@ namespace GameServerStandIn
             return Reply.Data(list);
         }
 
-        /// <summary>One point of fealty for each unit named (FealtyUp: id, fealty).</summary>
+        /// <summary>
+        /// One point of fealty for each unit named (FealtyUp: id, fealty). A unit that reaches the
+        /// threshold of its next unit proposal (seed unit_proposals) makes that proposal.
+        /// </summary>
         private static JsonNode FealtyUp(Request rq)
         {
             JsonArray list = new JsonArray();
@@ -115,29 +118,79 @@ namespace GameServerStandIn
                 JsonObject unit = S.Get("units", id);
                 unit["fealty"] = I(unit["fealty"]) + 1;
                 unit["last_fealty_up_time"] = Now();
+                Propose(unit);
                 list.Add(new JsonObject { ["id"] = id, ["fealty"] = I(unit["fealty"]) });
             }
             return Reply.Data(list);
         }
 
-        /// <summary>The unit proposes to raise the facility at position pos (its id) one level.</summary>
+        /// <summary>
+        /// The lowest proposal of the unit's master unit above its proposed_threshold that its fealty
+        /// reaches, unless it has one waiting.
+        /// </summary>
+        private static void Propose(JsonObject unit)
+        {
+            if (S.Find("proposals", "player_unit_id", I(unit["id"])) != null) return;
+            string next = null;
+            foreach (var row in S.Rule("unit_proposals"))
+            {
+                int threshold = I(row.Value["fealty_point_threshold"]);
+                if (I(row.Value["unit_id"]) == I(unit["unit_id"]) && threshold > I(unit["proposed_threshold"])
+                    && threshold <= I(unit["fealty"])
+                    && (next == null || threshold < I(S.Rule("unit_proposals")[next]["fealty_point_threshold"])))
+                    next = row.Key;
+            }
+            if (next == null) return;
+            unit["proposed_threshold"] = I(S.Rule("unit_proposals")[next]["fealty_point_threshold"]);
+            S.List("proposals").Add(new JsonObject { ["player_unit_id"] = I(unit["id"]), ["master_unit_proposal_id"] = int.Parse(next) });
+        }
+
+        /// <summary>
+        /// The unit's waiting proposal carried out: a facility proposal raises its facility by
+        /// facility_add_level, building it at position pos when the player has none.
+        /// </summary>
         private static JsonNode AcceptProposal(Request rq)
         {
             JsonObject unit = S.Get("units", rq.Int("playerUnitId"));
-            JsonObject facility = S.Get("facilities", rq.Int("pos"));
-            facility["facility_level"] = I(facility["facility_level"]) + 1;
-            return Reply.Data(new JsonObject
+            JsonObject proposal = S.Find("proposals", "player_unit_id", I(unit["id"]));
+            if (proposal == null)
+                throw new ApiError(ErrorCode.NotAllowed, "The unit has no proposal.");
+            JsonNode row = S.Rule("unit_proposals")[I(proposal["master_unit_proposal_id"]).ToString()];
+            S.List("proposals").Remove(proposal);
+            JsonObject reply = new JsonObject
             {
-                ["id"] = I(unit["unit_id"]),
+                ["id"] = I(proposal["master_unit_proposal_id"]),
                 ["player_unit_id"] = I(unit["id"]),
-                ["proposal"] = new JsonObject
+                ["type"] = row["type"].ToString(),
+            };
+            if (row["type"].ToString() == "facility")
+            {
+                JsonObject facility = S.Find("facilities", "facility_id", I(row["facility_id"]));
+                if (facility == null)
+                {
+                    facility = new JsonObject
+                    {
+                        ["id"] = S.NextId("facilities"),
+                        ["facility_id"] = I(row["facility_id"]),
+                        ["facility_level"] = 0,
+                        ["hex_id"] = rq.Int("pos"),
+                        ["production_volume"] = 0,
+                        ["last_visit_time"] = Now(),
+                        ["valid_term"] = "",
+                        ["create"] = false,
+                        ["update"] = false,
+                    };
+                    S.List("facilities").Add(facility);
+                }
+                facility["facility_level"] = I(facility["facility_level"]) + I(row["facility_add_level"]);
+                reply["proposal"] = new JsonObject
                 {
                     ["facility_id"] = I(facility["facility_id"]),
                     ["facility_level"] = I(facility["facility_level"]),
                     ["production_volume"] = I(facility["production_volume"]),
-                },
-                ["type"] = "facility",
-            });
+                };
+            }
+            return Reply.Data(reply);
         }
     }
 }
