@@ -1,15 +1,9 @@
-// Stand-in for Unity's UnityEngine.Random: static random numbers from one System.Random (seeded from the clock, or by InitState).
+// Stand-in for Unity's UnityEngine.Random: static random numbers from one System.Random (seeded from the clock).
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random generator = new System.Random();
-
-		/// <summary>Restarts the sequence; the same seed gives the same numbers.</summary>
-		public static void InitState(int seed)
-		{
-			generator = new System.Random(seed);
-		}
 
 		/// <summary>A float in [0, 1], both ends included.</summary>
 		public static float value

@@ -50,8 +50,8 @@ namespace GameServerStandIn
             JsonArray info = new JsonArray();
             foreach (int id in MiningCamps)
             {
-                foreach (JsonNode f in Reply.Where(S.List("facilities"), "facility_id", id.ToString()))
-                    facility.Add(f);
+                JsonObject camp = S.Find("facilities", "facility_id", id);
+                if (camp != null) facility.Add(camp.DeepClone());
                 info.Add(new JsonObject { ["facility_id"] = id, ["remaining"] = MiningCampPrice });
             }
             return Reply.Data(new JsonObject { ["facility"] = facility, ["info"] = info });
