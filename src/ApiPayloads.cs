@@ -140,10 +140,7 @@ public class Debug_GetFolderName
 }
 
 [Serializable]
-public class Debug_ItemGrant
-{
-    public DebugItemGrant data;
-}
+public class Debug_ItemGrant { }
 
 [Serializable]
 public class Debug_UnitFealtyUp { }
@@ -202,10 +199,7 @@ public class Unit_GetPlayerDeck
 }
 
 [Serializable]
-public class Unit_GetPlayerDeckObjects
-{
-    public List<PlayerDeck> data;
-}
+public class Unit_GetPlayerDeckObjects { }
 
 [Serializable]
 public class Unit_GetPlayerUnitEquipList
@@ -779,7 +773,4 @@ public class Union_ServantRequestList
 }
 
 [Serializable]
-public class User_GetPlayerList
-{
-    public List<PlayerData> data;
-}
+public class User_GetPlayerList { }

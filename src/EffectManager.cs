@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Pool of battle and dialog effects. Hands out clones through InstanceManager and gives each one
-/// an EffectManagerManaged, which hands it back once it has played.
+/// an EffectManagerManaged, which hands it back when its AutoDestroyTime runs out.
 /// </summary>
 public class EffectManager : MonoSingletonDontDestroyed<EffectManager>
 {

@@ -1,21 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on every effect that EffectManager hands out and returns it to the pool: after
-/// AutoDestroyTime when that is set, otherwise after its play time unless IsLoop keeps it.
+/// Sits on every effect that EffectManager hands out and returns it to the pool once
+/// AutoDestroyTime, when set, has run out; otherwise the effect stays until it is returned.
 /// </summary>
 public class EffectManagerManaged : MonoBehaviour
 {
-	/// <summary>Play time of the effect (set on the prefab); 0 keeps it until it is returned.</summary>
-	public float Duration = 0f;
-
-	/// <summary>Keeps the effect until it is returned or given an AutoDestroyTime.</summary>
+	/// <summary>Set by the callers whose effect plays until they return it.</summary>
 	public bool IsLoop;
 
-	/// <summary>When above 0, seconds left until the effect is returned, looping or not.</summary>
+	/// <summary>When above 0, seconds left until the effect is returned.</summary>
 	public float AutoDestroyTime;
-
-	float playTime;
 
 	/// <summary>
 	/// Called each time the pool hands the effect out.
@@ -24,7 +19,6 @@ public class EffectManagerManaged : MonoBehaviour
 	{
 		IsLoop = false;
 		AutoDestroyTime = 0f;
-		playTime = 0f;
 	}
 
 	void Update()
@@ -34,14 +28,6 @@ public class EffectManagerManaged : MonoBehaviour
 			AutoDestroyTime -= Time.deltaTime;
 			if (AutoDestroyTime <= 0f)
 				EffectManager.Instance.Return(gameObject);
-			return;
 		}
-
-		if (IsLoop || Duration <= 0f)
-			return;
-
-		playTime += Time.deltaTime;
-		if (playTime >= Duration)
-			EffectManager.Instance.Return(gameObject);
 	}
 }

@@ -80,20 +80,17 @@ public partial class GD : MonoSingletonDontDestroyed<GD>
 	}
 
 	/// <summary>
-	/// Splits a power level icon_color such as "blue2" (or "blue_2") into its colour name and level.
+	/// Splits a power level icon_color such as "blue2" into its colour name and level.
 	/// A colour without a number has level 0, which means no level badge.
 	/// </summary>
 	public static void GetPowerColor_Level(string iconColor, ref string color, ref int level)
 	{
-		if (string.IsNullOrEmpty(iconColor))
-			return;
-
 		int pos = iconColor.Length;
 		while (pos > 0 && char.IsDigit(iconColor[pos - 1]))
 			pos--;
 
 		level = pos < iconColor.Length ? int.Parse(iconColor.Substring(pos)) : 0;
-		color = iconColor.Substring(0, pos).TrimEnd('_', '-', '+', ' ');
+		color = iconColor.Substring(0, pos);
 	}
 
 	/// <summary>

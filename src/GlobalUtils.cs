@@ -63,9 +63,7 @@ public class GlobalUtils
 	public static void SetParent(Transform child, Transform parent)
 	{
 		child.SetParent(parent, false);
-		child.localPosition = Vector3.zero;
-		child.localRotation = Quaternion.identity;
-		child.localScale = Vector3.one;
+		InitGameObject(child.gameObject);
 	}
 
 	/// <summary>Like SetParent, and the child takes the parent's layer, so the UI camera draws it.</summary>

@@ -14,11 +14,11 @@ public class MyPageScreen : ScreenBase
 	public SideInspectionUI sideInspectionUI;
 	public UIMypageUnit mypageUnit;
 
-	/// <summary>Build effects: 0 normal build, 1 tutorial build (start and end of each).</summary>
-	public string[] buildStartEffectPath = { "Effect/Public_Facility/ef_facility_build_start.prefab", "Effect/Public_Facility/ef_facility_build_start.prefab" };
-	public string[] buildEndEffectPath = { "Effect/Public_Facility/ef_facility_build_end.prefab", "Effect/Public_Facility/ef_facility_build_end.prefab" };
+	const string buildStartEffectPath = "Effect/Public_Facility/ef_facility_build_start.prefab";
+	const string buildEndEffectPath = "Effect/Public_Facility/ef_facility_build_end.prefab";
 
 	FacilityProcess facilityProcess;
+	/// <summary>Build effects by type: 0 normal build, 1 tutorial build.</summary>
 	GameObject[] buildEffects = new GameObject[2];
 
 	public override IEnumerator OnLoading()
@@ -38,7 +38,7 @@ public class MyPageScreen : ScreenBase
 
 		InspectionControll.Instance.Initialize(OnInspection);
 
-		yield return MonoSingleton<WorldCharManager>.Instance.coArrange(Vector3.zero);
+		yield return MonoSingleton<WorldCharManager>.Instance.coArrange();
 		if (mypageUnit != null)
 			mypageUnit.Set();
 
@@ -87,7 +87,7 @@ public class MyPageScreen : ScreenBase
 
 	IEnumerator coArrangeWorldActors()
 	{
-		yield return MonoSingleton<WorldCharManager>.Instance.coArrange(Vector3.zero);
+		yield return MonoSingleton<WorldCharManager>.Instance.coArrange();
 		if (mypageUnit != null)
 			mypageUnit.Set();
 	}
@@ -238,12 +238,12 @@ public class MyPageScreen : ScreenBase
 
 	public void PlayEffect_FacilityBuild_Start(int type, GameObject target)
 	{
-		PlayBuildEffect(type, buildStartEffectPath[type], target);
+		PlayBuildEffect(type, buildStartEffectPath, target);
 	}
 
 	public void PlayEffect_FacilityBuild_End(int type, GameObject target)
 	{
-		PlayBuildEffect(type, buildEndEffectPath[type], target);
+		PlayBuildEffect(type, buildEndEffectPath, target);
 	}
 
 	void PlayBuildEffect(int type, string path, GameObject target)

@@ -16,8 +16,6 @@ public class TsSound : MonoBehaviour
 	private AudioSource	m_source;
 
 	private bool	m_bAutoDestroy	= false;
-	private bool	m_bSegmentLoop	= false;
-	private float	m_fSegmentStart	= 0f;
 
 	private bool	m_bPlaying		= false;
 	private bool	m_bPaused		= false;
@@ -42,7 +40,6 @@ public class TsSound : MonoBehaviour
 
 	public float volume
 	{
-		get { return source.volume; }
 		set { source.volume = value; }
 	}
 
@@ -78,12 +75,10 @@ public class TsSound : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A looping sound goes back to 'start' seconds instead of the beginning when it reaches the end.
+	/// Every caller turns the segment loop off: a looping sound loops whole.
 	/// </summary>
 	public void UseSegmentLoop(bool use, float start)
 	{
-		m_bSegmentLoop	= use;
-		m_fSegmentStart	= start;
 	}
 
 	public void Play(float delay)
@@ -170,7 +165,7 @@ public class TsSound : MonoBehaviour
 
 		if (source.loop && length > 0f)
 		{
-			m_fPlayTime = m_bSegmentLoop ? m_fSegmentStart : 0f;
+			m_fPlayTime = 0f;
 			return;
 		}
 

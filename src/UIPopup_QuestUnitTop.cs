@@ -54,9 +54,6 @@ public class UIPopup_QuestUnitTop : UIPopup
 
 	void SelectUnit(List<QuestBase> questList)
 	{
-		if (questList == null || questList.Count == 0)
-			return;
-
 		MonoSingletonDontDestroyed<GD>.Instance.SetQuestMenuString(1, questList[0].Base.unit_id, 0);
 
 		UIPopup_QuestUnitList popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_QuestUnitList>(PopupType.QuestUnitList);

@@ -9,16 +9,15 @@ using System.Collections.Generic;
 public class WorldCharManager : MonoSingleton<WorldCharManager>
 {
 	/// <summary>
-	/// Random walking targets on the ground around a centre.
+	/// Random walking targets on the ground around the map's origin.
 	/// </summary>
 	public class RandomPoint
 	{
-		public Vector3 Center = Vector3.zero;
-		public float Radius = 20f;
+		const float Radius = 20f;
 
 		public Vector3 GetPoint()
 		{
-			return Center + new Vector3(Random.Range(-Radius, Radius), 0f, Random.Range(-Radius, Radius));
+			return new Vector3(Random.Range(-Radius, Radius), 0f, Random.Range(-Radius, Radius));
 		}
 	}
 
@@ -35,13 +34,11 @@ public class WorldCharManager : MonoSingleton<WorldCharManager>
 	}
 
 	/// <summary>
-	/// Replaces the actors with those of the current proposal and inspection units, placed
-	/// around center.
+	/// Replaces the actors with those of the current proposal and inspection units.
 	/// </summary>
-	public IEnumerator coArrange(Vector3 center)
+	public IEnumerator coArrange()
 	{
 		Release();
-		NavMeshRandom.Center = center;
 
 		List<WorldCharData> charList = new List<WorldCharData>();
 		MyPageDataProcess myPage = MonoSingleton<MyPageDataProcess>.Instance;

@@ -36,7 +36,7 @@ public class BootTests : IDisposable
     [InlineData("1.0.1", 0)]
     [InlineData("1.0.0", 2)]
     [InlineData("1.0.2", 1)]
-    [InlineData("2.0", 1)]
+    [InlineData("not a version", -1)]
     public void BootVersionComparesWithTheServersVersion(string accepted, int expected)
     {
         GameServer.Version = accepted;
@@ -46,59 +46,26 @@ public class BootTests : IDisposable
         game.Run(MonoSingleton<APIRequest>.Instance.coBootVersion((r, e) => { ret = r; err = e; }));
 
         Assert.Equal(expected, ret);
-        Assert.Equal(expected == 1, err.Contains(accepted));
-    }
-
-    [Fact]
-    public void UnreadableServerVersionIsRefused()
-    {
-        GameServer.Version = "not a version";
-        int ret = -100;
-
-        game.Run(MonoSingleton<APIRequest>.Instance.coBootVersion((r, e) => ret = r));
-
-        Assert.Equal(-1, ret);
+        Assert.Equal(expected == 1 || expected == -1, err.Contains(accepted));
     }
 
     [Theory]
-    [InlineData("1.0.1")]
-    [InlineData("1.0.0")]
-    public void AcceptedVersionGoesOnToTheTitlePopup(string accepted)
+    [InlineData("1.0.1", false)]
+    [InlineData("1.0.2", true)]
+    public void StartSceneOpensTheTitleOrTheVersionMessage(string accepted, bool refused)
     {
         GameServer.Version = accepted;
-
-        Exception e = RunStartSceneScript();
-
-        // The title popup's prefab doesn't exist: Instantiate gets null from Resources.Load.
-        Assert.IsType<ArgumentException>(e);
-        Assert.Contains("UIPopupManager.ShowPopup", e.StackTrace);
-        Assert.DoesNotContain("ShowMsgBox", e.StackTrace);
-    }
-
-    [Fact]
-    public void RefusedVersionShowsTheMessageBox()
-    {
-        GameServer.Version = "1.0.2";
-
-        Exception e = RunStartSceneScript();
-
-        // The message box's prefab doesn't exist either.
-        Assert.IsType<ArgumentException>(e);
-        Assert.Contains("UIPopupManager.ShowMsgBox", e.StackTrace);
-    }
-
-    /// <summary>StartSceneScript on a new GameObject, run until Start stops at the first missing prefab.</summary>
-    private Exception RunStartSceneScript()
-    {
         game.Exceptions.Clear();
         GameObject go = new GameObject("StartSceneScript");
         go.AddComponent<StartSceneScript>();
         try
         {
+            // The popups' prefabs don't exist: Start stops where it instantiates the first one.
             Assert.True(Engine.RunUntil(() => game.Exceptions.Count > 0, 2000), "StartSceneScript.Start did not get to a popup");
-            Exception e = game.Exceptions[0];
+            Exception e = Assert.IsType<ArgumentException>(game.Exceptions[0]);
             Assert.Contains("StartSceneScript", e.StackTrace);
-            return e;
+            Assert.Equal(refused, e.StackTrace.Contains("UIPopupManager.ShowMsgBox"));
+            Assert.Contains("UIPopupManager.ShowPopup", e.StackTrace);
         }
         finally
         {

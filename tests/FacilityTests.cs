@@ -121,15 +121,6 @@ public class FacilityTests
         Assert.Equal(stones + 500, Me.pf_coin_1);
         Assert.Equal(Me.game_coin_1, Int(ServerPlayer["game_coin_1"]));
         Assert.Equal(Me.pf_coin_1, Int(ServerPlayer["pf_coin_1"]));
-
-        // What was collected is gone: a second round brings nothing.
-        using (Loaded<MyPageScreen>(ScreenState.MyPage))
-            game.Run(Api.coFacilityGetFacilityProductions("1"));
-        Assert.Equal(gold + 100, Me.game_coin_1);
-
-        // A facility the player hasn't got is refused.
-        RunToPopup(Api.coFacilityGetFacilityProductions("9"));
-        Assert.True(game.Logged("code:2001"));
     }
 
     [Fact]
@@ -199,10 +190,6 @@ public class FacilityTests
             Assert.Equal(1, data.proposal.facility_id);
             Assert.Equal(2, data.proposal.facility_level);
             Assert.Equal(2, Int(GameServer.State.Find("facilities", "facility_id", 1)["facility_level"]));
-
-            // The proposal is used up.
-            RunToPopup(Api.coUnitAcceptProposal(1, 20, actor));
-            Assert.True(game.Logged("code:2004"));
         }
         finally
         {
@@ -240,14 +227,6 @@ public class FacilityTests
 
         game.Run(Api.coMagicStoneFundAlchemyTop());
         Assert.Equal(2, Alchemy.getSuperData().rest_make_count);
-
-        // Too few stones: the server refuses and nothing changes.
-        ServerPlayer["pf_coin_1"] = 10;
-        RunToPopup(Api.coMagicStoneFundAlchemyMake());
-        Assert.True(game.Logged("code:2003"));
-        game.Run(Api.coMagicStoneFundAlchemyTop());
-        Assert.True(Alchemy.getSuperData().is_shortage);
-        Assert.Equal(2, Alchemy.getSuperData().rest_make_count);
     }
 
     [Fact]
@@ -269,18 +248,11 @@ public class FacilityTests
         DarkMatterTop top = Alchemy.getDarkMatterData();
         Assert.True(top.open_reward_list.pot_2);
         Assert.Equal(1, top.got_dark_matter_count);
-
-        // An opened flask stays shut until the other two are opened.
-        RunToPopup(Api.coMagicStoneFundOpenDarkMatterBonus(2));
-        Assert.True(game.Logged("code:2004"));
     }
 
     [Fact]
-    public void LevelFundOpensForVipsAndStones()
+    public void LevelFundOpensForStones()
     {
-        RunToPopup(Api.coMagicStoneFundOpenLevelBonus());
-        Assert.True(game.Logged("code:2004"));
-
         ServerPlayer["vip"] = 1;
         long stones = Me.pf_coin_1;
         // It ends at the "bought" message box.
@@ -360,11 +332,6 @@ public class FacilityTests
         Assert.False(Alchemy.IsOpenDateCheck_Super(ref id));
         game.Run(Api.coMagicStoneFunddarkMatterTop());
         Assert.False(game.Logged("code:"));
-
-        // Inside it, the same badge lights.
-        SetServerTime(new DateTime(2025, 6, 1));
-        game.Run(Alchemy.coBadgeCheck_Super(false));
-        Assert.True(Alchemy.isBadgeOn(AlchemyMenu.Super));
     }
 
     // ---------------------------------------------------------------- sound

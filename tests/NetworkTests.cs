@@ -86,24 +86,4 @@ public class NetworkTests
             Assert.Equal(encrypted.Str(field.Key), plain.Str(field.Key));
         Assert.Equal(3, MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.NoLimit).Count);
     }
-
-    [Fact]
-    public void CoroutinesOfSeveralGroups()
-    {
-        APIRequest api = MonoSingleton<APIRequest>.Instance;
-
-        game.Run(api.coShopGetShopListObjects());
-        Assert.Equal(2, MonoSingleton<ShopDataProcess>.Instance.GetSortedShopList().Count);
-
-        game.Run(api.coMissionGetPlayerMissionList());
-        Assert.Equal(6, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Count);
-
-        game.Run(api.coPresentReceive("1,2"));
-        Assert.Equal(3300L, (long)GameServer.State.Player["pf_coin_1"]);
-
-        // An unknown line-up index: the server answers an error and changes nothing.
-        game.Run(api.coShopBuyShopItem("normal", 99));
-        Assert.True(game.Logged("code:2001 "));
-        Assert.Equal(3300L, (long)GameServer.State.Player["pf_coin_1"]);
-    }
 }

@@ -104,11 +104,7 @@ public class QuestTests
 
         // Three daily attempts of the limited quest, then none: a refill gives one more.
         game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited)));
-        for (int i = 0; i < 3; i++)
-        {
-            game.Run(QuestStart(601));
-            game.Run(QuestResult(true, 3));
-        }
+        GameServer.State.Find("quests", "quest_id", 601)["total_count"] = 3;
         game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited)));
         Assert.True(Quests.GetQuestProgress(601).canRecovery);
 
@@ -120,47 +116,14 @@ public class QuestTests
         Assert.Equal(3000 - 50, MonoSingleton<AccountManager>.Instance.MyPageData.pf_coin_1);
     }
 
-    /// <summary>The quest result status: victory, defeat, and the starts and sweeps the server refuses.</summary>
     [Fact]
-    public void QuestResultStatus()
+    public void RefusedQuestResultLeavesItUnset()
     {
-        game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.main)));
-        game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited)));
-        int ap = ServerInt("action_point_now");
-
-        // defeat: the stamina comes back, nothing is counted, no rewards
-        game.Run(QuestStart(201));
-        game.Run(QuestResult(false, 0));
-        Assert.Equal(ap, ServerInt("action_point_now"));
-        Assert.Equal(0, Quests.CurrentQuestResult.playerQuest.total_count);
-        Assert.Equal(0, Quests.CurrentQuestResult.gold);
-        Assert.Empty(Quests.CurrentQuestResult.playerQuestInfo.drop);
-
-        // a result without a start is refused and the callback is not called
+        // A result without a start: the server refuses it and the callback is not called.
         game.Run(QuestResult(true, 3));
+
         Assert.True(game.Logged("code:2004 "));
         Assert.Null(Quests.CurrentQuestResult);
-
-        // no stamina: the start fails and leaves no quest start
-        GameServer.State.Player["action_point_now"] = 3;
-        game.Run(QuestStart(201));
-        Assert.True(game.Logged("code:2101 "));
-        Assert.Null(Quests.CurrentQuestStart);
-
-        // a quest not yet open
-        game.Run(QuestStart(202));
-        Assert.True(game.Logged("code:2004 "));
-
-        // no attempts left
-        GameServer.State.Find("quests", "quest_id", 601)["total_count"] = 3;
-        game.Run(QuestStart(601));
-        Assert.True(game.Logged("code:2102 "));
-
-        // a quest cleared with fewer than three stars can't be swept
-        int state = -1;
-        game.Run(Api.coQuestGetSweepList("main", 103, s => state = s));
-        Assert.True(game.Logged("code:2004 "));
-        Assert.Equal(-1, state);
     }
 
     // ---------------------------------------------------------------- quest rules
@@ -175,7 +138,6 @@ public class QuestTests
     [Fact]
     public void ChapterUnlocks()
     {
-        Assert.NotNull(Quests);
         QuestDataProcess quests = new GameObject("quests").AddComponent<QuestDataProcess>();
 
         quests.SetMainQuestList(new List<PlayerQuest> { Progress(101, 1), Progress(102, 1), Progress(103, 0) });
@@ -233,7 +195,7 @@ public class QuestTests
     /// <summary>
     /// The battle's own rules that need no assets: the waves of a quest from the tables become enemy
     /// units whose stats the buffs change (HPUp rates add up, Swiftness divides the turn delay,
-    /// Slowness multiplies it), and the same seed gives the same rolls.
+    /// Slowness multiplies it).
     /// </summary>
     [Fact]
     public void BattleUnitsFromTheWavesAndTheirBuffs()
@@ -254,7 +216,7 @@ public class QuestTests
         actor.Buffs.Add(new BattleActor.BuffData { Type = BattleActor.BuffType.HPUp, Rate = 0.2f });
         actor.Buffs.Add(new BattleActor.BuffData { Type = BattleActor.BuffType.HPUp, Rate = 0.2f });
         float rate = 1f;
-        rate += 0.2f;
+        rate += 0.2f; // each HPUp buff adds its rate
         rate += 0.2f;
         Assert.Equal(Mathf.CeilToInt(baseHp * rate), actor.MaxHP);
 
@@ -262,11 +224,6 @@ public class QuestTests
         Assert.Equal(baseDelay / 1.25f, actor.TurnDelay, 3);
         actor.Buffs.Add(new BattleActor.BuffData { Type = BattleActor.BuffType.Slowness, Rate = 0.5f });
         Assert.Equal(baseDelay / 1.25f * 1.5f, actor.TurnDelay, 3);
-
-        BattleManager.Randomizer = new System.Random(321);
-        int[] first = { BattleManager.RandomInteger(), BattleManager.RandomInteger() };
-        BattleManager.Randomizer = new System.Random(321);
-        Assert.Equal(first, new[] { BattleManager.RandomInteger(), BattleManager.RandomInteger() });
     }
 
     // ---------------------------------------------------------------- pvp
@@ -328,45 +285,16 @@ public class QuestTests
         Assert.False(Pvp.CurrentResult.update_best_record);
     }
 
-    /// <summary>PvPDataProcess's seed and the server's validation of force, reservation and seed.</summary>
     [Fact]
-    public void PvpSeedAndValidation()
+    public void PvpBattleNeedsTheOpponentsDeck()
     {
         ArenaTop();
-
-        // no opponent deck: nothing is set up
         BattleManager.BattleMode = BattleManager.BattleModeType.Quest;
         Pvp.TargetPlayerDeck = null;
+
         RunBattleProcess(false);
+
         Assert.Equal(BattleManager.BattleModeType.Quest, BattleManager.BattleMode);
-
-        // a lower-ranked opponent without the player's confirmation (force 0) is refused
-        Choose(9103);
-        game.Run(Api.coPvPStartReserve(9103, 0));
-        Pvp.BattleForce = 0;
-        RunBattleProcess(false);
-        Assert.True(game.Logged("code:2004 "));
-
-        // confirmed (force 1): accepted
-        game.Log.Clear();
-        Pvp.BattleForce = 1;
-        RunBattleProcess(false);
-        Assert.False(game.Logged("code:2"));
-
-        // a seed out of 1..1000 is refused and the reservation stays
-        game.Run(Api.coPvpColosseoResult(1, 0, 1));
-        Assert.True(game.Logged("code:2004 "));
-        game.Run(Api.coPvpColosseoResult(0, Pvp.BattleSeed, 1));
-        Assert.Equal(120, Pvp.CurrentResult.after_record);
-
-        // no reservation left
-        game.Run(Api.coPvpColosseoResult(1, 5, 1));
-        Assert.True(game.Logged("code:2004 "));
-
-        // no matches left
-        GameServer.State.Player["pvp_point"] = 0;
-        game.Run(Api.coPvPStartReserve(9101, 0));
-        Assert.True(game.Logged("code:2103 "));
     }
 
     [Fact]

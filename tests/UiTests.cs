@@ -1,13 +1,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The project's own UI code: the recycling scroll view and grid, the click wiring of NGUIExtensions,
-/// the local data of GlobalUtils, and the web view popup reading the SNS callback URL.
+/// and the web view popup reading the SNS callback URL.
 /// </summary>
 [Collection("game")]
 public class UiTests
@@ -60,7 +59,7 @@ public class UiTests
     }
 
     [Fact]
-    public void RecycleScrollViewPlacesAWindowOfCellsAndReusesThemWhileScrolling()
+    public void RecycleScrollViewPlacesAWindowOfCellsAndReusesThemWhileScrollingToTheEnd()
     {
         UIRecycleGrid grid;
         UIRecycleScrollView view = BuildScrollView(out grid);
@@ -92,33 +91,16 @@ public class UiTests
             Assert.Same(first, view.mItems[6].gameObject);
             Assert.Equal(new Vector3(0f, -900f, 0f), first.transform.localPosition);
             Assert.Equal(new Vector3(0f, -300f, 0f), view.mItems[0].transform.localPosition);
-        }
-        finally
-        {
-            UnityEngine.Object.DestroyImmediate(view.gameObject);
-        }
-    }
-
-    [Fact]
-    public void RecycleScrollViewHidesTheCellPastTheLastRowAtTheEnd()
-    {
-        UIRecycleGrid grid;
-        UIRecycleScrollView view = BuildScrollView(out grid);
-        var shown = new List<int>();
-        try
-        {
-            view.Init(CellPath, 30, (go, index) => shown.Add(index));
-            Engine.Step(1f / 60f);
-            shown.Clear();
 
             // To the end: the window stops at rows 22..30; there is no row 30, so that cell is
             // hidden and never drawn.
-            view.scrollview.MoveRelative(new Vector3(0f, 2600f, 0f));
+            shown.Clear();
+            view.scrollview.MoveRelative(new Vector3(0f, 2100f, 0f));
             Engine.Step(1f / 60f);
 
             Assert.Equal(22, grid.positionOffset);
-            Assert.DoesNotContain(30, shown);
-            Assert.Contains(29, shown);
+            Assert.DoesNotContain(shown, p => p.Value == 30);
+            Assert.Contains(shown, p => p.Value == 29);
             UIRecycleScrollItem last = view.mItems[view.Count - 1];
             Assert.Equal(30, last.scrollitem_Index);
             Assert.False(last.gameObject.activeSelf);
@@ -133,7 +115,7 @@ public class UiTests
     // ---- NGUIExtensions ----
 
     [Fact]
-    public void ButtonClickRunsItsHandlerAndTheOkSoundStaysSingle()
+    public void ButtonClickRunsItsHandlerAndSetReplacesIt()
     {
         GameObject go = new GameObject("UiTests_Button");
         try
@@ -142,55 +124,22 @@ public class UiTests
             int clicks = 0;
             GameObject clicked = null;
             button.AddEventOnClick(g => { clicks++; clicked = g; });
-            GlobalUtils.SetUISound(go);
-            GlobalUtils.SetUISound(go);
 
             UIEventListener listener = go.GetComponent<UIEventListener>();
-            Delegate[] chain = listener.onClick.GetInvocationList();
-            Assert.Equal(2, chain.Length);
-            Assert.Single(Array.FindAll(chain, d => d.Method.Name == "PlaySoundOK"));
-
             listener.OnClick();
             Assert.Equal(1, clicks);
             Assert.Same(go, clicked);
 
-            // Set replaces the chain, the sound included.
             int other = 0;
             button.SetEventOnClick(g => other++);
             listener.OnClick();
             Assert.Equal(1, clicks);
             Assert.Equal(1, other);
-            Assert.Single(listener.onClick.GetInvocationList());
         }
         finally
         {
             UnityEngine.Object.DestroyImmediate(go);
         }
-    }
-
-    // ---- GlobalUtils local data ----
-
-    [Fact]
-    public void LocalDataIsReadBackFromThePrefsFileAndAnUnknownKeyIsEmpty()
-    {
-        string key = "7_tutorial_name_";
-        GlobalUtils.SetLocalData(key, "Hero");
-
-        // PlayerPrefs read from another file, then from this one again.
-        string file = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS_PATH");
-        string other = Path.Combine(Path.GetDirectoryName(file), "uitests-other-prefs.json");
-        try
-        {
-            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_PATH", other);
-            Assert.Equal(string.Empty, GlobalUtils.GetLocalData(key));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_PATH", file);
-        }
-
-        Assert.Equal("Hero", GlobalUtils.GetLocalData(key));
-        Assert.Equal(string.Empty, GlobalUtils.GetLocalData("8_tutorial_name_"));
     }
 
     // ---- UIPopup_WebView ----

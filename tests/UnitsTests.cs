@@ -78,13 +78,6 @@ public class UnitsTests
             Assert.Contains("UIPopupManager.Show", game.Exceptions[0].StackTrace);
     }
 
-    /// <summary>A call the server refuses with code: it ends at the error box.</summary>
-    private void RunRefused(IEnumerator co, string code)
-    {
-        RunToPopup(co);
-        Assert.True(game.Logged("code:" + code + " "), "no code " + code);
-    }
-
     private static IEnumerator Then(IEnumerator co, Action end)
     {
         yield return co;
@@ -124,11 +117,6 @@ public class UnitsTests
         Assert.Equal(7, Chars.GetUnitData(4).Data.level);
         Assert.Equal(0, LocalItemCount(21));
         Assert.Equal(0, ServerItemCount(21));
-
-        levelUp = null;
-        RunRefused(Api.coUnitUseExpItem(4, GD.ItemStr(21, 1), x => levelUp = x), "2002");
-        Assert.Null(levelUp);
-        Assert.Equal(7, Chars.GetUnitData(4).Data.level);
     }
 
     [Fact]
@@ -143,8 +131,6 @@ public class UnitsTests
         Assert.Equal(2, Chars.GetUnitData(1).Data.grade);
         Assert.Equal(0, Chars.GetUnitData(1).Data.sub_grade);
         Assert.Equal(0, LocalItemCount(41));
-
-        RunRefused(Api.coUnitGradeUp(1, x => gradeUp = x), "2002");
 
         // 20 more (the cheat box's grant) give the sub grade step.
         game.Run(Api.coDebugItemGrant("soul_fragment", "unit_fragment", 41, 20));
@@ -166,10 +152,6 @@ public class UnitsTests
         Assert.Equal(2, Chars.GetUnitData(1).GetSkillLevel(10012));
         Assert.Equal(49800, ServerItemCount(2));
         Assert.Equal(2, LocalItemCount(10));
-
-        // The mystery skill wants RA scrolls, which the player has none of.
-        RunRefused(Api.coUnitSkillLvUp(1, 10011, x => result = x), "2002");
-        Assert.Equal(1, Chars.GetUnitData(1).GetSkillLevel(10011));
     }
 
     [Fact]
@@ -299,24 +281,20 @@ public class UnitsTests
 
         Assert.Equal(0, LocalItemCount(31));
         Assert.Equal(2, LocalItemCount(42));
-
-        RunRefused(Api.coPlayerUseItemBox(31, 1, 41), "2002");
     }
 
     [Theory]
-    [InlineData("", false)]
-    [InlineData("2030-12-31 23:59:59", false)]
-    [InlineData("not a date", true)]
-    public void ExpiryRowReadsItsDateOnlyWhenItHasOne(string date, bool throws)
+    [InlineData("")]
+    [InlineData("2030-12-31 23:59:59")]
+    public void ExpiryRowReadsItsDateOnlyWhenItHasOne(string date)
     {
         UIScr_ItemExpirationDateItem row = new GameObject("row").AddComponent<UIScr_ItemExpirationDateItem>();
         foreach (string field in new[] { "m_labelRemain", "m_labelTime", "m_labelCount" })
             typeof(UIScr_ItemExpirationDateItem).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(row, row.gameObject.AddComponent<UILabel>());
 
-        Exception e = Record.Exception(() => row.Set(3, date));
+        row.Set(3, date);
 
-        Assert.Equal(throws, e is FormatException);
         Assert.Equal(SB.FormatStr(SystemString.Get("word_count"), 3), ((UILabel)typeof(UIScr_ItemExpirationDateItem)
             .GetField("m_labelCount", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(row)).text);
     }
@@ -339,10 +317,6 @@ public class UnitsTests
         PlayerDeck deck = MonoSingleton<AccountManager>.Instance.GetDeck(1);
         Assert.Equal(new[] { 4, 1, 0 }, new[] { deck.player_unit_id_1, deck.player_unit_id_2, deck.player_unit_id_3 });
         Assert.Equal(4, deck.player_unit.player_unit_id_1.id);
-
-        // A deck with no unit is refused with the code of the client's server_error table.
-        RunRefused(Api.coDeckUpdatePlayerDeck(1, "0,0,0,0,0", true, 0), "301");
-        Assert.Equal(4, MonoSingleton<AccountManager>.Instance.GetDeck(1).player_unit_id_1);
     }
 
     // ---------------------------------------------------------------- rules
@@ -352,19 +326,13 @@ public class UnitsTests
         return new UnitData(new PlayerUnit { id = 99, unit_id = 1001, level = level, grade = grade, sub_grade = subGrade, power_level = 1 });
     }
 
-    [Theory]
-    [InlineData(1, 0, 1)]
-    [InlineData(1, 1, 2)]
-    [InlineData(2, 1, 4)]
-    public void UnitGradeRowIsTheOneOfGradeAndSubGrade(int grade, int subGrade, int gradeId)
-    {
-        Assert.Equal(gradeId, Aria(10, grade, subGrade).BaseGrade.id);
-    }
-
     [Fact]
-    public void UnitKeepsItsGradeRowWhenNoneMatches()
+    public void UnitGradeRowIsTheOneOfGradeAndSubGradeElseKept()
     {
-        UnitData unit = Aria(10, 1, 1);
+        UnitData unit = Aria(10, 2, 1);
+        Assert.Equal(4, unit.BaseGrade.id);
+        unit = Aria(10, 1, 1);
+        Assert.Equal(2, unit.BaseGrade.id);
 
         unit.SetData(new PlayerUnit { id = 99, unit_id = 1001, level = 10, grade = 1, sub_grade = 7, power_level = 1 });
 

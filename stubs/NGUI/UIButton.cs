@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIButtonColor and UIButton: hold the button state; a click runs the onClick list.
+// Stand-in for NGUI's UIButtonColor and UIButton: hold the button state and its onClick list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,11 +32,6 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-	/// <summary>
-	/// The button whose onClick list is running.
-	/// </summary>
-	public static UIButton current;
-
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	bool mIsEnabled = true;
@@ -51,16 +46,6 @@ public class UIButton : UIButtonColor
 		{
 			mIsEnabled = value;
 			SetState(value ? State.Normal : State.Disabled, false);
-		}
-	}
-
-	public void OnClick()
-	{
-		if (current == null && isEnabled)
-		{
-			current = this;
-			EventDelegate.Execute(onClick);
-			current = null;
 		}
 	}
 }

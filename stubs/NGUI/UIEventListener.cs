@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIEventListener: per-GameObject delegates that the click, press and drag-over messages call.
+// Stand-in for NGUI's UIEventListener: per-GameObject click, press and drag-over delegates; the click message calls onClick.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -15,15 +15,6 @@ public class UIEventListener : MonoBehaviour
 		if (onClick != null) onClick(gameObject);
 	}
 
-	public void OnPress(bool isPressed)
-	{
-		if (onPress != null) onPress(gameObject, isPressed);
-	}
-
-	public void OnDragOver(GameObject draggedObject)
-	{
-		if (onDragOver != null) onDragOver(gameObject);
-	}
 
 	/// <summary>
 	/// The listener of the GameObject, added if it has none.

@@ -1,11 +1,11 @@
-// Stand-in for NGUI's UIInput: holds the typed text; a change runs onChange, Submit runs onSubmit.
+// Stand-in for NGUI's UIInput: holds the typed text; a change runs onChange.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	/// <summary>
-	/// The input whose onChange or onSubmit list is running.
+	/// The input whose onChange list is running.
 	/// </summary>
 	public static UIInput current;
 
@@ -15,7 +15,6 @@ public class UIInput : MonoBehaviour
 	public int characterLimit = 0;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
 	string mValue = "";
 
@@ -33,12 +32,5 @@ public class UIInput : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = null;
 		}
-	}
-
-	public void Submit()
-	{
-		current = this;
-		EventDelegate.Execute(onSubmit);
-		current = null;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIProgressBar and UISlider: hold a value from 0 to 1; a change runs onChange, the end of a drag calls onDragFinished.
+// Stand-in for NGUI's UIProgressBar and UISlider: hold a value from 0 to 1; a change runs onChange; onDragFinished is held.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,14 +47,6 @@ public class UIProgressBar : UIWidgetContainer
 			mAlpha = value;
 			if (foregroundWidget != null) foregroundWidget.alpha = value;
 		}
-	}
-
-	/// <summary>
-	/// Releasing the bar ends a drag.
-	/// </summary>
-	public void OnPress(bool isPressed)
-	{
-		if (!isPressed && onDragFinished != null) onDragFinished();
 	}
 }
 

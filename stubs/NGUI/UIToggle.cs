@@ -50,16 +50,6 @@ public class UIToggle : UIWidgetContainer
 		Set(startsActive);
 	}
 
-	/// <summary>
-	/// A click flips the value; a toggle of a group that is on stays on.
-	/// </summary>
-	public void OnClick()
-	{
-		if (!enabled) return;
-		if (group != 0 && value) return;
-		value = !value;
-	}
-
 	public void Set(bool state)
 	{
 		if (!mStarted)

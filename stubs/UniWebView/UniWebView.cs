@@ -88,28 +88,6 @@ public class UniWebView : MonoBehaviour
         isShowing = false;
         if (finishAction != null) finishAction();
     }
-
-    // What the native view reports: a link of the uniwebview scheme, a key press, a close request.
-
-    public void ReceiveMessage(string rawMessage)
-    {
-        if (OnReceivedMessage != null) OnReceivedMessage(this, new UniWebViewMessage(rawMessage));
-    }
-
-    public void ReceiveKeyCode(int keyCode)
-    {
-        if (OnReceivedKeyCode != null) OnReceivedKeyCode(this, keyCode);
-    }
-
-    /// <summary>
-    /// The view closes (hides) unless a handler answers false.
-    /// </summary>
-    public void RequestClose()
-    {
-        bool close = true;
-        if (OnWebViewShouldClose != null) close = OnWebViewShouldClose(this);
-        if (close) Hide();
-    }
 }
 
 /// <summary>
@@ -120,16 +98,6 @@ public struct UniWebViewMessage
     public string rawMessage { get; private set; }
     public string scheme { get; private set; }
     public string path { get; private set; }
-
-    public UniWebViewMessage(string rawMessage)
-    {
-        this.rawMessage = rawMessage;
-        int schemeEnd = rawMessage.IndexOf("://", StringComparison.Ordinal);
-        scheme = schemeEnd < 0 ? string.Empty : rawMessage.Substring(0, schemeEnd);
-        string rest = schemeEnd < 0 ? rawMessage : rawMessage.Substring(schemeEnd + 3);
-        int query = rest.IndexOf('?');
-        path = query < 0 ? rest : rest.Substring(0, query);
-    }
 }
 
 /// <summary>

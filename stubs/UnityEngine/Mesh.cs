@@ -85,11 +85,6 @@ namespace UnityEngine
 			RecalculateBounds();
 		}
 
-		public void SetTriangles(List<int> triangles, int submesh)
-		{
-			SetTriangles(triangles.ToArray(), submesh);
-		}
-
 		public Bounds bounds
 		{
 			get { return m_Bounds; }
@@ -113,38 +108,6 @@ namespace UnityEngine
 			Bounds b = new Bounds();
 			b.SetMinMax(min, max);
 			m_Bounds = b;
-		}
-
-		/// <summary>
-		/// Each vertex's normal is the normalised sum of the faces that use it, each face weighted by
-		/// its area; a face's front is the side from which its corners run clockwise.
-		/// </summary>
-		public void RecalculateNormals()
-		{
-			Vector3[] sums = new Vector3[m_Vertices.Length];
-			foreach (int[] tris in m_SubMeshes)
-			{
-				for (int t = 0; t + 2 < tris.Length; t += 3)
-				{
-					Vector3 a = m_Vertices[tris[t]], b = m_Vertices[tris[t + 1]], c = m_Vertices[tris[t + 2]];
-					Vector3 n = Vector3.Cross(b - a, c - a);
-					sums[tris[t]] += n;
-					sums[tris[t + 1]] += n;
-					sums[tris[t + 2]] += n;
-				}
-			}
-			for (int i = 0; i < sums.Length; i++) sums[i] = sums[i].normalized;
-			m_Normals = sums;
-		}
-
-		public void Clear()
-		{
-			m_Vertices = new Vector3[0];
-			m_Normals = new Vector3[0];
-			m_UV = new Vector2[0];
-			m_Colors = new Color[0];
-			m_SubMeshes = new int[][] { new int[0] };
-			m_Bounds = new Bounds();
 		}
 
 		/// <summary>
@@ -218,12 +181,6 @@ namespace UnityEngine
 				m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
 				m_Instanced = false;
 			}
-		}
-
-		public Material sharedMaterial
-		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
 		}
 
 		/// <summary>
@@ -313,11 +270,6 @@ namespace UnityEngine
 		readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		readonly Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
-
-		public Material(Shader shader)
-		{
-			this.shader = shader;
-		}
 
 		public Material(Material source)
 		{

@@ -10,18 +10,11 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset(string text)
-        {
-            m_Bytes = new UTF8Encoding(false).GetBytes(text ?? "");
-        }
-
         internal TextAsset(string name, byte[] bytes)
         {
             this.name = name;
             m_Bytes = bytes;
         }
-
-        public byte[] bytes { get { return m_Bytes; } }
 
         public string text { get { return new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF'); } }
 

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public string url { get; private set; }
 
-        public bool isDone { get { return m_Request.isDone; } }
-
         public override bool keepWaiting { get { return !m_Request.isDone; } }
 
         /// <summary>null on success; "Cannot connect..." or the HTTP status line ("404 Not Found") on failure.</summary>

@@ -15,8 +15,6 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public float distance { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public static class NavMesh

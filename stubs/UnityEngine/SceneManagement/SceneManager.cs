@@ -29,8 +29,6 @@ namespace UnityEngine.SceneManagement
 
         internal Scene(int handle) { m_Handle = handle; }
 
-        public string name { get { SceneManager.Loaded info = SceneManager.Info(m_Handle); return info == null ? null : info.name; } }
-
         public int buildIndex { get { SceneManager.Loaded info = SceneManager.Info(m_Handle); return info == null ? -1 : info.buildIndex; } }
 
         public GameObject[] GetRootGameObjects()

@@ -3,11 +3,11 @@ using System.Globalization;
 using System.Text;
 
 /// <summary>
-/// String building helpers over one reused StringBuilder (called as SB). Str joins its arguments,
+/// String building helpers over one reused StringBuilder. Str joins its arguments,
 /// FormatStr fills a format string, NumberStr writes a number with thousands separators and
 /// appends the rest, and Add returns the builder holding just the value.
 /// </summary>
-public class SmartBox
+public class SB
 {
 	private static readonly StringBuilder builder = new StringBuilder();
 
@@ -53,11 +53,4 @@ public class SmartBox
 		}
 		return builder.ToString();
 	}
-}
-
-/// <summary>
-/// The short name the code calls SmartBox by.
-/// </summary>
-public class SB : SmartBox
-{
 }
