@@ -269,9 +269,9 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             if (web.rp.code == GD.httpPacket.success)
             {
-                // The scrolls are enhancement items and the cost is gold (home data, which also redraws the
-                // header), so both are read again.
-                yield return coPlayerGetItemList(GD.ItemCategory.toStr(Item_Category.unit_enhancement));
+                // The scrolls are use items (the skill tab reads them so) and the cost is gold (home data,
+                // which also redraws the header), so both are read again.
+                yield return coPlayerGetItemList(GD.ItemCategory.toStr(Item_Category.use_item));
                 yield return coHomeIndex(false);
 
                 MonoSingleton<CharacterDataProcess>.Instance.AddOrRefreshChar(web.rp.body.data.after);

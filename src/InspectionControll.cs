@@ -163,8 +163,8 @@ public class InspectionControll : MonoBehaviour
 				}
 				break;
 		}
-		// Duplicates are matched by id alone, whatever the type.
-		InspectionData	prevData	= m_listTarget.Find(x => x.id == _data.id);
+		// Duplicates are matched by type and id: unit ids and facility ids are different numbers.
+		InspectionData	prevData	= m_listTarget.Find(x => x.type == _data.type && x.id == _data.id);
 		if (prevData != null) {
 			return;
 		}

@@ -849,6 +849,7 @@ public class UIStaticHeader : MonoStaticUI<UIStaticHeader>
 
     void EventProfile(GameObject go)
     {
+        MonoSingletonDontDestroyed<GD>.Instance.ResetObjMenuSend();
         MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.PlayerProfile, null);
         EventSubMenuClose(go);
     }

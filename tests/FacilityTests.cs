@@ -140,6 +140,10 @@ public class FacilityTests
             Assert.False(inspection.isEndEvent(InspectionType.unit, 1));
             Assert.False(inspection.isEndEvent(InspectionType.facility, 3));
 
+            // A unit whose id equals a facility's is a target of its own.
+            inspection.OnTargeting(new InspectionData(InspectionType.unit, 1, 0));
+            Assert.True(inspection.isEndEvent(InspectionType.unit, 1));
+
             // Disabled, it takes nothing.
             inspection.IsEnabled = false;
             inspection.OnTargeting(new InspectionData(InspectionType.unit, 4, 0));

@@ -175,7 +175,7 @@ public class ShopTests
 
         game.Run(MonoSingleton<APIRequest>.Instance.coPlayerUpdateBirthday("2000-05-01 00:00:00"));
         Assert.True(account.bIsBuyFirstStoneCheck);
-        Assert.Equal("2000-05-01 00:00:00", S.Root["birthday"].ToString());
+        Assert.Equal("2000-05-01 00:00:00", S.Root["player_manage"]["birthday"].ToString());
 
         // Then the store purchase starts; nothing pays it, so no stones are given.
         BuyOnSpecialShop(VipShopMenu.platform_coin, stones);

@@ -22,19 +22,20 @@ namespace GameServerStandIn
             get { return GameServer.State; }
         }
 
-        /// <summary>The rewards of each cleared mission of mission_ids, as a GachaResult.</summary>
+        /// <summary>The rewards of each cleared mission of mission_ids (PlayerMissionData.mission_id), as a GachaResult.</summary>
         private static JsonNode GetIncentive(Request rq)
         {
             JsonArray rewards = new JsonArray();
             foreach (int id in rq.IntList("mission_ids"))
             {
-                JsonObject mission = S.Get("missions", id);
+                JsonObject mission = S.Find("missions", "mission_id", id);
+                if (mission == null) throw new ApiError(ErrorCode.UnknownId, "Unknown mission " + id + ".");
                 if (I(mission["status"]) != Cleared)
                     throw new ApiError(ErrorCode.NotAllowed, "Mission " + id + " has no reward to receive.");
             }
             foreach (int id in rq.IntList("mission_ids"))
             {
-                S.Get("missions", id)["status"] = Received;
+                S.Find("missions", "mission_id", id)["status"] = Received;
                 JsonNode r = S.Rule("mission_rewards")[id.ToString()];
                 if (r == null) continue;
                 foreach (JsonNode reward in (JsonArray)r)

@@ -108,7 +108,7 @@ namespace GameServerStandIn
             System.DateTime birthday;
             if (!System.DateTime.TryParseExact(rq.Str("birthday"), "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out birthday))
                 throw new ApiError(ErrorCode.NotAllowed, "Birthday " + rq.Str("birthday") + " can't be read.");
-            S.Root["birthday"] = rq.Str("birthday");
+            S.Root["player_manage"]["birthday"] = rq.Str("birthday");
             return Reply.Empty();
         }
 

@@ -42,17 +42,21 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The value a player is ranked by for type (0 arena rank, 1 deck power, 2 best unit power,
-        /// 3 the power of unit targetId), or null when the player has no such value.
+        /// 3 the power of unit targetId), or null when the player has no such value; unitId is the
+        /// unit ranked by types 2 and 3 (the row's icon and power are that unit's).
         /// </summary>
-        private static int? Value(int type, int targetId, int rank, int deckPower, IEnumerable<JsonNode> units)
+        private static int? Value(int type, int targetId, int rank, int deckPower, IEnumerable<JsonNode> units, ref int unitId)
         {
             int best = 0;
+            int bestId = unitId;
             int? unitPower = null;
             foreach (JsonNode u in units)
             {
-                best = System.Math.Max(best, I(u["total_power"]));
+                if (I(u["total_power"]) > best) { best = I(u["total_power"]); bestId = I(u["unit_id"]); }
                 if (I(u["unit_id"]) == targetId) unitPower = I(u["total_power"]);
             }
+            if (type == 2) unitId = bestId;
+            if (type == 3) unitId = targetId;
             switch (type)
             {
                 case 0: return rank;
@@ -76,17 +80,19 @@ namespace GameServerStandIn
             int myDeckPower = 0;
             foreach (JsonNode d in S.List("decks")) myDeckPower = System.Math.Max(myDeckPower, I(d["total_power"]));
             List<JsonNode> myUnits = new List<JsonNode>(S.List("units"));
-            int? mine = Value(type, targetId, I(S.Rule("pvp")["rank"]), myDeckPower, myUnits);
+            int myUnitId = I(S.Player["recommend_unit_id"]);
+            int? mine = Value(type, targetId, I(S.Rule("pvp")["rank"]), myDeckPower, myUnits, ref myUnitId);
             if (mine != null)
-                entries.Add(new Entry { Value = mine.Value, Row = Row(I(S.Player["id"]), S.Player["name"].ToString(), I(S.Player["level"]), 0, I(S.Player["recommend_unit_id"]), myDeckPower) });
+                entries.Add(new Entry { Value = mine.Value, Row = Row(I(S.Player["id"]), S.Player["name"].ToString(), I(S.Player["level"]), 0, myUnitId, type >= 2 ? mine.Value : myDeckPower) });
 
             foreach (JsonNode n in PvpRoutes.Players)
             {
                 JsonObject p = (JsonObject)n;
                 int power = I(PvpRoutes.DeckOf(p)["total_power"]);
-                int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"]);
+                int unitId = I(((JsonArray)p["units"])[0]["unit_id"]);
+                int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"], ref unitId);
                 if (v != null)
-                    entries.Add(new Entry { Value = v.Value, Row = Row(I(p["id"]), p["name"].ToString(), I(p["level"]), I(p["player_type"]), I(((JsonArray)p["units"])[0]["unit_id"]), power) });
+                    entries.Add(new Entry { Value = v.Value, Row = Row(I(p["id"]), p["name"].ToString(), I(p["level"]), I(p["player_type"]), unitId, type >= 2 ? v.Value : power) });
             }
 
             if (type == 0) entries.Sort((a, b) => a.Value.CompareTo(b.Value));

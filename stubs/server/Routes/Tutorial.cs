@@ -24,7 +24,9 @@ namespace GameServerStandIn
         {
             GameServer.Route("tutorial/getData", GetData);
             GameServer.Route("tutorial/getGachaData", rq => Reply.Data(Reply.Where(S.List("gachas"), null, null)));
-            GameServer.Route("tutorial/setData", SetData);
+            // Plain reply: BattleManager sends the tutorial battles' result through RequestAsync, which
+            // reads it without encryptData; the tutorial coroutines read a plain reply as well.
+            GameServer.Route("tutorial/setData", SetData, false);
         }
 
         private static PlayerState S
