@@ -203,9 +203,7 @@ public class TableManager : Singleton<TableManager>
 		facility_variation_rscList facility_variation_rscList = Load(new facility_variation_rscList(), "facility_variation_rsc");
 		master_gacha_contentsList gacha_contentsList = Load(new master_gacha_contentsList(), "master_gacha_contents");
 
-		gradeDictionary = new Dictionary<int, List<master_gradeRow>>();
-		foreach (master_gradeRow row in gradeList.Data.Values)
-			AddTo(gradeDictionary, row.grade_number, row);
+		gradeDictionary = GroupBy(gradeList.Data.Values, row => row.grade_number);
 
 		string mainType = GD.QuestType.toStr(QuestType.main);
 		string unitType = GD.QuestType.toStr(QuestType.unit);
@@ -225,33 +223,13 @@ public class TableManager : Singleton<TableManager>
 			}
 		}
 
-		waveDictionary = new Dictionary<int, List<master_waveRow>>();
-		foreach (master_waveRow row in waveList.Data.Values)
-			AddTo(waveDictionary, row.quest_id, row);
-
-		itemDropDictionary = new Dictionary<int, List<master_item_dropRow>>();
-		foreach (master_item_dropRow row in item_dropList.Data.Values)
-			AddTo(itemDropDictionary, row.wave_id, row);
-
-		party_ruleDictionary = new Dictionary<int, List<master_party_edit_ruleRow>>();
-		foreach (master_party_edit_ruleRow row in party_edit_ruleList.Data.Values)
-			AddTo(party_ruleDictionary, row.quest_id, row);
-
-		powerDictionary = new Dictionary<int, List<master_power_upRow>>();
-		foreach (master_power_upRow row in power_upList.Data.Values)
-			AddTo(powerDictionary, row.type, row);
-
-		skill_effectDictionary = new Dictionary<int, List<skill_effectRow>>();
-		foreach (skill_effectRow row in skill_effectList.Data.Values)
-			AddTo(skill_effectDictionary, row.skill_id, row);
-
-		unitTagDictionary = new Dictionary<int, List<master_unit_tagRow>>();
-		foreach (master_unit_tagRow row in unit_tagList.Data.Values)
-			AddTo(unitTagDictionary, row.tag_id, row);
-
-		unit_mystiqueDictionary = new Dictionary<int, List<master_unit_mystiqueRow>>();
-		foreach (master_unit_mystiqueRow row in unit_mystiqueList.Data.Values)
-			AddTo(unit_mystiqueDictionary, row.unit_id, row);
+		waveDictionary = GroupBy(waveList.Data.Values, row => row.quest_id);
+		itemDropDictionary = GroupBy(item_dropList.Data.Values, row => row.wave_id);
+		party_ruleDictionary = GroupBy(party_edit_ruleList.Data.Values, row => row.quest_id);
+		powerDictionary = GroupBy(power_upList.Data.Values, row => row.type);
+		skill_effectDictionary = GroupBy(skill_effectList.Data.Values, row => row.skill_id);
+		unitTagDictionary = GroupBy(unit_tagList.Data.Values, row => row.tag_id);
+		unit_mystiqueDictionary = GroupBy(unit_mystiqueList.Data.Values, row => row.unit_id);
 
 		unit_proposalDictionary = new Dictionary<int, List<master_unit_proposalRow>>();
 		unit_proposalFacility = new Dictionary<int, List<master_unit_proposalRow>>();
@@ -262,17 +240,9 @@ public class TableManager : Singleton<TableManager>
 				AddTo(unit_proposalFacility, row.facility_id, row);
 		}
 
-		vipPrivilegeDictionary = new Dictionary<int, List<master_vip_privilegeRow>>();
-		foreach (master_vip_privilegeRow row in vip_privilegeList.Data.Values)
-			AddTo(vipPrivilegeDictionary, row.vip_id, row);
-
-		mission_rewardDictionary = new Dictionary<int, List<master_mission_rewardRow>>();
-		foreach (master_mission_rewardRow row in mission_rewardList.Data.Values)
-			AddTo(mission_rewardDictionary, row.mission_id, row);
-
-		colosseo_ranking_reward_detailDictionary = new Dictionary<int, List<master_colosseo_ranking_reward_detailRow>>();
-		foreach (master_colosseo_ranking_reward_detailRow row in colosseo_ranking_reward_detailList.Data.Values)
-			AddTo(colosseo_ranking_reward_detailDictionary, row.reward_group_id, row);
+		vipPrivilegeDictionary = GroupBy(vip_privilegeList.Data.Values, row => row.vip_id);
+		mission_rewardDictionary = GroupBy(mission_rewardList.Data.Values, row => row.mission_id);
+		colosseo_ranking_reward_detailDictionary = GroupBy(colosseo_ranking_reward_detailList.Data.Values, row => row.reward_group_id);
 
 		unit_variation_rscDictionary = new Dictionary<int, List<unit_variation_rscRow>>();
 		enemy_variation_rscDictionary = new Dictionary<int, List<unit_variation_rscRow>>();
@@ -284,9 +254,7 @@ public class TableManager : Singleton<TableManager>
 				AddTo(unit_variation_rscDictionary, row.unit_id, row);
 		}
 
-		facility_variation_rscDictionary = new Dictionary<int, List<facility_variation_rscRow>>();
-		foreach (facility_variation_rscRow row in facility_variation_rscList.Data.Values)
-			AddTo(facility_variation_rscDictionary, row.facility_id, row);
+		facility_variation_rscDictionary = GroupBy(facility_variation_rscList.Data.Values, row => row.facility_id);
 
 		string unitFragment = GD.ItemEffectType.toStr(Item_EffectType.unit_fragment);
 		string gradeFragment = GD.ItemEffectType.toStr(Item_EffectType.same_grade_fragment);
@@ -444,6 +412,14 @@ public class TableManager : Singleton<TableManager>
 			Debug.LogError("TableManager: " + name + ": " + e.Message);
 		}
 		return table;
+	}
+
+	private static Dictionary<K, List<V>> GroupBy<K, V>(IEnumerable<V> rows, Func<V, K> key)
+	{
+		Dictionary<K, List<V>> dictionary = new Dictionary<K, List<V>>();
+		foreach (V row in rows)
+			AddTo(dictionary, key(row), row);
+		return dictionary;
 	}
 
 	private static void AddTo<K, V>(Dictionary<K, List<V>> dictionary, K key, V value)
