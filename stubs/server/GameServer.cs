@@ -27,7 +27,8 @@ namespace GameServerStandIn
 
     /// <summary>
     /// Error codes the stand-in answers with. 301 is in the client's server_error table; for the others
-    /// the client shows the reply's message.
+    /// the client shows the reply's message. The 21xx codes mean one thing in the quest and arena calls
+    /// and another in the union and profile calls.
     /// </summary>
     public static class ErrorCode
     {
@@ -36,6 +37,12 @@ namespace GameServerStandIn
         public const int NotEnoughItems = 2002;
         public const int NotEnoughCoins = 2003;
         public const int NotAllowed = 2004;
+        public const int NotEnoughStamina = 2101;
+        public const int NoAttemptsLeft = 2102;
+        public const int NoMatchPoint = 2103;
+        public const int NameEmpty = 2101;
+        public const int NameTaken = 2102;
+        public const int Full = 2103;
     }
 
     /// <summary>

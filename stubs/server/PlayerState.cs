@@ -1,20 +1,28 @@
 // Stand-in for the game server's player store, part of the server stand-in: the seed file's player data in memory, its records in the shapes the client reads.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
 {
     /// <summary>
-    /// Root keys of seed.json: player (PlayerData), units (PlayerUnit), items (PlayerItem), equipments
-    /// (PlayerEquipment), unit_equipments (PlayerUnitEquipment), decks (PlayerDeck), presents
-    /// (PlayerPresent), missions (PlayerMissionData), quests (PlayerQuest), facilities (PlayerFacility),
-    /// gachas (GachaData), shops (MasterShopType) and the server's own rules: item_types ("id":
-    /// "category/effect_type"), power_up, gacha_contents, shop_items, mission_rewards, box_contents.
+    /// seed.json: the player's records in the shapes the client reads (player, units, items, ...) and
+    /// the server's own rules (item_types "id": "category/effect_type", ...), each described where read.
     /// </summary>
     public class PlayerState
     {
+        /// <summary>Item ids of gold and of platform coins (stones).</summary>
+        public const int Gold = 2;
+        public const int Stones = 226;
+
         public readonly JsonObject Root;
+
+        /// <summary>The state the requests work on (GameServer.State), for the route files.</summary>
+        internal static PlayerState S
+        {
+            get { return GameServer.State; }
+        }
 
         public PlayerState(JsonObject root)
         {
@@ -53,12 +61,33 @@ namespace GameServerStandIn
             return null;
         }
 
-        /// <summary>As Find by id, but an unknown id is an error answer.</summary>
-        public JsonObject Get(string list, int id)
+        /// <summary>As Find (by id when no field is given), but a missing record is an error answer.</summary>
+        public JsonObject Get(string list, int value, string field = "id")
         {
-            JsonObject o = Find(list, "id", id);
-            if (o == null) throw new ApiError(ErrorCode.UnknownId, "Unknown id " + id + " in " + list + ".");
+            JsonObject o = Find(list, field, value);
+            if (o == null) throw new ApiError(ErrorCode.UnknownId, "Unknown " + field + " " + value + " in " + list + ".");
             return o;
+        }
+
+        /// <summary>The entry of a rule under key; a missing one is an error answer.</summary>
+        public JsonNode Entry(string rule, object key)
+        {
+            JsonNode n = Rule(rule)[key.ToString()];
+            if (n == null) throw new ApiError(ErrorCode.UnknownId, "Unknown " + key + " in " + rule + ".");
+            return n;
+        }
+
+        /// <summary>The units in a deck's filled slots, in slot order.</summary>
+        public List<JsonObject> DeckUnits(JsonObject deck)
+        {
+            List<JsonObject> units = new List<JsonObject>();
+            for (int i = 1; i <= 5; i++)
+            {
+                int id = I(deck["player_unit_id_" + i]);
+                JsonObject unit = id > 0 ? Find("units", "id", id) : null;
+                if (unit != null) units.Add(unit);
+            }
+            return units;
         }
 
         public int NextId(string list)
@@ -88,9 +117,7 @@ namespace GameServerStandIn
         /// <summary>"category/effect_type" of an item of the master table, as the seed lists them.</summary>
         public string[] ItemType(int itemId)
         {
-            JsonNode t = Rule("item_types")[itemId.ToString()];
-            if (t == null) throw new ApiError(ErrorCode.UnknownId, "Unknown item " + itemId + ".");
-            return t.ToString().Split('/');
+            return Entry("item_types", itemId).ToString().Split('/');
         }
 
         /// <summary>The PlayerData field that holds a currency item, or null for an item of the item list.</summary>
@@ -225,6 +252,25 @@ namespace GameServerStandIn
             unit["modified"] = Now();
             List("units").Add(unit);
             return unit;
+        }
+
+        /// <summary>A new facility of level 0 on hexId.</summary>
+        public JsonObject AddFacility(int facilityId, int hexId)
+        {
+            JsonObject f = new JsonObject
+            {
+                ["id"] = NextId("facilities"),
+                ["facility_id"] = facilityId,
+                ["facility_level"] = 0,
+                ["hex_id"] = hexId,
+                ["production_volume"] = 0,
+                ["last_visit_time"] = Now(),
+                ["valid_term"] = "",
+                ["create"] = false,
+                ["update"] = false,
+            };
+            List("facilities").Add(f);
+            return f;
         }
     }
 }

@@ -21,11 +21,6 @@ namespace GameServerStandIn
             GameServer.Route("chat/write", Write);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>The room's last IndexCount messages, oldest first.</summary>
         private static JsonNode Index(Request rq)
         {

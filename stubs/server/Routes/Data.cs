@@ -16,11 +16,6 @@ namespace GameServerStandIn
             GameServer.Route("data/loginSNS", LoginSNS);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>Issues a new continue code for the account; an earlier one stops working.</summary>
         private static JsonNode Code(Request rq)
         {

@@ -15,11 +15,6 @@ namespace GameServerStandIn
             GameServer.Route("debug/updatePlayerLevel", UpdatePlayerLevel);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>A new present of an item (item_type 1) or an equipment (any other).</summary>
         private static JsonNode PresentGrant(Request rq)
         {
@@ -57,19 +52,7 @@ namespace GameServerStandIn
             JsonObject f = S.Find("facilities", "hex_id", rq.Int("hex_id"));
             bool create = f == null;
             if (create)
-            {
-                f = new JsonObject
-                {
-                    ["id"] = S.NextId("facilities"),
-                    ["facility_id"] = rq.Int("facility_id"),
-                    ["facility_level"] = 0,
-                    ["hex_id"] = rq.Int("hex_id"),
-                    ["production_volume"] = 0,
-                    ["last_visit_time"] = Now(),
-                    ["valid_term"] = "",
-                };
-                S.List("facilities").Add(f);
-            }
+                f = S.AddFacility(rq.Int("facility_id"), rq.Int("hex_id"));
             f["facility_level"] = I(f["facility_level"]) + rq.Int("facility_add_level");
             f["create"] = create;
             f["update"] = !create;

@@ -13,11 +13,6 @@ namespace GameServerStandIn
             GameServer.Route("deck/updatePlayerDeck", UpdatePlayerDeck);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>A deck as PlayerDeck carries it: the slot ids and, in player_unit, the units in them.</summary>
         private static JsonObject WithUnits(JsonObject deck)
         {

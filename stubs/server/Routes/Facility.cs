@@ -13,23 +13,14 @@ namespace GameServerStandIn
             GameServer.Route("facility/getFacilityProductions", GetFacilityProductions);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>The facilities of facility_ids (master facility ids, as InspectionControll and UICont_AlchemyDaily send them), all when none are named.</summary>
         private static JsonArray Named(Request rq)
         {
             if (rq.IntList("facility_ids").Count == 0)
-                return Reply.Where(S.List("facilities"), null, null);
+                return (JsonArray)S.List("facilities").DeepClone();
             JsonArray list = new JsonArray();
             foreach (int id in rq.IntList("facility_ids"))
-            {
-                JsonObject facility = S.Find("facilities", "facility_id", id);
-                if (facility == null) throw new ApiError(ErrorCode.UnknownId, "No facility " + id + ".");
-                list.Add(facility.DeepClone());
-            }
+                list.Add(S.Get("facilities", id, "facility_id").DeepClone());
             return list;
         }
 

@@ -16,28 +16,23 @@ namespace GameServerStandIn
             GameServer.Route("gacha/execute", Execute);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>All gachas, or the one of gacha_id.</summary>
         private static JsonNode GetGachaObjects(Request rq)
         {
             if (rq.Int("gacha_id") > 0)
                 return Reply.Data(new JsonArray(S.Get("gachas", rq.Int("gacha_id")).DeepClone()));
-            return Reply.Data(Reply.Where(S.List("gachas"), null, null));
+            return Reply.List("gachas");
         }
 
         /// <summary>
-        /// count draws for use_amount each of use_item_id (a single draw is free while free_num lasts; ten at once
-        /// get continuous_discount_rate off), each drawing one of gacha_contents.
+        /// count draws for use_amount each of use_item_id, each drawing one of gacha_contents. The client
+        /// sends no "free" flag: a single draw is free while free_num lasts; ten at once get
+        /// continuous_discount_rate off.
         /// </summary>
         private static JsonNode Execute(Request rq)
         {
             JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
             int count = Math.Max(1, rq.Int("count"));
-            // The client sends no "free" flag: a single draw is the free one while free_num lasts.
             if (count == 1 && I(gacha["free_num"]) > 0)
             {
                 gacha["free_num"] = I(gacha["free_num"]) - 1;

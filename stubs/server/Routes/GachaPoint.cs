@@ -6,20 +6,11 @@ namespace GameServerStandIn
 {
     internal static class GachaPointRoutes
     {
-        /// <summary>PlayerMissionData.status: 0 open, 1 cleared, 2 reward received.</summary>
-        private const int Cleared = 1;
-        private const int Received = 2;
-
         [Routes]
         private static void Register()
         {
             GameServer.Route("gacha/getProvision", GetProvision);
             GameServer.Route("gacha/receiveReward", ReceiveReward);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>
@@ -50,19 +41,16 @@ namespace GameServerStandIn
         private static JsonNode ReceiveReward(Request rq)
         {
             JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
+            int id = rq.Int("mission_id");
             JsonObject mission = null;
             foreach (JsonNode m in (JsonArray)gacha["missionList"])
             {
-                if (I(m["mission_id"]) == rq.Int("mission_id")) mission = (JsonObject)m;
+                if (I(m["mission_id"]) == id) mission = (JsonObject)m;
             }
-            if (mission == null)
-                throw new ApiError(ErrorCode.UnknownId, "Unknown mission " + rq.Int("mission_id") + " of gacha " + rq.Int("gacha_id") + ".");
-            if (I(mission["status"]) != Cleared)
-                throw new ApiError(ErrorCode.NotAllowed, "Mission " + rq.Int("mission_id") + " has no reward to receive.");
-
-            mission["status"] = Received;
-            JsonArray rewards = (JsonArray)S.Rule("mission_rewards")[rq.Int("mission_id").ToString()];
-            return Reply.Data(GachaRoutes.Give(rewards == null ? new JsonArray() : (JsonArray)rewards.DeepClone()));
+            MissionRoutes.CheckCleared(mission, id);
+            JsonArray rewards = new JsonArray();
+            MissionRoutes.Receive(mission, rewards);
+            return Reply.Data(GachaRoutes.Give(rewards));
         }
 
         /// <summary>Each draw counts for the open missions of the gacha's point box; one reaching its
@@ -73,7 +61,7 @@ namespace GameServerStandIn
             {
                 if (I(m["status"]) != 0) continue;
                 m["progress"] = I(m["progress"]) + count;
-                if (I(m["progress"]) >= I(m["threshold_number"])) m["status"] = Cleared;
+                if (I(m["progress"]) >= I(m["threshold_number"])) m["status"] = MissionRoutes.Cleared;
             }
         }
     }

@@ -15,15 +15,10 @@ namespace GameServerStandIn
                 ["player_manage_data"] = S.Root["player_manage"].DeepClone(),
                 ["player_data"] = S.Player.DeepClone(),
                 ["proposals"] = S.List("proposals").DeepClone(),
-                ["player_facilities"] = Reply.Where(S.List("facilities"), null, null),
+                ["player_facilities"] = S.List("facilities").DeepClone(),
                 ["inspection_units"] = new JsonArray(),
             });
             GameServer.Route("home/badge", Badge);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>
@@ -41,7 +36,7 @@ namespace GameServerStandIn
                 ["eventQuestBadge"] = false,
                 ["gachaBadge"] = Any("gachas", r => I(r["free_num"]) > 0),
                 ["magicStoneFundMinigBadge"] = false,
-                ["missionBadge"] = Any("missions", r => I(r["status"]) == 1),
+                ["missionBadge"] = Any("missions", r => I(r["status"]) == MissionRoutes.Cleared),
                 ["presentBadge"] = Any("presents", r => I(r["is_received"]) == 0),
             });
         }

@@ -16,13 +16,12 @@ namespace GameServerStandIn
         /// error answer.</summary>
         private static JsonNode Send(Request rq)
         {
-            PlayerState s = GameServer.State;
             if (rq.Str("email").Length == 0 || rq.Str("content").Length == 0)
                 throw new ApiError(ErrorCode.NotAllowed, "An inquiry needs an email and its content.");
             JsonObject inquiry = (JsonObject)rq.Fields.DeepClone();
-            inquiry["id"] = s.NextId("inquiries");
+            inquiry["id"] = S.NextId("inquiries");
             inquiry["created"] = Now();
-            s.List("inquiries").Add(inquiry);
+            S.List("inquiries").Add(inquiry);
             return Reply.Empty();
         }
     }

@@ -16,11 +16,6 @@ namespace GameServerStandIn
             GameServer.Route("debug/itemGrant", ItemGrant);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>use_count boxes give use_count of the item chosen from them; the reply is that item.</summary>
         private static JsonNode UseItemBox(Request rq)
         {

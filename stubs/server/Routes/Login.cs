@@ -10,7 +10,7 @@ namespace GameServerStandIn
         [Routes]
         private static void Register()
         {
-            GameServer.Route("server/index", rq => Reply.Data(Reply.Where(S.List("servers"), null, null)));
+            GameServer.Route("server/index", rq => Reply.List("servers"));
             GameServer.Route("user/login", Login);
             GameServer.Route("server/select", Select);
             GameServer.Route("boot/allDownload", rq => { Manage["is_all_download"] = 1; return Reply.Empty(); });
@@ -18,11 +18,6 @@ namespace GameServerStandIn
             GameServer.Route("debug/getFolderName", rq => Reply.Data(new JsonArray(
                 new JsonObject { ["name"] = "default", ["url"] = "/" },
                 new JsonObject { ["name"] = "develop", ["url"] = "develop/" })));
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>The account (PlayerManage) of the seed's one player.</summary>

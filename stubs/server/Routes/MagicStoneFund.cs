@@ -33,11 +33,6 @@ namespace GameServerStandIn
             GameServer.Route("magicStoneFund/openDarkMatterBonus", OpenDarkMatterBonus);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         private static JsonObject Fund
         {
             get { return S.Rule("magic_stone_fund"); }
@@ -64,12 +59,12 @@ namespace GameServerStandIn
             {
                 ["started_at"] = Start,
                 ["finished_at"] = Finish,
-                ["is_shortage"] = S.Count(226) < AlchemyPrice,
+                ["is_shortage"] = S.Count(Stones) < AlchemyPrice,
                 ["rest_make_count"] = rest,
                 ["require_coin_count"] = AlchemyPrice,
                 ["lower_count"] = AlchemyLower,
                 ["upper_lower_count"] = AlchemyUpper,
-                ["shortage_coin_count"] = (int)System.Math.Max(0, AlchemyPrice - S.Count(226)),
+                ["shortage_coin_count"] = (int)System.Math.Max(0, AlchemyPrice - S.Count(Stones)),
             });
         }
 
@@ -78,9 +73,9 @@ namespace GameServerStandIn
         {
             if (I(Fund["alchemy_rest"]) <= 0)
                 throw new ApiError(ErrorCode.NotAllowed, "No alchemy left today.");
-            S.Spend(226, AlchemyPrice);
+            S.Spend(Stones, AlchemyPrice);
             Fund["alchemy_rest"] = I(Fund["alchemy_rest"]) - 1;
-            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(226, Dice.Next(AlchemyLower, AlchemyUpper + 1)) });
+            return GiveStones(AlchemyLower, AlchemyUpper);
         }
 
         private static JsonNode LevelBonusTop(Request rq)
@@ -101,7 +96,7 @@ namespace GameServerStandIn
                 throw new ApiError(ErrorCode.NotAllowed, "The level bonus needs VIP " + LevelBonusVip + ".");
             if (I(S.Player["magic_stone_fund_level_bonus"]) != 0)
                 throw new ApiError(ErrorCode.NotAllowed, "The level bonus is open already.");
-            S.Spend(226, LevelBonusPrice);
+            S.Spend(Stones, LevelBonusPrice);
             S.Player["magic_stone_fund_level_bonus"] = 1;
             return Reply.Empty();
         }
@@ -138,7 +133,7 @@ namespace GameServerStandIn
                 throw new ApiError(ErrorCode.UnknownId, "Unknown pot " + select + ".");
             if (Pot(select))
                 throw new ApiError(ErrorCode.NotAllowed, "Flask " + select + " is open already.");
-            S.SpendAll(new JsonArray(new JsonArray(1, 1), new JsonArray(226, DarkMatterStones)));
+            S.SpendAll(new JsonArray(new JsonArray(1, 1), new JsonArray(Stones, DarkMatterStones)));
             Fund["dark_matter_got"] = I(Fund["dark_matter_got"]) + 1;
             Fund["pot_" + select] = true;
             if (Pot(1) && Pot(2) && Pot(3))
@@ -146,7 +141,13 @@ namespace GameServerStandIn
                 for (int n = 1; n <= 3; n++)
                     Fund["pot_" + n] = false;
             }
-            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(226, Dice.Next(DarkMatterLower, DarkMatterUpper + 1)) });
+            return GiveStones(DarkMatterLower, DarkMatterUpper);
+        }
+
+        /// <summary>Between lower and upper stones, as addItemData.</summary>
+        private static JsonNode GiveStones(int lower, int upper)
+        {
+            return Reply.Data(new JsonObject { ["addItemData"] = S.Add(Stones, Dice.Next(lower, upper + 1)) });
         }
     }
 }

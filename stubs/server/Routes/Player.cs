@@ -14,7 +14,7 @@ namespace GameServerStandIn
         [Routes]
         private static void Register()
         {
-            GameServer.Route("player/getEquipmentList", rq => Reply.Data(Reply.Where(S.List("equipments"), null, null)));
+            GameServer.Route("player/getEquipmentList", rq => Reply.List("equipments"));
             GameServer.Route("player/getItemList", GetItemList);
             GameServer.Route("player/getSelfObjects", rq => Reply.Empty(), false);
             GameServer.Route("player/getPlayerObjects", GetPlayerObjects, false);
@@ -25,11 +25,6 @@ namespace GameServerStandIn
             GameServer.Route("player/updateBirthday", UpdateBirthday, false);
             GameServer.Route("player/getConfigData", rq => Reply.Data(new JsonObject { ["mute"] = S.Root["mute"] == null ? new JsonArray() : S.Root["mute"].DeepClone() }), false);
             GameServer.Route("player/dropMute", DropMute, false);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>The items of a category ("" for all), and of an effect type when one is sent.</summary>
@@ -83,23 +78,26 @@ namespace GameServerStandIn
         /// <summary>Fills AP to the maximum for platform coins.</summary>
         private static JsonNode AddActionPoint(Request rq)
         {
-            if (I(S.Player["action_point_add_count"]) >= PurchasesPerDay)
-                throw new ApiError(ErrorCode.NotAllowed, "No more AP purchases today.");
-            S.Spend(226, PurchasePrice);
+            Purchase("action_point_add_count", "AP");
             S.Player["action_point_now"] = I(S.Player["action_point_now"]) + I(S.Player["action_point_max"]);
-            S.Player["action_point_add_count"] = I(S.Player["action_point_add_count"]) + 1;
             return Reply.Empty();
         }
 
         /// <summary>Gold (the amount getPurchaseInfo offers) for platform coins.</summary>
         private static JsonNode AddGameCoin(Request rq)
         {
-            if (I(S.Player["game_coin_1_add_count"]) >= PurchasesPerDay)
-                throw new ApiError(ErrorCode.NotAllowed, "No more gold purchases today.");
-            S.Spend(226, PurchasePrice);
+            Purchase("game_coin_1_add_count", "gold");
             S.Player["game_coin_1"] = L(S.Player["game_coin_1"]) + GoldPerPurchase;
-            S.Player["game_coin_1_add_count"] = I(S.Player["game_coin_1_add_count"]) + 1;
             return Reply.Empty();
+        }
+
+        /// <summary>One more of the day's purchases counted in countField, paid in platform coins.</summary>
+        private static void Purchase(string countField, string what)
+        {
+            if (I(S.Player[countField]) >= PurchasesPerDay)
+                throw new ApiError(ErrorCode.NotAllowed, "No more " + what + " purchases today.");
+            S.Spend(Stones, PurchasePrice);
+            S.Player[countField] = I(S.Player[countField]) + 1;
         }
 
         /// <summary>The birthday of the age check, "yyyy-MM-dd HH:mm:ss".</summary>

@@ -13,11 +13,6 @@ namespace GameServerStandIn
             GameServer.Route("present/receive", Receive);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>filter 2 (PresentType.Receive) lists the received presents, any other the waiting ones.</summary>
         private static JsonNode GetPresentList(Request rq)
         {
@@ -38,27 +33,15 @@ namespace GameServerStandIn
             {
                 JsonObject present = S.Get("presents", id);
                 JsonObject entry = new JsonObject();
+                int count = I(present["count"]);
                 if (I(present["equipment_id"]) != 0)
                 {
-                    S.AddEquipment(I(present["equipment_id"]), I(present["count"]));
-                    entry["equipment"] = new JsonObject
-                    {
-                        ["item_category"] = "equipment",
-                        ["item_effect_type"] = "",
-                        ["item_id"] = I(present["equipment_id"]),
-                        ["item_count"] = I(present["count"]),
-                    };
+                    S.AddEquipment(I(present["equipment_id"]), count);
+                    entry["equipment"] = Reply.Got("equipment", "", I(present["equipment_id"]), count);
                 }
                 else
                 {
-                    JsonObject got = S.Add(I(present["item_id"]), I(present["count"]));
-                    entry["item"] = new JsonObject
-                    {
-                        ["item_category"] = got["item_category"].DeepClone(),
-                        ["item_effect_type"] = got["item_effect_type"].DeepClone(),
-                        ["item_id"] = I(got["item_id"]),
-                        ["item_count"] = I(got["item_count"]),
-                    };
+                    entry["item"] = Reply.Got(S.Add(I(present["item_id"]), count));
                 }
                 present["is_received"] = 1;
                 present["received_time"] = Now();

@@ -1,5 +1,4 @@
 // Stand-in for the game server's profile API (part of the server stand-in): the player's and other players' profiles, and changing name, comment and recommended unit.
-using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
@@ -26,23 +25,11 @@ namespace GameServerStandIn
             GameServer.Route("player/updateRecommendUnit", UpdateRecommendUnit);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         private static JsonObject Own()
         {
             JsonObject p = S.Player;
             List<JsonNode> units = new List<JsonNode>(S.List("units"));
             units.Sort((a, b) => I(b["total_power"]).CompareTo(I(a["total_power"])));
-            JsonArray top = new JsonArray();
-            int power = 0;
-            foreach (JsonNode u in units)
-            {
-                if (top.Count < TopUnits) top.Add(I(u["unit_id"]));
-                power += I(u["total_power"]);
-            }
             int equipment = 0;
             foreach (JsonNode e in S.List("equipments"))
                 equipment += I(e["item_count"]);
@@ -53,7 +40,7 @@ namespace GameServerStandIn
 
             return new JsonObject
             {
-                ["basic_info"] = Basic(p, units.Count, power, equipment, I(pvp["rank"]), I(pvp["best_rank"]), top),
+                ["basic_info"] = Basic(p, units, equipment, I(pvp["rank"]), I(pvp["best_rank"])),
                 ["currency_info"] = new JsonObject
                 {
                     ["game_coin_1"] = L(p["game_coin_1"]),
@@ -71,15 +58,8 @@ namespace GameServerStandIn
 
         private static JsonObject Guest(int playerId)
         {
-            JsonObject p = PvpRoutes.Player(playerId);
-            JsonArray top = new JsonArray();
-            int power = 0;
-            foreach (JsonNode u in (JsonArray)p["units"])
-            {
-                if (top.Count < TopUnits) top.Add(I(u["unit_id"]));
-                power += I(u["total_power"]);
-            }
-            JsonObject basic = Basic(p, ((JsonArray)p["units"]).Count, power, 0, I(p["colosseo_rank"]), I(p["colosseo_rank"]), top);
+            JsonObject p = S.Get("pvp_players", playerId);
+            JsonObject basic = Basic(p, new List<JsonNode>((JsonArray)p["units"]), 0, I(p["colosseo_rank"]), I(p["colosseo_rank"]));
             basic["recommend_unit_id"] = I(UnionRoutes.ShownUnit(p)["unit_id"]);
             return new JsonObject
             {
@@ -90,8 +70,16 @@ namespace GameServerStandIn
             };
         }
 
-        private static JsonObject Basic(JsonObject p, int unitCount, int power, int equipment, int rank, int bestRank, JsonArray top)
+        /// <summary>BasicInfo; top_units are the first TopUnits of units.</summary>
+        private static JsonObject Basic(JsonObject p, List<JsonNode> units, int equipment, int rank, int bestRank)
         {
+            JsonArray top = new JsonArray();
+            int power = 0;
+            foreach (JsonNode u in units)
+            {
+                if (top.Count < TopUnits) top.Add(I(u["unit_id"]));
+                power += I(u["total_power"]);
+            }
             return new JsonObject
             {
                 ["id"] = I(p["id"]),
@@ -102,7 +90,7 @@ namespace GameServerStandIn
                 ["vip"] = I(p["vip"]),
                 ["recommend_unit_id"] = I(p["recommend_unit_id"]),
                 ["last_play_time"] = p["last_play_time"] == null ? Now() : p["last_play_time"].ToString(),
-                ["unit_count"] = unitCount,
+                ["unit_count"] = units.Count,
                 ["total_power"] = power,
                 ["equipment_count"] = equipment,
                 ["pvp_rank"] = new JsonObject { ["rank"] = rank, ["best_rank"] = bestRank },
@@ -114,13 +102,7 @@ namespace GameServerStandIn
         private static JsonNode UpdateName(Request rq)
         {
             string name = rq.Str("name");
-            if (name.Trim().Length == 0)
-                throw new ApiError(SocialErrorCode.NameEmpty, "The name is empty.");
-            foreach (JsonNode p in S.List("pvp_players"))
-            {
-                if (string.Equals(p["name"].ToString(), name, StringComparison.OrdinalIgnoreCase))
-                    throw new ApiError(SocialErrorCode.NameTaken, "The name " + name + " is taken.");
-            }
+            UnionRoutes.CheckName(name, "pvp_players");
             S.Player["name"] = name;
             return Reply.Empty();
         }

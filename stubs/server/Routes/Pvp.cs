@@ -1,4 +1,5 @@
 // Stand-in for the game server's arena (colosseo) API (part of the server stand-in): opponents and rankers from the seed's pvp_players, reservations, results, records and replays.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -33,14 +34,9 @@ namespace GameServerStandIn
             }));
             GameServer.Route("pvp/startReserve", StartReserve);
             GameServer.Route("pvp/startValidate", StartValidate);
-            GameServer.Route("pvp/replay", rq => Reply.Data(Replay(Record(rq.Int("personal_record_id")))));
+            GameServer.Route("pvp/replay", rq => Reply.Data(Replay(S.Get("pvp_records", rq.Int("personal_record_id")))));
             GameServer.Route("pvp/rematch", Rematch);
             GameServer.Route("pvp/playerLatestReplay", PlayerLatestReplay);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         private static JsonObject Pvp
@@ -48,20 +44,14 @@ namespace GameServerStandIn
             get { return S.Rule("pvp"); }
         }
 
-        internal static JsonArray Players
+        /// <summary>The unit_id of another player's first unit.</summary>
+        internal static int FirstUnitId(JsonObject p)
         {
-            get { return S.List("pvp_players"); }
-        }
-
-        internal static JsonObject Player(int id)
-        {
-            JsonObject p = S.Find("pvp_players", "id", id);
-            if (p == null) throw new ApiError(ErrorCode.UnknownId, "Unknown arena player " + id + ".");
-            return p;
+            return I(p["units"][0]["unit_id"]);
         }
 
         /// <summary>A unit of another player as PlayerUnit, made like the player's own units.</summary>
-        private static JsonObject Unit(JsonNode u, int playerId, int slot)
+        internal static JsonObject Unit(JsonNode u, int playerId, int slot)
         {
             JsonObject unit = (JsonObject)S.List("units")[0].DeepClone();
             int unitId = I(u["unit_id"]);
@@ -112,24 +102,17 @@ namespace GameServerStandIn
         internal static JsonObject MyDeck()
         {
             JsonObject seedDeck = S.Find("decks", "deck_type", 2);
-            System.Collections.Generic.List<JsonObject> units = new System.Collections.Generic.List<JsonObject>();
-            for (int i = 1; i <= 5; i++)
-            {
-                JsonObject unit = S.Find("units", "id", I(seedDeck["player_unit_id_" + i]));
-                if (unit != null && I(seedDeck["player_unit_id_" + i]) > 0) units.Add((JsonObject)unit.DeepClone());
-            }
-            JsonObject deck = Deck(I(S.Player["id"]), units.ToArray());
+            JsonObject deck = Deck(I(S.Player["id"]), S.DeckUnits(seedDeck).ConvertAll(u => (JsonObject)u.DeepClone()).ToArray());
             deck["id"] = I(seedDeck["id"]);
             return deck;
         }
 
         private static JsonObject RecommendUnit(JsonObject p)
         {
-            JsonNode first = ((JsonArray)p["units"])[0];
             return new JsonObject
             {
                 ["recommend_player_unit_id"] = I(p["id"]) * 10 + 1,
-                ["recommend_unit_id"] = I(first["unit_id"]),
+                ["recommend_unit_id"] = FirstUnitId(p),
                 ["grade"] = 1,
                 ["sub_grade"] = 1,
                 ["power_level"] = 1,
@@ -151,14 +134,14 @@ namespace GameServerStandIn
         }
 
         /// <summary>The opponents offered: three of those below the rankers, shifted by one per refresh.</summary>
-        private static System.Collections.Generic.List<JsonObject> Opponents()
+        private static List<JsonObject> Opponents()
         {
-            System.Collections.Generic.List<JsonObject> all = new System.Collections.Generic.List<JsonObject>();
-            foreach (JsonNode n in Players)
+            List<JsonObject> all = new List<JsonObject>();
+            foreach (JsonNode n in S.List("pvp_players"))
             {
                 if (I(n["colosseo_rank"]) > Rankers) all.Add((JsonObject)n);
             }
-            System.Collections.Generic.List<JsonObject> offered = new System.Collections.Generic.List<JsonObject>();
+            List<JsonObject> offered = new List<JsonObject>();
             int start = I(Pvp["update_target_list"]);
             for (int i = 0; i < all.Count && i < 3; i++) offered.Add(all[(start + i) % all.Count]);
             return offered;
@@ -203,7 +186,7 @@ namespace GameServerStandIn
         private static JsonNode Top(Request rq)
         {
             JsonArray top = new JsonArray();
-            foreach (JsonNode n in Players)
+            foreach (JsonNode n in S.List("pvp_players"))
             {
                 JsonObject p = (JsonObject)n;
                 if (I(p["colosseo_rank"]) > Rankers) continue;
@@ -242,9 +225,9 @@ namespace GameServerStandIn
         private static JsonNode UpdateTargetList(Request rq)
         {
             if (I(Pvp["update_target_list"]) >= MaxCount)
-                throw new ApiError(QuestErrorCode.NoAttemptsLeft, "No refreshes of the opponents left today.");
+                throw new ApiError(ErrorCode.NoAttemptsLeft, "No refreshes of the opponents left today.");
             int price = NextUpdatePrice();
-            if (price > 0) S.Spend(226, price);
+            if (price > 0) S.Spend(Stones, price);
             Pvp["update_target_list"] = I(Pvp["update_target_list"]) + 1;
             return Reply.Data(new JsonObject
             {
@@ -260,8 +243,8 @@ namespace GameServerStandIn
         private static JsonNode AddColosseoPoint(Request rq)
         {
             if (I(Pvp["recovery_point"]) >= MaxCount)
-                throw new ApiError(QuestErrorCode.NoAttemptsLeft, "No refills of the matches left today.");
-            S.Spend(226, RefreshPrice);
+                throw new ApiError(ErrorCode.NoAttemptsLeft, "No refills of the matches left today.");
+            S.Spend(Stones, RefreshPrice);
             S.Player["pvp_point"] = I(Pvp["max_point"]);
             Pvp["recovery_point"] = I(Pvp["recovery_point"]) + 1;
             return Reply.Data(new JsonObject
@@ -278,14 +261,14 @@ namespace GameServerStandIn
         private static void NeedMatch()
         {
             if (I(S.Player["pvp_point"]) <= 0)
-                throw new ApiError(QuestErrorCode.NoMatchPoint, "No arena matches left.");
+                throw new ApiError(ErrorCode.NoMatchPoint, "No arena matches left.");
         }
 
         /// <summary>PvPStart_Reserve: the opponent is reserved for the next battle.</summary>
         private static JsonNode StartReserve(Request rq)
         {
             NeedMatch();
-            Pvp["reserved"] = I(Player(rq.Int("target_player_id"))["id"]);
+            Pvp["reserved"] = I(S.Get("pvp_players", rq.Int("target_player_id"))["id"]);
             return Reply.Empty();
         }
 
@@ -293,7 +276,7 @@ namespace GameServerStandIn
         {
             if (I(Pvp["reserved"]) == 0)
                 throw new ApiError(ErrorCode.NotAllowed, "No opponent is reserved.");
-            return Player(I(Pvp["reserved"]));
+            return S.Get("pvp_players", I(Pvp["reserved"]));
         }
 
         /// <summary>
@@ -334,7 +317,7 @@ namespace GameServerStandIn
                 ["target_player_rank"] = targetRank,
                 ["target_player_total_power"] = I(DeckOf(target)["total_power"]),
                 ["target_player_level"] = I(target["level"]),
-                ["target_recommend_unit_id"] = I(((JsonArray)target["units"])[0]["unit_id"]),
+                ["target_recommend_unit_id"] = FirstUnitId(target),
                 ["status"] = victory ? 1 : 0,
                 ["seed"] = seed,
                 ["player_rank"] = before,
@@ -386,11 +369,6 @@ namespace GameServerStandIn
             return list;
         }
 
-        private static JsonObject Record(int id)
-        {
-            return S.Get("pvp_records", id);
-        }
-
         /// <summary>A record as ColosseoReplay: both sides, the seed and the decks as they fought.</summary>
         private static JsonObject Replay(JsonObject r)
         {
@@ -411,9 +389,9 @@ namespace GameServerStandIn
         /// <summary>Pvp_Rematch: the opponent of a record is reserved again.</summary>
         private static JsonNode Rematch(Request rq)
         {
-            JsonObject r = Record(rq.Int("personal_record_id"));
+            JsonObject r = S.Get("pvp_records", rq.Int("personal_record_id"));
             NeedMatch();
-            JsonObject target = Player(I(r["target_player_id"]));
+            JsonObject target = S.Get("pvp_players", I(r["target_player_id"]));
             Pvp["reserved"] = I(target["id"]);
             return Reply.Data(new JsonObject { ["targetPlayer"] = Target(target), ["targetDeck"] = DeckOf(target) });
         }
@@ -421,19 +399,19 @@ namespace GameServerStandIn
         /// <summary>PvP_PlayerLatestReplay: a ranker's latest battle, from its latest_replay.</summary>
         private static JsonNode PlayerLatestReplay(Request rq)
         {
-            JsonObject p = Player(rq.Int("player_id"));
+            JsonObject p = S.Get("pvp_players", rq.Int("player_id"));
             JsonNode latest = p["latest_replay"];
             if (latest == null)
                 throw new ApiError(ErrorCode.UnknownId, p["name"] + " has no replay.");
-            JsonObject target = Player(I(latest["target_player_id"]));
+            JsonObject target = S.Get("pvp_players", I(latest["target_player_id"]));
             return Reply.Data(new JsonObject
             {
                 ["player_name"] = p["name"].ToString(),
                 ["player_rank"] = I(p["colosseo_rank"]),
-                ["player_recommend_unit_id"] = I(((JsonArray)p["units"])[0]["unit_id"]),
+                ["player_recommend_unit_id"] = FirstUnitId(p),
                 ["target_player_name"] = target["name"].ToString(),
                 ["target_player_rank"] = I(target["colosseo_rank"]),
-                ["target_recommend_unit_id"] = I(((JsonArray)target["units"])[0]["unit_id"]),
+                ["target_recommend_unit_id"] = FirstUnitId(target),
                 ["seed"] = I(latest["seed"]),
                 ["player_deck"] = DeckOf(p),
                 ["target_deck"] = DeckOf(target),

@@ -5,14 +5,6 @@ using static GameServerStandIn.PlayerState;
 
 namespace GameServerStandIn
 {
-    /// <summary>Error codes of the quest and PvP routes; the client shows the reply's message for them.</summary>
-    public static class QuestErrorCode
-    {
-        public const int NotEnoughStamina = 2101;
-        public const int NoAttemptsLeft = 2102;
-        public const int NoMatchPoint = 2103;
-    }
-
     /// <summary>
     /// Quest rules come from the seed's quest_rules (one per quest id, as the master quest table has
     /// them): type, daily_limit (0 = none), stamina (action points; elixir for limited quests),
@@ -32,16 +24,9 @@ namespace GameServerStandIn
             GameServer.Route("quest/recoveryLimitCount", RecoveryLimitCount);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         private static JsonObject Rule(int questId)
         {
-            JsonObject rule = (JsonObject)S.Rule("quest_rules")[questId.ToString()];
-            if (rule == null) throw new ApiError(ErrorCode.UnknownId, "Unknown quest " + questId + ".");
-            return rule;
+            return (JsonObject)S.Entry("quest_rules", questId);
         }
 
         /// <summary>The player's record of an open quest; a quest not opened yet is an error answer.</summary>
@@ -89,11 +74,11 @@ namespace GameServerStandIn
         private static void Enter(JsonObject quest, JsonObject rule)
         {
             if (I(rule["daily_limit"]) > 0 && Remaining(quest, rule) <= 0)
-                throw new ApiError(QuestErrorCode.NoAttemptsLeft, "No attempts left today for quest " + I(quest["quest_id"]) + ".");
+                throw new ApiError(ErrorCode.NoAttemptsLeft, "No attempts left today for quest " + I(quest["quest_id"]) + ".");
             string field = StaminaField(rule);
             int cost = I(rule["stamina"]);
             if (I(S.Player[field]) < cost)
-                throw new ApiError(QuestErrorCode.NotEnoughStamina, "Not enough " + (field == "elixir" ? "elixir" : "AP") + ".");
+                throw new ApiError(ErrorCode.NotEnoughStamina, "Not enough " + (field == "elixir" ? "elixir" : "AP") + ".");
             S.Player[field] = I(S.Player[field]) - cost;
         }
 
@@ -115,15 +100,11 @@ namespace GameServerStandIn
         private static void GiveRewards(JsonObject rule, int deckType)
         {
             S.Player["exp"] = I(S.Player["exp"]) + I(rule["exp"]);
-            S.Add(2, I(rule["gold"]));
+            S.Add(Gold, I(rule["gold"]));
             JsonObject deck = S.Find("decks", "deck_type", deckType);
             if (deck == null) return;
-            for (int i = 1; i <= 5; i++)
-            {
-                JsonObject unit = S.Find("units", "id", I(deck["player_unit_id_" + i]));
-                if (unit != null && I(deck["player_unit_id_" + i]) > 0)
-                    unit["exp"] = I(unit["exp"]) + I(rule["unit_exp"]);
-            }
+            foreach (JsonObject unit in S.DeckUnits(deck))
+                unit["exp"] = I(unit["exp"]) + I(rule["unit_exp"]);
         }
 
         /// <summary>First clear: the quests whose required quest this is are opened.</summary>
@@ -162,8 +143,6 @@ namespace GameServerStandIn
             JsonObject rule = Rule(questId);
             Enter(quest, rule);
 
-            JsonArray drops = new JsonArray();
-            foreach (JsonNode d in (JsonArray)rule["drops"]) drops.Add(d.DeepClone());
             JsonObject info = new JsonObject
             {
                 ["id"] = I(S.Root["quest_info_id"]) + 1,
@@ -171,7 +150,7 @@ namespace GameServerStandIn
                 ["quest_id"] = questId,
                 ["wave"] = 0,
                 ["status"] = 0,
-                ["drop"] = drops,
+                ["drop"] = rule["drops"].DeepClone(),
                 ["deck_type"] = rq.Int("deck_type"),
             };
             S.Root["quest_info_id"] = I(info["id"]);
@@ -280,7 +259,7 @@ namespace GameServerStandIn
             JsonObject rule = Rule(rq.Int("quest_id"));
             if (I(rule["daily_limit"]) == 0 || Remaining(quest, rule) > 0)
                 throw new ApiError(ErrorCode.NotAllowed, "The quest has attempts left.");
-            S.Spend(226, I(S.Root["quest_recovery_pf_coin"]));
+            S.Spend(Stones, I(S.Root["quest_recovery_pf_coin"]));
             quest["recovery_count"] = I(quest["recovery_count"]) + 1;
             return Reply.Data(new JsonObject
             {

@@ -15,11 +15,6 @@ namespace GameServerStandIn
             GameServer.Route("ranking/getList", GetList, false);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>One ranked player: the value it is ranked by and its RankData.</summary>
         private class Entry
         {
@@ -85,11 +80,11 @@ namespace GameServerStandIn
             if (mine != null)
                 entries.Add(new Entry { Value = mine.Value, Row = Row(I(S.Player["id"]), S.Player["name"].ToString(), I(S.Player["level"]), 0, myUnitId, type >= 2 ? mine.Value : myDeckPower) });
 
-            foreach (JsonNode n in PvpRoutes.Players)
+            foreach (JsonNode n in S.List("pvp_players"))
             {
                 JsonObject p = (JsonObject)n;
                 int power = I(PvpRoutes.DeckOf(p)["total_power"]);
-                int unitId = I(((JsonArray)p["units"])[0]["unit_id"]);
+                int unitId = PvpRoutes.FirstUnitId(p);
                 int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"], ref unitId);
                 if (v != null)
                     entries.Add(new Entry { Value = v.Value, Row = Row(I(p["id"]), p["name"].ToString(), I(p["level"]), I(p["player_type"]), unitId, type >= 2 ? v.Value : power) });

@@ -12,30 +12,21 @@ namespace GameServerStandIn
         [Routes]
         private static void Register()
         {
-            GameServer.Route("shop/getShopListObjects", rq => Reply.Data(Reply.Where(S.List("shops"), null, null)), false);
+            GameServer.Route("shop/getShopListObjects", rq => Reply.List("shops"), false);
             GameServer.Route("shop/getShopObjects", rq => Reply.Data(LineUp(rq.Str("type"))), false);
             GameServer.Route("shop/buyShopItem", Buy, false);
             GameServer.Route("shop/updateList", Update, false);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>[shop item id, item id, count, price item id, price] of each item of the shop type.</summary>
         private static JsonArray Items(string type)
         {
-            JsonArray items = S.Rule("shop_items")[type] as JsonArray;
-            if (items == null)
-                throw new ApiError(ErrorCode.UnknownId, "Unknown shop " + type + ".");
-            return items;
+            return (JsonArray)S.Entry("shop_items", type);
         }
 
-        /// <summary>The client's MasterShopList: the line-up's shop item ids and the buys left of each.</summary>
+        /// <summary>The client's MasterShopList: the line-up's shop item ids and, index by index, the buys left (0 = sold out).</summary>
         private static JsonObject LineUp(string type)
         {
-            // buy_master_shop_item_list is read index by index with the line-up: buys left (0 = sold out).
             JsonArray ids = new JsonArray(), left = new JsonArray();
             foreach (JsonNode i in Items(type))
             {
@@ -78,13 +69,7 @@ namespace GameServerStandIn
             JsonObject lineUp = LineUp(type);
             return Reply.Data(new JsonObject
             {
-                ["get_item"] = new JsonObject
-                {
-                    ["item_category"] = got["item_category"].DeepClone(),
-                    ["item_effect_type"] = got["item_effect_type"].DeepClone(),
-                    ["item_id"] = I(got["item_id"]),
-                    ["item_count"] = I(got["item_count"]),
-                },
+                ["get_item"] = Reply.Got(got),
                 ["master_shop_item_list"] = lineUp["master_shop_item_list"].DeepClone(),
                 ["buy_master_shop_item_list"] = lineUp["buy_master_shop_item_list"].DeepClone(),
                 ["nextUsePfCoin"] = UpdatePrice,
@@ -96,7 +81,7 @@ namespace GameServerStandIn
         {
             string type = rq.Str("type");
             Items(type);
-            S.Spend(226, UpdatePrice);
+            S.Spend(Stones, UpdatePrice);
             ((JsonArray)S.Rule("shop_bought")[type]).Clear();
             return Reply.Data(LineUp(type));
         }

@@ -9,15 +9,10 @@ namespace GameServerStandIn
         [Routes]
         private static void Register()
         {
-            GameServer.Route("specialShop/getShopListObjects", rq => Reply.Data(Reply.Where(S.List("special_shops"), null, null)), false);
+            GameServer.Route("specialShop/getShopListObjects", rq => Reply.List("special_shops"), false);
             GameServer.Route("specialShop/getShopObjects", GetShopObjects, false);
             GameServer.Route("specialShop/buyShopItem", Buy, false);
             GameServer.Route("purchase/googleComplete", GoogleComplete, false);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>
@@ -27,10 +22,7 @@ namespace GameServerStandIn
         /// </summary>
         private static JsonObject Pack(int id)
         {
-            JsonObject pack = S.Rule("special_shop_packs")[id.ToString()] as JsonObject;
-            if (pack == null)
-                throw new ApiError(ErrorCode.UnknownId, "Unknown pack " + id + ".");
-            return pack;
+            return (JsonObject)S.Entry("special_shop_packs", id);
         }
 
         private static int Bought(int id)
@@ -68,16 +60,7 @@ namespace GameServerStandIn
 
             JsonArray got = new JsonArray();
             foreach (JsonNode item in (JsonArray)pack["items"])
-            {
-                JsonObject added = S.Add(I(item[0]), I(item[1]));
-                got.Add(new JsonObject
-                {
-                    ["item_category"] = added["item_category"].DeepClone(),
-                    ["item_effect_type"] = added["item_effect_type"].DeepClone(),
-                    ["item_id"] = I(added["item_id"]),
-                    ["item_count"] = I(added["item_count"]),
-                });
-            }
+                got.Add(Reply.Got(S.Add(I(item[0]), I(item[1]))));
             S.Rule("special_shop_bought")[id.ToString()] = Bought(id) + 1;
             return Reply.Data(new JsonArray(new JsonObject { ["get_item"] = got }));
         }

@@ -23,15 +23,9 @@ namespace GameServerStandIn
         private static void Register()
         {
             GameServer.Route("tutorial/getData", GetData);
-            GameServer.Route("tutorial/getGachaData", rq => Reply.Data(Reply.Where(S.List("gachas"), null, null)));
-            // Plain reply: BattleManager sends the tutorial battles' result through RequestAsync, which
-            // reads it without encryptData; the tutorial coroutines read a plain reply as well.
+            GameServer.Route("tutorial/getGachaData", rq => Reply.List("gachas"));
+            // Plain reply: the tutorial battles' result comes through RequestAsync, read without encryptData.
             GameServer.Route("tutorial/setData", SetData, false);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         private static int Status

@@ -6,16 +6,6 @@ using static GameServerStandIn.PlayerState;
 namespace GameServerStandIn
 {
     /// <summary>
-    /// Error codes of the union and profile calls; the client shows the reply's message for them.
-    /// </summary>
-    internal static class SocialErrorCode
-    {
-        public const int NameEmpty = 2101;
-        public const int NameTaken = 2102;
-        public const int Full = 2103;
-    }
-
-    /// <summary>
     /// The player (seed "player") and the other players (the seed's pvp_players, by id). A union's
     /// officers are the players whose union_id is the union's; a player's servants are the seed's
     /// union_servants whose player_id is that player. officer_requests and servant_requests are the
@@ -30,7 +20,7 @@ namespace GameServerStandIn
         private static void Register()
         {
             GameServer.Route("union/create", Create);
-            GameServer.Route("union/getData", rq => Reply.Data(Union(rq.Int("union_id")).DeepClone()));
+            GameServer.Route("union/getData", rq => Reply.Data(S.Get("unions", rq.Int("union_id")).DeepClone()));
             GameServer.Route("union/myFamilyList", MyFamilyList);
             GameServer.Route("union/officerRequest", rq => Request("officer_requests", rq.Int("officer_id")));
             GameServer.Route("union/servantRequest", rq => Request("servant_requests", rq.Int("servant_id")));
@@ -42,11 +32,6 @@ namespace GameServerStandIn
             GameServer.Route("union/servantCancel", rq => Answer("servant_requests", rq.Int("union_servant_request_id"), false));
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         private static int Me
         {
             get { return I(S.Player["id"]); }
@@ -55,7 +40,7 @@ namespace GameServerStandIn
         /// <summary>The player or another player by id; an unknown id is an error answer.</summary>
         internal static JsonObject AnyPlayer(int id)
         {
-            return id == Me ? S.Player : PvpRoutes.Player(id);
+            return id == Me ? S.Player : S.Get("pvp_players", id);
         }
 
         /// <summary>The unit a player shows (PlayerUnit): the player's recommended unit, another
@@ -64,15 +49,7 @@ namespace GameServerStandIn
         {
             if (player == S.Player)
                 return (JsonObject)S.Get("units", I(player["recommend_player_unit_id"])).DeepClone();
-            JsonNode u = ((JsonArray)player["units"])[0];
-            JsonObject unit = (JsonObject)S.List("units")[0].DeepClone();
-            unit["id"] = I(player["id"]) * 10 + 1;
-            unit["player_id"] = I(player["id"]);
-            unit["unit_id"] = I(u["unit_id"]);
-            unit["level"] = I(u["level"]);
-            unit["total_power"] = I(u["total_power"]);
-            unit["player_deck_ids"] = "";
-            return unit;
+            return PvpRoutes.Unit(player["units"][0], I(player["id"]), 1);
         }
 
         /// <summary>A copy of a player as PlayerData: another player's last_play_time is now, its
@@ -109,11 +86,6 @@ namespace GameServerStandIn
             };
         }
 
-        private static JsonObject Union(int id)
-        {
-            return S.Get("unions", id);
-        }
-
         private static int Count(JsonArray list, string field, int value)
         {
             int n = 0;
@@ -130,18 +102,24 @@ namespace GameServerStandIn
             return n + Count(S.List("pvp_players"), "union_id", unionId);
         }
 
+        /// <summary>An empty name, or one a record of list has (in any case), is an error answer.</summary>
+        internal static void CheckName(string name, string list)
+        {
+            if (name.Trim().Length == 0)
+                throw new ApiError(ErrorCode.NameEmpty, "The name is empty.");
+            foreach (JsonNode n in S.List(list))
+            {
+                if (string.Equals(n["name"].ToString(), name, StringComparison.OrdinalIgnoreCase))
+                    throw new ApiError(ErrorCode.NameTaken, "The name " + name + " is taken.");
+            }
+        }
+
         /// <summary>A new union of the player's, named name; an empty or taken name, or a player who
         /// is in a union, is an error answer.</summary>
         private static JsonNode Create(Request rq)
         {
             string name = rq.Str("name").Trim();
-            if (name.Length == 0)
-                throw new ApiError(SocialErrorCode.NameEmpty, "The union needs a name.");
-            foreach (JsonNode u in S.List("unions"))
-            {
-                if (string.Equals(u["name"].ToString(), name, StringComparison.OrdinalIgnoreCase))
-                    throw new ApiError(SocialErrorCode.NameTaken, "The union name " + name + " is taken.");
-            }
+            CheckName(name, "unions");
             if (I(S.Player["union_id"]) > 0)
                 throw new ApiError(ErrorCode.NotAllowed, "Already in a union.");
 
@@ -200,20 +178,20 @@ namespace GameServerStandIn
                 if (I(target["union_id"]) > 0)
                     throw new ApiError(ErrorCode.NotAllowed, "Player " + id + " is in a union.");
                 if (Officers(unionId) >= I(S.Rule("union_rules")["max_officers"]))
-                    throw new ApiError(SocialErrorCode.Full, "The union is full.");
+                    throw new ApiError(ErrorCode.Full, "The union is full.");
             }
             else
             {
                 if (IsServant(id))
                     throw new ApiError(ErrorCode.NotAllowed, "Player " + id + " is a servant already.");
                 if (Count(S.List("union_servants"), "player_id", Me) >= I(S.Rule("union_rules")["max_servants"]))
-                    throw new ApiError(SocialErrorCode.Full, "The family is full.");
+                    throw new ApiError(ErrorCode.Full, "The family is full.");
             }
         }
 
         private static JsonNode Request(string list, int targetId)
         {
-            JsonObject target = PvpRoutes.Player(targetId);
+            JsonObject target = S.Get("pvp_players", targetId);
             Check(list, target);
             foreach (JsonNode r in S.List(list))
             {
@@ -250,12 +228,12 @@ namespace GameServerStandIn
                 throw new ApiError(ErrorCode.NotAllowed, "Invitation " + requestId + " is not waiting.");
             if (agree)
             {
-                JsonObject target = PvpRoutes.Player(I(r["player_id"]));
+                JsonObject target = S.Get("pvp_players", I(r["player_id"]));
                 Check(list, target);
                 if (list == "officer_requests")
                 {
                     target["union_id"] = I(S.Player["union_id"]);
-                    target["union_name"] = Union(I(S.Player["union_id"]))["name"].ToString();
+                    target["union_name"] = S.Get("unions", I(S.Player["union_id"]))["name"].ToString();
                 }
                 else
                 {

@@ -12,16 +12,11 @@ namespace GameServerStandIn
             GameServer.Route("unit/powerUp", PowerUp);
             GameServer.Route("unit/getPlayerUnitEquipList", GetPlayerUnitEquipList);
             GameServer.Route("unit/setEquipment", rq => Reply.Data(SetEquipment(rq.Int("player_unit_id"), rq.Int("player_equipment_id"))));
-            GameServer.Route("unit/setEquipments", SetEquipments);
+            GameServer.Route("unit/setEquipments", rq => Each(rq, SetEquipment));
             GameServer.Route("unit/detachEquipment", rq => Reply.Data(Detach(rq.Int("player_unit_id"), rq.Int("player_equipment_id"))));
-            GameServer.Route("unit/detachEquipments", DetachEquipments);
+            GameServer.Route("unit/detachEquipments", rq => Each(rq, Detach));
             GameServer.Route("unit/fealtyUp", FealtyUp, false);
             GameServer.Route("unit/acceptProposal", AcceptProposal);
-        }
-
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
         }
 
         /// <summary>Spends the costs of the unit's power level (seed power_up) and raises it by one.</summary>
@@ -32,11 +27,7 @@ namespace GameServerStandIn
             if (costs == null)
                 throw new ApiError(ErrorCode.NotAllowed, "The unit's power level is at its limit.");
             S.SpendAll(costs);
-
-            JsonNode before = unit.DeepClone();
-            unit["power_level"] = I(unit["power_level"]) + 1;
-            unit["modified"] = Now();
-            return Reply.Data(new JsonObject { ["before"] = before, ["after"] = unit.DeepClone() });
+            return Reply.Changed(unit, () => unit["power_level"] = I(unit["power_level"]) + 1);
         }
 
         private static JsonNode GetPlayerUnitEquipList(Request rq)
@@ -74,14 +65,6 @@ namespace GameServerStandIn
             return new JsonObject { ["playerUnitEquipment"] = ue.DeepClone(), ["playerEquipment"] = eq.DeepClone(), ["playerUnit"] = unit.DeepClone() };
         }
 
-        private static JsonNode SetEquipments(Request rq)
-        {
-            JsonArray list = new JsonArray();
-            foreach (int id in rq.IntList("player_equipment_ids"))
-                list.Add(SetEquipment(rq.Int("player_unit_id"), id));
-            return Reply.Data(list);
-        }
-
         private static JsonObject Detach(int playerUnitId, int playerEquipmentId)
         {
             JsonArray all = S.List("unit_equipments");
@@ -98,11 +81,12 @@ namespace GameServerStandIn
             throw new ApiError(ErrorCode.UnknownId, "The unit does not wear equipment " + playerEquipmentId + ".");
         }
 
-        private static JsonNode DetachEquipments(Request rq)
+        /// <summary>one(player_unit_id, id) for each id of player_equipment_ids.</summary>
+        private static JsonNode Each(Request rq, System.Func<int, int, JsonObject> one)
         {
             JsonArray list = new JsonArray();
             foreach (int id in rq.IntList("player_equipment_ids"))
-                list.Add(Detach(rq.Int("player_unit_id"), id));
+                list.Add(one(rq.Int("player_unit_id"), id));
             return Reply.Data(list);
         }
 
@@ -165,23 +149,8 @@ namespace GameServerStandIn
             };
             if (row["type"].ToString() == "facility")
             {
-                JsonObject facility = S.Find("facilities", "facility_id", I(row["facility_id"]));
-                if (facility == null)
-                {
-                    facility = new JsonObject
-                    {
-                        ["id"] = S.NextId("facilities"),
-                        ["facility_id"] = I(row["facility_id"]),
-                        ["facility_level"] = 0,
-                        ["hex_id"] = rq.Int("pos"),
-                        ["production_volume"] = 0,
-                        ["last_visit_time"] = Now(),
-                        ["valid_term"] = "",
-                        ["create"] = false,
-                        ["update"] = false,
-                    };
-                    S.List("facilities").Add(facility);
-                }
+                JsonObject facility = S.Find("facilities", "facility_id", I(row["facility_id"]))
+                    ?? S.AddFacility(I(row["facility_id"]), rq.Int("pos"));
                 facility["facility_level"] = I(facility["facility_level"]) + I(row["facility_add_level"]);
                 reply["proposal"] = new JsonObject
                 {

@@ -15,8 +15,6 @@ namespace GameServerStandIn
     /// </summary>
     internal static class UnitGrowthRoutes
     {
-        private const int GoldItemId = 2;
-
         [Routes]
         private static void Register()
         {
@@ -29,16 +27,11 @@ namespace GameServerStandIn
             GameServer.Route("unit/open", Open);
         }
 
-        private static PlayerState S
-        {
-            get { return GameServer.State; }
-        }
-
         /// <summary>The units named in playerUnitIdArray, or all of them when it is empty.</summary>
         private static JsonNode GetPlayerUnitObjects(Request rq)
         {
             if (rq.Str("playerUnitIdArray").Length == 0)
-                return Reply.Data(Reply.Where(S.List("units"), null, null));
+                return Reply.List("units");
             JsonArray list = new JsonArray();
             foreach (int id in rq.IntList("playerUnitIdArray"))
                 list.Add(S.Get("units", id).DeepClone());
@@ -118,12 +111,11 @@ namespace GameServerStandIn
                 exp += (long)ItemValue(I(c[0])) * I(c[1]);
             }
             S.SpendAll(costs);
-
-            JsonNode before = unit.DeepClone();
-            unit["exp"] = L(unit["exp"]) + exp;
-            unit["level"] = Math.Max(I(unit["level"]), LevelOf(L(unit["exp"])));
-            unit["modified"] = Now();
-            return Reply.Data(new JsonObject { ["before"] = before, ["after"] = unit.DeepClone() });
+            return Reply.Changed(unit, () =>
+            {
+                unit["exp"] = L(unit["exp"]) + exp;
+                unit["level"] = Math.Max(I(unit["level"]), LevelOf(L(unit["exp"])));
+            });
         }
 
         private static int GradeIndex(int grade, int subGrade)
@@ -148,12 +140,11 @@ namespace GameServerStandIn
             if (index + 1 >= grades.Count)
                 throw new ApiError(ErrorCode.NotAllowed, "The unit's grade is at its limit.");
             S.Spend(ItemOf("unit_fragment", I(unit["unit_id"])), I(grades[index][2]));
-
-            JsonNode before = unit.DeepClone();
-            unit["grade"] = I(grades[index + 1][0]);
-            unit["sub_grade"] = I(grades[index + 1][1]);
-            unit["modified"] = Now();
-            return Reply.Data(new JsonObject { ["before"] = before, ["after"] = unit.DeepClone() });
+            return Reply.Changed(unit, () =>
+            {
+                unit["grade"] = I(grades[index + 1][0]);
+                unit["sub_grade"] = I(grades[index + 1][1]);
+            });
         }
 
         /// <summary>
@@ -176,13 +167,9 @@ namespace GameServerStandIn
                 throw new ApiError(ErrorCode.NotAllowed, "The skill is at its top level.");
             bool mystery = I(S.Rule("unit_masters")[I(unit["unit_id"]).ToString()]["mystery_skill_id"]) == skillId;
             S.SpendAll(new JsonArray(
-                new JsonArray(GoldItemId, I(cost[0])),
+                new JsonArray(Gold, I(cost[0])),
                 mystery ? new JsonArray(I(cost[1]), I(cost[2])) : new JsonArray(I(cost[3]), I(cost[4]))));
-
-            JsonNode before = unit.DeepClone();
-            unit["level_" + slot] = I(unit["level_" + slot]) + 1;
-            unit["modified"] = Now();
-            return Reply.Data(new JsonObject { ["before"] = before, ["after"] = unit.DeepClone() });
+            return Reply.Changed(unit, () => unit["level_" + slot] = I(unit["level_" + slot]) + 1);
         }
 
         /// <summary>
@@ -219,9 +206,7 @@ namespace GameServerStandIn
             if (S.ItemType(itemId)[1] != "unit_fragment")
                 throw new ApiError(ErrorCode.NotAllowed, "Item " + itemId + " opens no unit.");
             int unitId = ItemValue(itemId);
-            JsonObject master = (JsonObject)S.Rule("unit_masters")[unitId.ToString()];
-            if (master == null)
-                throw new ApiError(ErrorCode.UnknownId, "Unknown unit " + unitId + ".");
+            JsonObject master = (JsonObject)S.Entry("unit_masters", unitId);
             if (S.Find("units", "unit_id", unitId) != null)
                 throw new ApiError(ErrorCode.NotAllowed, "The unit is open already.");
             JsonArray grade = (JsonArray)master["initial_grade"];

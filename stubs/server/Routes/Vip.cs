@@ -14,14 +14,13 @@ namespace GameServerStandIn
 
         private static JsonNode Top(Request rq)
         {
-            PlayerState s = GameServer.State;
             JsonObject next = new JsonObject();
-            foreach (JsonNode v in (JsonArray)s.Root["vip_levels"])
+            foreach (JsonNode v in (JsonArray)S.Root["vip_levels"])
             {
-                if (I(v[0]) == I(s.Player["vip"]) + 1)
+                if (I(v[0]) == I(S.Player["vip"]) + 1)
                     next = new JsonObject { ["id"] = I(v[0]), ["total_pf_coin_1"] = I(v[1]), ["created"] = "", ["modified"] = "" };
             }
-            return Reply.Data(new JsonObject { ["playerData"] = s.Player.DeepClone(), ["next_vip_data"] = next });
+            return Reply.Data(new JsonObject { ["playerData"] = S.Player.DeepClone(), ["next_vip_data"] = next });
         }
     }
 }
