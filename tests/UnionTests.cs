@@ -95,7 +95,7 @@ public class UnionTests
         UnionData got = null;
         game.Run(Api.coUnionGetData(1, d => got = d));
 
-        Assert.Equal("Knights", got.name);
+        Assert.Equal("Vanguard", got.name);
         Assert.Same(got, Union.GetUnionData(1));
         Assert.Equal(0, Union.MyUnionID);
     }
@@ -145,7 +145,7 @@ public class UnionTests
         Assert.Equal(3, room1.Count);
         Assert.Equal("Player", room1[2].name);
         Assert.Equal(1001, room1[2].unit_id);
-        Assert.Equal("Knights, gather.", Assert.Single(Chat.MessageList[2]).message);
+        Assert.Equal("Vanguard, gather.", Assert.Single(Chat.MessageList[2]).message);
     }
 
     [Fact]
