@@ -140,7 +140,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     public IEnumerator coServerSelect(int player_server_id)
     {
         // Enters the chosen server: the account and player there go to
-        // AccountManager.SetAllMyPageData, and the title is told the server is connected.
+        // AccountManager.SetAllMyPageData, the player's units are loaded, and the title is told
+        // the server is connected.
         string url = "server/select";
         if (!CheckInternetReachability(coServerSelect(player_server_id)))
             yield break;
@@ -171,6 +172,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<AccountManager>.Instance.SetAllMyPageData(web.rp.body.player_manage_data, web.rp.body.player_data);
+                yield return coUnitGetPlayerUnitObjects();
 
                 UIPopup_TitleTop title = MonoSingletonDontDestroyed<UIPopupManager>.Instance.GetPopup<UIPopup_TitleTop>(PopupType.TitleTop);
                 if (title != null)
@@ -333,8 +335,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     // 계정 인계
     public IEnumerator coDataConnect(string code, int player_id)
     {
-        // Takes over the account of the code: its id becomes this device's local id, and the game
-        // goes back to the title to log in with it.
+        // Takes over the account of the code: its id becomes this device's local id and its
+        // hash/sign pair is saved for coLogin, and the game goes back to the title to log in with it.
         string url = "data/connect";
         if (!CheckInternetReachability(coDataConnect(code, player_id)))
             yield break;
@@ -366,6 +368,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<AccountManager>.Instance.SetLocalIdKey(player_id);
+                if (web.rp.body.player_auth != null)
+                    GlobalUtils.SetLocalData(SB.Str(PlayerPrefs.GetString("debug_server_url"), "_player_auth"), JsonUtility.ToJson(web.rp.body.player_auth));
                 MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_restart_game"), OnClickTitle, false);
             }
         }

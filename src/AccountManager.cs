@@ -232,6 +232,8 @@ public class AccountManager : MonoSingleton<AccountManager>
         CharacterDataProcess.Instance.SetCaptainChar(MyPageData.recommend_player_unit_id);
 
         ContentsDataProcess.Instance.SetRefreshContents();
+
+        SaveLocalUserData();
     }
 
     /// <summary>

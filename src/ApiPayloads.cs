@@ -114,7 +114,10 @@ public class Data_Confirm
 }
 
 [Serializable]
-public class Data_Connect { }
+public class Data_Connect
+{
+    public PlayerAuth player_auth;
+}
 
 [Serializable]
 public class Data_Link { }

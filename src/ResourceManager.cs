@@ -189,7 +189,7 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 			}
 			// Downloads the catalog when there is no valid local hash, the server reply is not a
 			// number, or the two hashes differ. If parsing fails newHash stays 0.
-			if (!latestHash.HasValue || !uint.TryParse(hashRequest.downloadHandler.text, out newHash) || newHash != latestHash.Value || !latestHash.HasValue)
+			if (!uint.TryParse(hashRequest.downloadHandler.text, out newHash) || !latestHash.HasValue || newHash != latestHash.Value)
 			{
 				using (UnityWebRequest catalogRequest = UnityWebRequest.Get(bundleUrl + ".catalog?t" + timeStamp))
 				{

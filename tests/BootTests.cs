@@ -83,6 +83,7 @@ public class BootTests : IDisposable
         ResourceManager first = StartResourceManager();
         Assert.True(File.Exists(catalogFile));
         Assert.True(first.IsNewUpdate);
+        Assert.Equal(Cdn.CatalogHash, first.latestHash);
 
         // The next start finds the saved catalog's hash equal to the server's and keeps it.
         ResourceManager second = StartResourceManager();

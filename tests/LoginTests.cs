@@ -1,5 +1,6 @@
 extern alias server;
 
+using UnityEngine;
 using Xunit;
 using GameServer = server::GameServerStandIn.GameServer;
 using Phase = TutorialDataProcess.Phase;
@@ -40,6 +41,7 @@ public class LoginTests
     [Fact]
     public void LoginWithLocalIdAndServerSelectFillAccountAndMyPage()
     {
+        MonoSingleton<CharacterDataProcess>.Instance.CharList.Clear();
         LogIn(2);
 
         AccountManager account = MonoSingleton<AccountManager>.Instance;
@@ -50,6 +52,11 @@ public class LoginTests
         Assert.Equal("Player", account.MyPageData.name);
         account.RefreshLocalId();
         Assert.Equal(1, account.UserID);
+
+        // The player's units arrive on the way in, and the server's level is kept on the device
+        // for the title's server list.
+        Assert.Equal(GameServer.State.List("units").Count, MonoSingleton<CharacterDataProcess>.Instance.CharList.Count);
+        Assert.Equal(account.MyPageData.level, account.GetLocalServerData(2).level);
     }
 
     [Fact]
@@ -81,14 +88,20 @@ public class LoginTests
         BasicInfo found = null;
 
         game.Run(Api.coDataCode(x => code = x));
+
+        // A fresh device takes the account over with the code, then logs in to it.
+        PlayerPrefs.DeleteAll();
+        MonoSingleton<AccountManager>.Instance.LoginData = new PlayerManage();
         game.Run(Api.coDataConfirm("NOCODE", x => wrong = x));
         game.Run(Api.coDataConfirm(code, x => found = x));
         game.Run(Api.coDataConnect(code, found.id));
+        MonoSingleton<AccountManager>.Instance.RefreshLocalId();
+        game.Run(Api.coLogin(MonoSingleton<AccountManager>.Instance.UserID));
 
         Assert.Null(wrong);
         Assert.Equal("Player", found.name);
         Assert.False(game.Logged("code:2001"));
-        MonoSingleton<AccountManager>.Instance.RefreshLocalId();
+        Assert.False(game.Logged("code:2004"));
         Assert.Equal(1, MonoSingleton<AccountManager>.Instance.UserID);
     }
 

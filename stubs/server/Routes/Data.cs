@@ -51,14 +51,14 @@ namespace GameServerStandIn
             };
         }
 
-        /// <summary>Hands the account of a valid code over; the code is used up.</summary>
+        /// <summary>Hands the account of a valid code over with its hash/sign pair; the code is used up.</summary>
         private static JsonNode Connect(Request rq)
         {
             JsonObject info = Confirm(rq.Str("code"));
             if (I(info["id"]) != rq.Int("player_id"))
                 throw new ApiError(ErrorCode.NotAllowed, "The code belongs to another account.");
             S.Root.Remove("continue_code");
-            return Reply.Empty();
+            return new JsonObject { ["player_auth"] = S.Root["player_auth"].DeepClone() };
         }
 
         /// <summary>Opens an SNS link: provider 1 Twitter, 2 Facebook.</summary>
