@@ -12,8 +12,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 	/// <summary>
 	/// Sweeps quest_id once (a cleared quest is finished without a battle, at the cost of its
 	/// stamina and one of the day's attempts). The reply lists the player's sweep records of that
-	/// quest type; the record of quest_id carries the counts after the sweep, which are written to
-	/// the quest's progress. cb gets 0 once the sweep is done.
+	/// quest type, and carries the player and the quest's progress after the sweep, which replace
+	/// the stored ones as the other quest calls do. cb gets 0 once the sweep is done.
 	/// </summary>
 	public IEnumerator coQuestGetSweepList(string type, int quest_id, Action<int> cb)
 	{
@@ -40,16 +40,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 			if (web.rp.code != (int)RESPONSE_CODE.OK)
 				OnError<Quest_GetSweepList> (web.rp, coQuestGetSweepList (type, quest_id, cb));
 			if (web.rp.code == (int)RESPONSE_CODE.OK) {
-				PlayerQuest progress = MonoSingleton<QuestDataProcess>.Instance.GetQuestProgress (quest_id);
-				List<PlayerQuestSweep> list = web.rp.body.data;
-				for (int i = 0; list != null && i < list.Count; i++) {
-					if (list[i].quest_id == quest_id && progress != null) {
-						progress.clear_count = list[i].clear_count;
-						progress.total_count = list[i].total_count;
-						progress.recovery_count = list[i].recovery_count;
-						progress.clear_result = list[i].clear_result;
-					}
-				}
+				MonoSingleton<AccountManager>.Instance.SetMyPageDataOnly (web.rp.body.playerData);
+				MonoSingleton<QuestDataProcess>.Instance.SetPlayerQuest (quest_id, web.rp.body.playerQuest);
 				if (cb != null)
 					cb (0);
 			}

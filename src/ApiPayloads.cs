@@ -650,6 +650,8 @@ public class Quest_GetQuestList
 public class Quest_GetSweepList
 {
     public List<PlayerQuestSweep> data;
+    public PlayerData playerData;
+    public PlayerQuest playerQuest;
 }
 
 [Serializable]

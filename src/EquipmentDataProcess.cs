@@ -16,7 +16,7 @@ public class EquipmentDataProcess : MonoSingleton<EquipmentDataProcess>
 
     public bool isEmpty
     {
-        get { return equipList.Count > 0; }
+        get { return equipList.Count == 0; }
     }
     //-------------------------------------------------
     public void ResetEquipList(List<PlayerEquipment> list)

@@ -3,6 +3,7 @@ extern alias server;
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -431,17 +432,17 @@ public class FacilityTests
                 shown[i] = (int)player.Frame;
                 Assert.Same(player.Frames[shown[i]], go.GetComponent<MeshFilter>().sharedMesh);
             }
-            Assert.Equal(new[] { 1, 2, 1, 2, 1, 2 }, shown);
+            Assert.Equal(new[] { 1, 2, 3, 2, 1, 0 }, shown);
 
-            // Loop goes forward and starts over; a long frame skips whole frames.
+            // Loop goes forward to the last frame and starts over; a long frame skips whole frames.
             player.PlaybackMode = PlaybackTypeEnum.Loop;
             player.Frame = 0;
-            Engine.Step(0.15f);
-            Assert.Equal(1f, player.Frame);
-            Engine.Step(0.15f);
-            Assert.Equal(2f, player.Frame);
-            Engine.Step(0.15f);
-            Assert.Equal(0f, player.Frame);
+            for (int i = 0; i < 4; i++)
+            {
+                Engine.Step(0.15f);
+                shown[i] = (int)player.Frame;
+            }
+            Assert.Equal(new[] { 1, 2, 3, 0 }, shown.Take(4));
             Engine.Step(0.25f);
             Assert.Equal(2f, player.Frame);
             Assert.Equal(2f, go.GetComponent<MeshFilter>().sharedMesh.bounds.center.y);

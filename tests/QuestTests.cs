@@ -101,11 +101,13 @@ public class QuestTests
         game.Run(Api.coQuestGetSweepList("main", 101, s => state = s));
         Assert.Equal(0, state);
         Assert.Equal(2, Quests.GetQuestProgress(101).total_count);
+        Assert.Equal(ServerInt("action_point_now"), MonoSingleton<AccountManager>.Instance.MyPageData.action_point_now);
 
-        // Three daily attempts of the limited quest, then none: a refill gives one more.
+        // Three daily attempts of the limited quest, the last one swept: a refill gives one more.
+        GameServer.State.Find("quests", "quest_id", 601)["clear_result"] = 3;
+        GameServer.State.Find("quests", "quest_id", 601)["total_count"] = 2;
         game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited)));
-        GameServer.State.Find("quests", "quest_id", 601)["total_count"] = 3;
-        game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.limited)));
+        game.Run(Api.coQuestGetSweepList("limited", 601, s => state = s));
         Assert.True(Quests.GetQuestProgress(601).canRecovery);
 
         PlayerQuest refilled = null;

@@ -218,7 +218,9 @@ public class UnitsTests
     public void AutoEquipFillsTheOpenSlotsWithFreePieces()
     {
         LoadUnits();
-        game.Run(Api.coPlayerGetEquipmentList());
+        // The deck screen fetches the equipment list on entering while the client has none.
+        if (MonoSingleton<EquipmentDataProcess>.Instance.isEmpty)
+            game.Run(Api.coPlayerGetEquipmentList());
 
         // Unit 1 wears piece 1; pieces 2, 3 and 4 are free and go to its open slots.
         game.Run(MonoSingleton<EquipmentDataProcess>.Instance.AutoEquipToUnit(Chars.GetUnitData(1)));

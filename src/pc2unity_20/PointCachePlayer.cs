@@ -666,7 +666,7 @@ namespace pc2unity_20
                     timer = 0;
                 }
 
-                if (Frame >= MaxFrame)
+                if (Frame > MaxFrame)
                 {
                     if (PlaybackMode == PlaybackTypeEnum.Loop)
                     {
@@ -674,16 +674,16 @@ namespace pc2unity_20
                     }
                     else if (PlaybackMode == PlaybackTypeEnum.PingPong)
                     {
-                        // At the upper end, PingPong steps back two frames and reverses, so it
-                        // does not show the end frame twice.
+                        // Past the upper end, PingPong steps back two frames and reverses: the
+                        // end frame was shown once, and the one before it comes next.
                         Frame -= 2f;
                         playbackDirection = -1;
                     }
                 }
-                else if (Frame <= MinFrame && PlaybackMode == PlaybackTypeEnum.PingPong)
+                else if (Frame < MinFrame && PlaybackMode == PlaybackTypeEnum.PingPong)
                 {
-                    // This mirrors the upper end: step past MinFrame by two and play forwards
-                    // again.
+                    // This mirrors the upper end: step back inside MinFrame by two and play
+                    // forwards again.
                     Frame += 2;
                     playbackDirection = 1;
                 }

@@ -246,7 +246,10 @@ namespace GameServerStandIn
                     ["sweep_list"] = new JsonObject(),
                 });
             }
-            return Reply.Data(list);
+            JsonObject reply = Reply.Data(list);
+            reply["playerData"] = S.Player.DeepClone();
+            reply["playerQuest"] = PlayerQuest(quest);
+            return reply;
         }
 
         /// <summary>
