@@ -13,6 +13,9 @@ public class MyPageScreen : ScreenBase
 	public GameObject goFloat;
 	public SideInspectionUI sideInspectionUI;
 	public UIMypageUnit mypageUnit;
+	public UIBannerMyPage banner;
+	/// <summary>The navi hint of NaviDataProcess, shown while one is up.</summary>
+	public UILabel labelNavi;
 
 	const string buildStartEffectPath = "Effect/Public_Facility/ef_facility_build_start.prefab";
 	const string buildEndEffectPath = "Effect/Public_Facility/ef_facility_build_end.prefab";
@@ -23,6 +26,7 @@ public class MyPageScreen : ScreenBase
 
 	public override IEnumerator OnLoading()
 	{
+		MonoSingleton<MyPageDataProcess>.Instance.Initialize();
 		yield return MonoSingleton<APIRequest>.Instance.coHomeIndex();
 
 		string sceneName = string.Empty;
@@ -35,6 +39,10 @@ public class MyPageScreen : ScreenBase
 		if (generator != null)
 			facilityProcess.Initialize(generator);
 		facilityProcess.LoadAllFacility();
+
+		if (banner != null)
+			StartCoroutine(banner.Initialization());
+		MonoSingleton<NaviDataProcess>.Instance.CheckNavi(OnNavi);
 
 		InspectionControll.Instance.Initialize(OnInspection);
 
@@ -67,6 +75,16 @@ public class MyPageScreen : ScreenBase
 			sideInspectionUI.Release();
 		if (mypageUnit != null)
 			mypageUnit.setRelese();
+		MonoSingleton<NaviDataProcess>.Instance.Release();
+	}
+
+	void OnNavi(bool show, NaviDataProcess.NaviQueue navi)
+	{
+		if (labelNavi == null)
+			return;
+		labelNavi.gameObject.SetActive(show);
+		if (show)
+			labelNavi.text = navi.text;
 	}
 
 	/// <summary>
@@ -191,7 +209,7 @@ public class MyPageScreen : ScreenBase
 	public void GetFacilityProductionEvent(GotFacilityProductions data, bool playSound, bool localOnly)
 	{
 		if (facilityProcess != null)
-			facilityProcess.UpdateFacilityProductionCount(data.player_facility.id, 0);
+			facilityProcess.UpdateFacilityProductionCount(data.player_facility.id, data.item_count);
 
 		if (playSound)
 		{

@@ -61,7 +61,7 @@ public class UIBannerMyPage : MonoBehaviour
     {
         if (panelMyPage == null)
         {
-            var manager = MonoSingletonDontDestroyed<ScreenManager>.Instance.Get<DeckArrangeScreen>();
+            var manager = MonoSingletonDontDestroyed<ScreenManager>.Instance.Get<MyPageScreen>();
             if (manager != null)
             {
                 panelMyPage = manager.GetComponent<UIPanel>();

@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The characters walking on the home map: units with a proposal come with a request icon, units
-/// under inspection with a fealty icon, at most MyPageDataProcess.MaxUnit of them.
+/// under inspection with a fealty icon, other units fill the rest, at most MyPageDataProcess.MaxUnit
+/// of them.
 /// </summary>
 public class WorldCharManager : MonoSingleton<WorldCharManager>
 {
@@ -34,34 +35,14 @@ public class WorldCharManager : MonoSingleton<WorldCharManager>
 	}
 
 	/// <summary>
-	/// Replaces the actors with those of the current proposal and inspection units.
+	/// Replaces the actors with those CharacterDataProcess.ArrangeForWorldInfo picks.
 	/// </summary>
 	public IEnumerator coArrange()
 	{
 		Release();
 
-		List<WorldCharData> charList = new List<WorldCharData>();
-		MyPageDataProcess myPage = MonoSingleton<MyPageDataProcess>.Instance;
-		if (myPage.ProposalUnits != null)
-		{
-			for (int i = 0; i < myPage.ProposalUnits.Count; ++i)
-			{
-				UnitData unit = MonoSingleton<CharacterDataProcess>.Instance.GetUnitData(myPage.ProposalUnits[i].player_unit_id);
-				if (unit != null)
-					charList.Add(new WorldCharData(WorldActorIcon.request, unit));
-			}
-		}
-		if (myPage.InspectionUnits != null)
-		{
-			for (int i = 0; i < myPage.InspectionUnits.Count; ++i)
-			{
-				UnitData unit = MonoSingleton<CharacterDataProcess>.Instance.GetUnitData(myPage.InspectionUnits[i].id);
-				if (unit != null && charList.Find(x => x.CharData == unit) == null)
-					charList.Add(new WorldCharData(WorldActorIcon.fealty, unit));
-			}
-		}
-
-		for (int i = 0; i < charList.Count && i < myPage.MaxUnit; ++i)
+		List<WorldCharData> charList = new List<WorldCharData>(MonoSingleton<CharacterDataProcess>.Instance.ArrangeForWorldInfo());
+		for (int i = 0; i < charList.Count; ++i)
 		{
 			GameObject go = new GameObject(SB.Str("WorldActor_", charList[i].CharData.Data.id));
 			go.transform.parent = transform;

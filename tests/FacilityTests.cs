@@ -106,15 +106,49 @@ public class FacilityTests
     // ---------------------------------------------------------------- facilities, fealty, proposals
 
     [Fact]
-    public void CollectedProductionsRaiseTheItems()
+    public void HomeOpensWithHintBannerAndCharactersAndCollectsTheStock()
     {
+        // No units yet, so that no character (a prefab) is placed while the map loads.
+        MonoSingleton<CharacterDataProcess>.Instance.CharList.Clear();
+        ResourceManager resources = MonoSingletonDontDestroyed<ResourceManager>.Instance;
+        if (!resources.IsCatalogLoaded)
+        {
+            GlobalUtils.CallRuntimeInitializeOnLoadMethods();
+            Engine.RunUntil(() => resources.IsCatalogLoaded, 2000);
+        }
         long gold = Me.game_coin_1, elixir = Me.elixir, stones = Me.pf_coin_1;
         string collected = null;
 
-        // As the inspection sweep sends them: the master facility ids of the market (gold), the
-        // alchemy lab (elixir) and the mine (stones), to the home screen.
         using (Loaded<MyPageScreen>(ScreenState.MyPage))
+        {
+            MyPageScreen screen = MonoSingletonDontDestroyed<ScreenManager>.Instance.Get<MyPageScreen>();
+            screen.gameObject.AddComponent<UIPanel>().depth = 3;
+            screen.labelNavi = new GameObject("navi").AddComponent<UILabel>();
+            GameObject carousel = new GameObject("banner");
+            carousel.SetActive(false);
+            screen.banner = carousel.AddComponent<UIBannerMyPage>();
+            carousel.AddComponent<UIPanel>();
+            screen.banner.scrollView = carousel.AddComponent<UIScrollView>();
+            screen.banner.wrapContent = carousel.AddComponent<UIWrapContent>();
+
+            // Opened as after login, it stops where the banner's cells and the inspection cursor are prefabs.
+            game.Run(screen.OnLoading());
+            Assert.True(game.StoppedAtMissingPrefab);
+            Assert.Equal("Your facilities have made something: tap one to collect it.", screen.labelNavi.text);
+            Assert.Equal(1, screen.banner.listData[0].id);
+            Assert.Equal(4, screen.banner.scrollView.panel.depth);
+            // The facilities' models (bundle assets) fail to load in the next frames; each stands
+            // in with the Facility component that a model carries.
+            Engine.RunUntil(() => false, 10);
+            FacilityProcess map = screen.GetComponent<FacilityProcess>();
+            foreach (int id in new[] { 1, 4, 5 })
+                map.GetFacilityByMasterFacilityId(id).FaclityProcess = new GameObject("model").AddComponent<Facility>();
+
+            // As the inspection sweep sends them: the master facility ids of the market (gold), the
+            // alchemy lab (elixir) and the mine (stones); their stock leaves the map.
             game.Run(Api.coFacilityGetFacilityProductions("1,4,5", x => collected = x));
+            Assert.Equal(0, map.GetFacilityByMasterFacilityId(1).serverData.Data.production_volume);
+        }
 
         Assert.Equal("1,4,5", collected);
         Assert.Equal(gold + 100, Me.game_coin_1);
@@ -122,6 +156,10 @@ public class FacilityTests
         Assert.Equal(stones + 500, Me.pf_coin_1);
         Assert.Equal(Me.game_coin_1, Int(ServerPlayer["game_coin_1"]));
         Assert.Equal(Me.pf_coin_1, Int(ServerPlayer["pf_coin_1"]));
+
+        // The player's units walk on the map, as many as the home allows.
+        game.Run(Api.coUnitGetPlayerUnitObjects());
+        Assert.Equal(4, MonoSingleton<CharacterDataProcess>.Instance.ArrangeForWorldInfo().Count);
     }
 
     [Fact]

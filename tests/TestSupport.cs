@@ -48,8 +48,9 @@ public class GameFixture : IDisposable
         Run(Singleton<TableManager>.Instance.Initialize());
     }
 
-    /// <summary>True when the last Run stopped where the code instantiates a prefab: the prefabs
-    /// (popups, loading overlays) don't exist here, so Instantiate(null) throws as in Unity.</summary>
+    /// <summary>True when the last Run stopped where the code instantiates prefabs (one or more in
+    /// its last frame): the prefabs (popups, loading overlays) don't exist here, so Instantiate(null)
+    /// throws as in Unity.</summary>
     public bool StoppedAtMissingPrefab { get; private set; }
 
     /// <summary>Runs co as a coroutine of APIRequest, stepping frames until it ends or stops at a
@@ -61,8 +62,8 @@ public class GameFixture : IDisposable
         bool done = false;
         MonoSingleton<APIRequest>.Instance.StartCoroutine(UntilEnd(co, () => done = true));
         bool ended = Engine.RunUntil(() => done || Exceptions.Count > 0, maxFrames);
-        StoppedAtMissingPrefab = Exceptions.Count == 1 && IsMissingPrefab(Exceptions[0]);
-        Assert.True(Exceptions.Count == 0 || StoppedAtMissingPrefab, Exceptions.Count > 0 ? Exceptions[0].ToString() : string.Empty);
+        StoppedAtMissingPrefab = Exceptions.Count > 0 && Exceptions.TrueForAll(IsMissingPrefab);
+        Assert.True(Exceptions.Count == 0 || StoppedAtMissingPrefab, string.Join("\n", Exceptions));
         Assert.True(ended, "coroutine did not end");
     }
 
