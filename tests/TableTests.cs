@@ -1,5 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -52,5 +55,28 @@ public class TableTests
         UnitGradeGrowthData growth = tables.GetUnitGradeGrowthRateData(1002, 3);
         Assert.Equal(0.7f, growth.strengthGrowthRate);
         Assert.Equal(0.02f, growth.strengthMinimumGrowthRate);
+    }
+
+    [Fact]
+    public void EveryLiteralSystemStringKeyInSrcHasARow()
+    {
+        TableManager tables = Singleton<TableManager>.Instance;
+        IEnumerator init = tables.Initialize();
+        while (init.MoveNext()) { }
+
+        // src/ beside Game.csproj, found the way the Resources stand-in finds Resources/.
+        DirectoryInfo root = new DirectoryInfo(Directory.GetCurrentDirectory());
+        while (root != null && !File.Exists(Path.Combine(root.FullName, "Game.csproj")))
+            root = root.Parent;
+        Assert.NotNull(root);
+        var missing = new SortedSet<string>();
+        foreach (string file in Directory.GetFiles(Path.Combine(root.FullName, "src"), "*.cs", SearchOption.AllDirectories))
+            foreach (Match m in Regex.Matches(File.ReadAllText(file), @"SystemString\.Get\(\s*""([^""]+)"""))
+                if (tables.systemstringList.GetRow(m.Groups[1].Value) == null)
+                    missing.Add(m.Groups[1].Value);
+        Assert.Empty(missing);
+
+        // As PlayerProfileScreen shows the Colosseo rank.
+        Assert.Equal("Rank 12", SB.FormatStr(SystemString.Get("text_rank"), 12));
     }
 }
