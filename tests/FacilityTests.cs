@@ -210,6 +210,35 @@ public class FacilityTests
         Assert.Equal(7, market.Data.production_volume);
     }
 
+    [Fact]
+    public void HomeSendsTheUnitsDueAndTheBadgesOfTheState()
+    {
+        // Raised last on 2024-01-01, every unit is due for the fealty icon; one raised today is not.
+        Assert.Equal(4, MonoSingleton<MyPageDataProcess>.Instance.InspectionUnits.Count);
+        using (Loaded<MyPageScreen>(ScreenState.MyPage))
+            game.Run(Api.coUnitFealtyUp("1"));
+        game.Run(Api.coHomeIndex());
+        Assert.Equal(new[] { 2, 3, 4 }, MonoSingleton<MyPageDataProcess>.Instance.InspectionUnits.ConvertAll(u => u.id).ToArray());
+
+        // Alchemy makes and stones, the mine's stock, arena matches, the limited quest's attempts, the
+        // auction's free draw; no dark matter round open. Spent or collected, each goes out.
+        Home_Badge.Data badges = null;
+        game.Run(Api.coHomeBadge(x => badges = x));
+        Assert.Equal(new[] { true, true, true, true, true, false }, new[] { badges.alchemyBadge, badges.magicStoneFundMinigBadge,
+            badges.colosseoBadge, badges.eventQuestBadge, badges.auctionGachaBadge, badges.darkMatterBadge });
+        RunToPopup(Api.coMagicStoneFundOpenDarkMatterBonus(1));
+        game.Run(Api.coHomeBadge(x => badges = x));
+        Assert.True(badges.darkMatterBadge);
+        game.Run(Api.coFacilityGetFacilityProductions("5"));
+        ServerPlayer["pf_coin_1"] = 0;
+        ServerPlayer["pvp_point"] = 0;
+        GameServer.State.Find("quests", "quest_id", 601)["total_count"] = 3;
+        GameServer.State.Find("gachas", "id", 3)["free_num"] = 0;
+        game.Run(Api.coHomeBadge(x => badges = x));
+        Assert.Equal(new bool[6], new[] { badges.alchemyBadge, badges.magicStoneFundMinigBadge,
+            badges.colosseoBadge, badges.eventQuestBadge, badges.auctionGachaBadge, badges.darkMatterBadge });
+    }
+
     // ---------------------------------------------------------------- magic stone fund
 
     [Fact]

@@ -116,7 +116,7 @@ public class LoginTests
         Assert.Equal(9, MonoSingleton<AccountManager>.Instance.MyPageData.level);
         Assert.Equal(5, MonoSingleton<MyPageDataProcess>.Instance.Facilities.Count);
         Assert.True(badges.presentBadge);
-        Assert.False(badges.colosseoBadge);
+        Assert.True(badges.colosseoBadge);
     }
 
     [Fact]

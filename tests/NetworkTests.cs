@@ -84,6 +84,27 @@ public class NetworkTests
         Assert.Equal(encrypted.Fields.Count, plain.Fields.Count);
         foreach (KeyValuePair<string, JsonNode> field in encrypted.Fields)
             Assert.Equal(encrypted.Str(field.Key), plain.Str(field.Key));
-        Assert.Equal(3, MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.NoLimit).Count);
+        Assert.Equal(2, MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.NoLimit).Count);
+    }
+
+    [Fact]
+    public void CdnServesTheCatalogsBundleAndTheBanner()
+    {
+        // The ResourceManager as the start makes it: its [RuntimeInitializeOnLoadMethod] loads the catalog.
+        ResourceManager old = UnityEngine.Object.FindObjectOfType<ResourceManager>();
+        if (old != null) UnityEngine.Object.DestroyImmediate(old.gameObject);
+        GlobalUtils.CallRuntimeInitializeOnLoadMethods();
+        ResourceManager resources = MonoSingletonDontDestroyed<ResourceManager>.Instance;
+        Assert.True(UnityEngine.Engine.RunUntil(() => resources.IsCatalogLoaded, 2000));
+        UnityEngine.Caching.CleanCache();
+
+        // The batch download finds the placeholder bundle, then nothing left.
+        Assert.Equal(1024, resources.GetUncachedBundleSize());
+        game.Run(resources.LoadUncachedBundleAsync(null));
+        Assert.Equal(0, resources.GetUncachedBundleSize());
+
+        BannerDataProcess banners = MonoSingletonDontDestroyed<BannerDataProcess>.Instance;
+        game.Run(banners.Initialze());
+        Assert.NotNull(banners.GetTexture(banners.GetFullPath("test_banner.PNG")));
     }
 }

@@ -87,6 +87,15 @@ public class QuestTests
         Assert.Equal(80, result.exp);
         Assert.Equal(50000 + 800, result.playerData.game_coin_1);
         Assert.Contains(result.playerQuestInfo.drop, d => d.equipment_id == 3);
+        // 750 + 80 exp is level 6 (master_player_exp), with its AP maximum; the level missions follow.
+        Assert.Equal(6, result.playerData.level);
+        Assert.Equal(75, result.playerData.action_point_max);
+        game.Run(Api.coMissionGetPlayerMissionList());
+        Assert.Equal(6, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Find(m => m.mission_id == 6).progress);
+        // Aria's sword gains the equipment exp; master_equipment's proficiency 0 is reached.
+        PlayerUnitEquipment sword = Assert.Single(result.playerUnitEquipment);
+        Assert.Equal(5, sword.proficiency);
+        Assert.Equal(1, sword.is_master);
 
         game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.main)));
         Assert.NotNull(Quests.GetClearMainQuestList(201));

@@ -32,7 +32,7 @@ public class ShopTests
 
     private static JsonObject PointBox()
     {
-        return (JsonObject)S.Get("gachas", 1)["missionList"][0];
+        return (JsonObject)S.Get("gachas", 3)["missionList"][0];
     }
 
     // ---------------------------------------------------------------- gacha
@@ -65,19 +65,27 @@ public class ShopTests
         // 10 x 300 with 10% off.
         Assert.Equal(300, S.Count(226));
         Assert.True(S.Count(44) > fragments || S.List("units").Count > units);
-        // The draws count for the point box.
-        Assert.Equal(11, PlayerState.I(PointBox()["progress"]));
-        Assert.Equal(1, PlayerState.I(PointBox()["status"]));
     }
 
     [Fact]
-    public void PointBoxRewardIsGiven()
+    public void AuctionDrawsFillItsPointBoxAndRanking()
     {
-        PointBox()["progress"] = 10;
-        PointBox()["status"] = 1;
-        long fragments = S.Count(40);
+        game.Run(MonoSingleton<APIRequest>.Instance.coGachaExecute(3, 10));
+        // The draws count for the point box, and are the points of the ranking (the seed's rivals have 40 and 15).
+        Assert.Equal(10, PlayerState.I(PointBox()["progress"]));
+        Assert.Equal(1, PlayerState.I(PointBox()["status"]));
+        RankingScreen screen = new GameObject("ranking").AddComponent<RankingScreen>();
+        var loaded = (System.Collections.IDictionary)typeof(ScreenManager).GetField("loadedScreens", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(MonoSingletonDontDestroyed<ScreenManager>.Instance);
+        loaded[ScreenState.Ranking] = screen;
+        game.Run(MonoSingleton<APIRequest>.Instance.coRankGetList(4, 3));
+        loaded.Remove(ScreenState.Ranking);
+        var ranks = (Dictionary<RankingScreen.TopMenuType, List<RankData>>)typeof(RankingScreen).GetField("m_dicRankData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+        Assert.Equal(new List<int> { 40, 15, 10 }, ranks[RankingScreen.TopMenuType.Top].ConvertAll(r => r.total_power));
+        Assert.Equal(3, ranks[RankingScreen.TopMenuType.Top].Find(r => r.player_id == 1).rank);
 
-        game.Run(MonoSingleton<APIRequest>.Instance.coGachaReceiveReward(1, 5));
+        long fragments = S.Count(40);
+        game.Run(MonoSingleton<APIRequest>.Instance.coGachaReceiveReward(3, 5));
         Assert.Equal(fragments + 5, S.Count(40));
         Assert.Equal(2, PlayerState.I(PointBox()["status"]));
     }
@@ -182,6 +190,11 @@ public class ShopTests
         Assert.Contains("stone_100", PlatformStore.PendingProductIds);
         Assert.Equal(3000, S.Count(226));
         PlatformStore.Fail("stone_100", "test over");
+
+        // The special offers' pack is a store product too.
+        BuyOnSpecialShop(VipShopMenu.special, Singleton<TableManager>.Instance.special_shop_item_packList.GetRow(4));
+        Assert.Contains("exp_pack_daily", PlatformStore.PendingProductIds);
+        PlatformStore.Fail("exp_pack_daily", "test over");
     }
 
     /// <summary>UICont_SpecialShop's buy button of one menu (the tab of the shop screen; no prefab
@@ -204,9 +217,18 @@ public class ShopTests
         Assert.Equal(1, MonoSingleton<VipDataProcess>.Instance.m_cNextVipData.id);
         Assert.Equal(100, MonoSingleton<VipDataProcess>.Instance.m_cNextVipData.total_pf_coin_1);
 
+        // 50 AP and the AP maximum of level 5 (master_player_exp).
         game.Run(MonoSingleton<APIRequest>.Instance.coPlayerAddActionPoint(100));
-        Assert.Equal(150, PlayerState.I(S.Player["action_point_now"]));
+        Assert.Equal(120, PlayerState.I(S.Player["action_point_now"]));
         Assert.Equal(2950, S.Count(226));
+
+        // Paid stones count for the VIP level (100 reach VIP 1), free ones don't.
+        game.Run(MonoSingleton<APIRequest>.Instance.coDebugItemGrant("token", "platform_coin", 226, 500));
+        game.Run(MonoSingleton<APIRequest>.Instance.coDebugItemGrant("token", "paid_pf_coin", 227, 100));
+        game.Run(MonoSingleton<APIRequest>.Instance.coVipTop());
+        Assert.Equal(1, MonoSingleton<VipDataProcess>.Instance.m_cPlayerData.vip);
+        Assert.Equal(100, MonoSingleton<VipDataProcess>.Instance.m_cPlayerData.total_pf_coin_1);
+        Assert.Equal(2, MonoSingleton<VipDataProcess>.Instance.m_cNextVipData.id);
     }
 
     [Fact]
@@ -229,7 +251,10 @@ public class ShopTests
     {
         game.Run(MonoSingleton<APIRequest>.Instance.coPresentGetPresentList((int)PresentType.NoLimit));
         List<PlayerPresent> list = MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.NoLimit);
-        Assert.Equal(3, list.Count);
+        Assert.Equal(2, list.Count);
+        // The sword has a limit: it is on the time-limited tab.
+        game.Run(MonoSingleton<APIRequest>.Instance.coPresentGetPresentList((int)PresentType.Limit));
+        Assert.Equal(3, Assert.Single(MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.Limit)).equipment_id);
         long potions = S.Count(20);
 
         game.Run(MonoSingleton<APIRequest>.Instance.coPresentReceive(string.Join(",", list.ConvertAll(p => p.id))));
@@ -239,6 +264,10 @@ public class ShopTests
         Assert.Empty(MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.NoLimit));
         Assert.Equal(3300, S.Count(226));
         Assert.Equal(potions + 5, MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex(20).Count);
+        // Received now, in the zone the client reads the server's times in.
+        game.Run(MonoSingleton<APIRequest>.Instance.coPresentGetPresentList((int)PresentType.Receive));
+        System.DateTime received = System.DateTime.Parse(MonoSingleton<PresentDataProcess>.Instance.getData(PresentType.Receive)[0].received_time);
+        Assert.InRange((received - MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime).TotalMinutes, -1, 1);
     }
 
     private static PlayerPresent Present(int id, int itemId, int equipmentId, string created, string limit)
@@ -302,9 +331,14 @@ public class ShopTests
         game.Run(MonoSingleton<APIRequest>.Instance.coMissionGetPlayerMissionList());
         Assert.Equal(1, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Find(m => m.mission_id == 1).status);
 
-        game.Run(MonoSingleton<APIRequest>.Instance.coMissionGetIncentive("1"));
+        // Mission 1 gives 1000 gold and 50 player exp (master_mission_reward): 800 exp is level 6.
+        // Mission 3 gives Cele, who is owned: her 10 fragments instead.
+        game.Run(MonoSingleton<APIRequest>.Instance.coMissionGetIncentive("1,3"));
 
         Assert.Equal(2, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Find(m => m.mission_id == 1).status);
         Assert.Equal(51000, S.Count(2));
+        Assert.Equal(6, PlayerState.I(S.Player["level"]));
+        Assert.Equal(10, S.Count(43));
+        Assert.Equal(4, S.List("units").Count);
     }
 }

@@ -110,7 +110,7 @@ public class UnitsTests
         game.Run(Api.coPlayerGetItemList(GD.ItemCategory.toStr(Item_Category.use_item), GD.ItemEffectType.toStr(Item_EffectType.unit_exp_increase)));
         bool? levelUp = null;
 
-        // Unit 4 (level 5) takes three 500 exp potions: 1500 exp is level 7.
+        // Unit 4 (level 2, 100 exp) takes three 500 exp potions: 1600 exp is level 7.
         game.Run(Api.coUnitUseExpItem(4, GD.ItemStr(21, 3), x => levelUp = x));
 
         Assert.True(levelUp);
@@ -266,6 +266,17 @@ public class UnitsTests
         Assert.Equal(5, LocalItemCount(5));
         Assert.Equal(10, LocalItemCount(20));
         Assert.Null(Items.GetItemListFromEffectType(Item_EffectType.random_box));
+    }
+
+    [Fact]
+    public void RandomBoxGivesOneItemOfItsTableRowsEach()
+    {
+        long before = ServerItemCount(2) + ServerItemCount(20) + ServerItemCount(5);
+        // The use reads the home data again, then stops at the header (a prefab).
+        Record.Exception(() => game.Run(Api.coPlayerUseItem(30, 2)));
+        Assert.Equal(0, ServerItemCount(30));
+        // Box 30's rows of master_item_box: gold, an exp potion or an AP potion.
+        Assert.Equal(before + 2, ServerItemCount(2) + ServerItemCount(20) + ServerItemCount(5));
     }
 
     [Fact]

@@ -259,6 +259,13 @@ namespace GameServerStandIn
                     JsonNode body = route.Handler(rq);
                     result["code"] = 0;
                     result["body"] = body;
+                    // The contents that level-ups opened (PlayerState.AddExp) go in the header of home/index, where the client reads them.
+                    JsonNode contents = State.Root["contents"];
+                    if (action == "home/index" && contents != null)
+                    {
+                        State.Root.Remove("contents");
+                        result["contents"] = contents;
+                    }
                 }
                 catch (ApiError e)
                 {

@@ -36,6 +36,20 @@ namespace GameServerStandIn
                 return new PlayerState((JsonObject)JsonNode.Parse(r.ReadToEnd()));
         }
 
+        /// <summary>The rows of the client's master table Resources/name.csv, cells by position as its SetRow reads them.</summary>
+        public static List<string[]> Table(string name)
+        {
+            using (Stream s = typeof(PlayerState).Assembly.GetManifestResourceStream(name + ".csv"))
+            using (StreamReader r = new StreamReader(s))
+                return CSVParser.Parse(r.ReadToEnd());
+        }
+
+        /// <summary>The row of a master table whose id (first cell) is id, or null.</summary>
+        public static string[] Row(string name, int id)
+        {
+            return Table(name).Find(r => r[0] == id.ToString());
+        }
+
         public JsonObject Player
         {
             get { return (JsonObject)Root["player"]; }
@@ -109,9 +123,10 @@ namespace GameServerStandIn
             return (int)L(n);
         }
 
+        /// <summary>The time in the zone the client reads the server's times in (UTC+9, GlobalGameDataProcess.ServerTime).</summary>
         public static string Now()
         {
-            return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            return DateTime.UtcNow.AddHours(9).ToString("yyyy-MM-dd HH:mm:ss");
         }
 
         /// <summary>"category/effect_type" of an item of the master table, as the seed lists them.</summary>
@@ -173,8 +188,15 @@ namespace GameServerStandIn
             if (field != null)
             {
                 Player[field] = L(Player[field]) + count;
-                if (field == "pf_coin_1" && count > 0)
+                if (field == "paid_pf_coin_1" && count > 0)
+                {
+                    // Paid stones count for the VIP level: the highest of master_vip whose total is reached.
                     Player["total_pf_coin_1"] = L(Player["total_pf_coin_1"]) + count;
+                    foreach (string[] vip in Table("master_vip"))
+                    {
+                        if (long.Parse(vip[1]) <= L(Player["total_pf_coin_1"])) Player["vip"] = Math.Max(I(Player["vip"]), int.Parse(vip[0]));
+                    }
+                }
             }
             else
             {
@@ -210,6 +232,31 @@ namespace GameServerStandIn
             };
         }
 
+        /// <summary>
+        /// Adds player exp: the level follows it up master_player_exp, with the level's AP maximum;
+        /// the level missions advance, and the contents the new levels open (master_content's
+        /// required_user_level) wait in "contents" for the next home/index reply's header.
+        /// </summary>
+        public void AddExp(int exp)
+        {
+            Player["exp"] = I(Player["exp"]) + exp;
+            int before = I(Player["level"]);
+            foreach (string[] row in Table("master_player_exp"))
+            {
+                if (int.Parse(row[0]) <= I(Player["level"]) || int.Parse(row[1]) > I(Player["exp"])) continue;
+                Player["level"] = int.Parse(row[0]);
+                Player["action_point_max"] = int.Parse(row[2]);
+            }
+            foreach (string[] row in Table("master_content"))
+            {
+                int level = int.Parse(row[3]);
+                if (level <= before || level > I(Player["level"])) continue;
+                if (Root["contents"] == null) Root["contents"] = new JsonArray();
+                ((JsonArray)Root["contents"]).Add(int.Parse(row[0]));
+            }
+            MissionRoutes.Advance(MissionRoutes.PlayerLevel, 0, I(Player["level"]), true);
+        }
+
         /// <summary>Gives an equipment (one more of it) and returns its PlayerEquipment.</summary>
         public JsonObject AddEquipment(int equipmentId, int count)
         {
@@ -233,11 +280,23 @@ namespace GameServerStandIn
             return eq;
         }
 
-        /// <summary>A unit of the master table given to the player, or its fragments when it is owned.</summary>
+        /// <summary>
+        /// A unit of the master table given to the player. An owned unit gives its fragments instead
+        /// (its fragment item of item_values, as many as class_up's unit_get_fragment_count of its
+        /// class), and the item added is returned, as Add returns it.
+        /// </summary>
         public JsonObject AddUnit(int unitId)
         {
             JsonObject unit = Find("units", "unit_id", unitId);
-            if (unit != null) return unit;
+            if (unit != null)
+            {
+                int fragment = 0;
+                foreach (var v in Rule("item_values"))
+                {
+                    if (I(v.Value) == unitId && ItemType(int.Parse(v.Key))[1] == "unit_fragment") fragment = int.Parse(v.Key);
+                }
+                return Add(fragment, int.Parse(Row("class_up", I(unit["class_id"]))[7]));
+            }
             unit = (JsonObject)List("units")[0].DeepClone();
             unit["id"] = NextId("units");
             unit["unit_id"] = unitId;

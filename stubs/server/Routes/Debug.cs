@@ -37,12 +37,13 @@ namespace GameServerStandIn
             return Reply.Empty();
         }
 
-        /// <summary>Sets the player's level (1 or more).</summary>
+        /// <summary>Sets the player's level (1 or more); the level missions follow.</summary>
         private static JsonNode UpdatePlayerLevel(Request rq)
         {
             if (rq.Int("level") < 1)
                 throw new ApiError(ErrorCode.NotAllowed, "Level " + rq.Int("level") + " is not a level.");
             S.Player["level"] = rq.Int("level");
+            MissionRoutes.Advance(MissionRoutes.PlayerLevel, 0, rq.Int("level"), true);
             return Reply.Empty();
         }
 

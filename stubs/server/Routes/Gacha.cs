@@ -16,9 +16,13 @@ namespace GameServerStandIn
             GameServer.Route("gacha/execute", Execute);
         }
 
-        /// <summary>All gachas, or the one of gacha_id.</summary>
+        /// <summary>All gachas, or the one of gacha_id; an auction gacha with the player's place in its points ranking.</summary>
         private static JsonNode GetGachaObjects(Request rq)
         {
+            foreach (JsonNode g in S.List("gachas"))
+            {
+                if (g["gacha_type"].ToString() == "auction_gacha") RankRoutes.Place((JsonObject)g);
+            }
             if (rq.Int("gacha_id") > 0)
                 return Reply.Data(new JsonArray(S.Get("gachas", rq.Int("gacha_id")).DeepClone()));
             return Reply.List("gachas");
@@ -27,7 +31,7 @@ namespace GameServerStandIn
         /// <summary>
         /// count draws for use_amount each of use_item_id, each drawing one of gacha_contents. The client
         /// sends no "free" flag: a single draw is free while free_num lasts; ten at once get
-        /// continuous_discount_rate off.
+        /// continuous_discount_rate off. Each draw is a point of the gacha (rank_value).
         /// </summary>
         private static JsonNode Execute(Request rq)
         {
@@ -45,6 +49,7 @@ namespace GameServerStandIn
                 S.Spend(I(gacha["use_item_id"]), price);
             }
             gacha["num"] = I(gacha["num"]) + count;
+            gacha["rank_value"] = I(gacha["rank_value"]) + count;
             GachaPointRoutes.Progress(gacha, count);
 
             JsonArray contents = (JsonArray)S.Rule("gacha_contents")[I(gacha["id"]).ToString()];
@@ -56,7 +61,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Gives each [type ("item", "unit", "equipment"), id, amount] and returns them as the client's
-        /// GachaResult (item, unit, equipment lists).
+        /// GachaResult (item, unit, equipment lists); a unit already owned is listed as the fragments
+        /// it gave, an item with the unit's unit_id.
         /// </summary>
         internal static JsonObject Give(JsonArray rewards)
         {
@@ -67,8 +73,11 @@ namespace GameServerStandIn
                 int id = I(r[1]), amount = I(r[2]);
                 if (type == "unit")
                 {
-                    S.AddUnit(id);
-                    units.Add(new JsonObject { ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1 });
+                    JsonObject got = S.AddUnit(id);
+                    if (got["item_id"] != null)
+                        items.Add(new JsonObject { ["item_id"] = I(got["item_id"]), ["count"] = I(got["item_count"]), ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1 });
+                    else
+                        units.Add(new JsonObject { ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1 });
                 }
                 else if (type == "equipment")
                 {

@@ -37,7 +37,7 @@ namespace GameServerStandIn
             return Reply.Data(new JsonObject { ["item"] = items, ["unit"] = units, ["equipment"] = equipments });
         }
 
-        /// <summary>The rewards (seed mission_rewards) of a cleared mission of the gacha's point box.</summary>
+        /// <summary>The rewards (master_mission_reward) of a cleared mission of the gacha's point box.</summary>
         private static JsonNode ReceiveReward(Request rq)
         {
             JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));

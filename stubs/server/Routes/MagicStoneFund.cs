@@ -6,15 +6,15 @@ namespace GameServerStandIn
 {
     internal static class MagicStoneFundRoutes
     {
-        private const int AlchemyPrice = 50;
+        internal const int AlchemyPrice = 50;
         private const int AlchemyLower = 50;
         private const int AlchemyUpper = 500;
-        private const int DarkMatterDraws = 10;
-        private const int DarkMatterStones = 10;
+        internal const int DarkMatterDraws = 10;
+        internal const int DarkMatterStones = 10;
         private const int DarkMatterLower = 10;
         private const int DarkMatterUpper = 100;
         private const int MiningCampPrice = 980;
-        private static readonly int[] MiningCamps = { 4, 5 };
+        internal static readonly int[] MiningCamps = { 4, 5 };
         private static readonly System.Random Dice = new System.Random();
         private const int LevelBonusPrice = 1000;
         private const int LevelBonusVip = 1;
@@ -33,7 +33,7 @@ namespace GameServerStandIn
             GameServer.Route("magicStoneFund/openDarkMatterBonus", OpenDarkMatterBonus);
         }
 
-        private static JsonObject Fund
+        internal static JsonObject Fund
         {
             get { return S.Rule("magic_stone_fund"); }
         }
@@ -114,7 +114,7 @@ namespace GameServerStandIn
         }
 
         /// <summary>True when flask n is opened already.</summary>
-        private static bool Pot(int n)
+        internal static bool Pot(int n)
         {
             return (bool)Fund["pot_" + n];
         }

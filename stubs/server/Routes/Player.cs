@@ -1,4 +1,6 @@
 // Stand-in for the game server's player API (part of the server stand-in): items, equipment list, other players, AP and gold purchases, config.
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -10,6 +12,7 @@ namespace GameServerStandIn
         private const int PurchasePrice = 50;
         private const int PurchasesPerDay = 5;
         private const int GoldPerPurchase = 10000;
+        private static readonly System.Random Dice = new System.Random();
 
         [Routes]
         private static void Register()
@@ -47,7 +50,9 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Uses items: an AP potion adds its AP (item_types carries no amount: 50 a potion, as the
-        /// master table's AP Potion), a box gives its box_contents; the items given are the reply.
+        /// master table's AP Potion) and counts for the missions of potions used; each random box
+        /// gives one item drawn from its rows of master_item_box (by ratio, among the rows whose
+        /// min_level to max_level holds the player's level); the items given are the reply.
         /// </summary>
         private static JsonNode UseItem(Request rq)
         {
@@ -61,12 +66,21 @@ namespace GameServerStandIn
             {
                 S.Spend(itemId, count);
                 S.Player["action_point_now"] = I(S.Player["action_point_now"]) + 50 * count;
+                MissionRoutes.Advance(MissionRoutes.PotionsUsed, 0, count);
             }
-            else if (type[0] == "box_item" && S.Rule("box_contents")[itemId.ToString()] != null)
+            else if (type[1] == "random_box")
             {
+                List<string[]> rows = Table("master_item_box").FindAll(r => int.Parse(r[1]) == itemId
+                    && int.Parse(r[4]) <= I(S.Player["level"]) && I(S.Player["level"]) <= int.Parse(r[5]));
+                if (rows.Count == 0)
+                    throw new ApiError(ErrorCode.NotAllowed, "Box " + itemId + " holds nothing for this level.");
                 S.Spend(itemId, count);
-                foreach (JsonNode c in (JsonArray)S.Rule("box_contents")[itemId.ToString()])
-                    got.Add(S.Add(I(c[0]), I(c[1]) * count));
+                for (int i = 0; i < count; i++)
+                {
+                    int roll = Dice.Next(rows.Sum(r => int.Parse(r[3])));
+                    string[] drawn = rows.Find(r => (roll -= int.Parse(r[3])) < 0);
+                    got.Add(S.Add(int.Parse(drawn[2]), 1));
+                }
             }
             else
             {

@@ -1,4 +1,5 @@
 // Stand-in for the game server's present box API (part of the server stand-in): the list and receiving presents.
+using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -13,10 +14,15 @@ namespace GameServerStandIn
             GameServer.Route("present/receive", Receive);
         }
 
-        /// <summary>filter 2 (PresentType.Receive) lists the received presents, any other the waiting ones.</summary>
+        /// <summary>filter 2 (PresentType.Receive) lists the received presents; the others the waiting
+        /// ones, 0 (NoLimit) those without a limit_time and 1 (Limit) those with one.</summary>
         private static JsonNode GetPresentList(Request rq)
         {
-            return Reply.Data(Reply.Where(S.List("presents"), "is_received", rq.Int("filter") == 2 ? "1" : "0"));
+            int filter = rq.Int("filter");
+            JsonArray list = Reply.Where(S.List("presents"), "is_received", filter == 2 ? "1" : "0");
+            if (filter != 2)
+                list = new JsonArray(list.Where(p => (p["limit_time"].ToString().Length > 0) == (filter == 1)).Select(p => p.DeepClone()).ToArray());
+            return Reply.Data(list);
         }
 
         /// <summary>Gives each present of present_id_array; a present unknown or already received is an error.</summary>

@@ -24,7 +24,7 @@ namespace GameServerStandIn
             GameServer.Route("quest/recoveryLimitCount", RecoveryLimitCount);
         }
 
-        private static JsonObject Rule(int questId)
+        internal static JsonObject Rule(int questId)
         {
             return (JsonObject)S.Entry("quest_rules", questId);
         }
@@ -38,7 +38,7 @@ namespace GameServerStandIn
             return quest;
         }
 
-        private static int Remaining(JsonObject quest, JsonObject rule)
+        internal static int Remaining(JsonObject quest, JsonObject rule)
         {
             return I(rule["daily_limit"]) - I(quest["total_count"]) + I(quest["recovery_count"]);
         }
@@ -96,15 +96,33 @@ namespace GameServerStandIn
             return drops;
         }
 
-        /// <summary>Exp and gold to the player, unit exp to the units of the deck.</summary>
-        private static void GiveRewards(JsonObject rule, int deckType)
+        /// <summary>
+        /// Exp and gold to the player, unit exp to the units of the deck and equipment exp to the
+        /// proficiency of what they wear until it is mastered (master_equipment's proficiency); a
+        /// clear for the missions that count quests. Returns the worn equipment changed (PlayerUnitEquipment).
+        /// </summary>
+        private static JsonArray GiveRewards(JsonObject rule, int deckType)
         {
-            S.Player["exp"] = I(S.Player["exp"]) + I(rule["exp"]);
+            S.AddExp(I(rule["exp"]));
             S.Add(Gold, I(rule["gold"]));
+            MissionRoutes.Advance(MissionRoutes.QuestsCleared, 0, 1);
+            JsonArray worn = new JsonArray();
             JsonObject deck = S.Find("decks", "deck_type", deckType);
-            if (deck == null) return;
+            if (deck == null) return worn;
             foreach (JsonObject unit in S.DeckUnits(deck))
+            {
                 unit["exp"] = I(unit["exp"]) + I(rule["unit_exp"]);
+                foreach (JsonNode ue in S.List("unit_equipments"))
+                {
+                    if (I(ue["player_unit_id"]) != I(unit["id"]) || I(ue["is_equip"]) != 1 || I(ue["is_master"]) == 1) continue;
+                    int equipmentId = I(S.Get("equipments", I(ue["player_equipment_id"]))["equipment_id"]);
+                    ue["proficiency"] = I(ue["proficiency"]) + I(rule["equipment_exp"]);
+                    ue["is_master"] = I(ue["proficiency"]) >= int.Parse(Row("master_equipment", equipmentId)[7]) ? 1 : 0;
+                    ue["modified"] = Now();
+                    worn.Add(ue.DeepClone());
+                }
+            }
+            return worn;
         }
 
         /// <summary>First clear: the quests whose required quest this is are opened.</summary>
@@ -182,14 +200,15 @@ namespace GameServerStandIn
             if (victory && (stars < 1 || stars > 3))
                 throw new ApiError(ErrorCode.NotAllowed, "A victory has 1 to 3 stars.");
 
-            JsonArray drops = new JsonArray();
+            JsonArray drops = new JsonArray(), worn = new JsonArray();
             if (victory)
             {
                 quest["total_count"] = I(quest["total_count"]) + 1;
                 quest["clear_count"] = I(quest["clear_count"]) + 1;
                 quest["clear_result"] = Math.Max(I(quest["clear_result"]), stars);
-                GiveRewards(rule, rq.Int("deck_type"));
+                worn = GiveRewards(rule, rq.Int("deck_type"));
                 drops = GiveDrops(rule);
+                MissionRoutes.Advance(MissionRoutes.QuestCleared, questId, 1);
                 if (I(quest["clear_count"]) == 1) OpenNext(questId);
             }
             else
@@ -207,7 +226,7 @@ namespace GameServerStandIn
                 ["gold"] = victory ? I(rule["gold"]) : 0,
                 ["equipment_exp"] = victory ? I(rule["equipment_exp"]) : 0,
                 ["playerData"] = S.Player.DeepClone(),
-                ["playerUnitEquipment"] = new JsonArray(),
+                ["playerUnitEquipment"] = worn,
                 ["playerQuest"] = PlayerQuest(quest),
                 ["playerQuestInfo"] = info,
             });

@@ -1,4 +1,4 @@
-// Stand-in for the game server's ranking API (part of the server stand-in): the player and the seed's arena players ranked by arena rank, deck power, best unit power or one unit's power.
+// Stand-in for the game server's ranking API (part of the server stand-in): the player and the seed's arena players ranked by arena rank, deck power, best unit power, one unit's power or a gacha's points.
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
@@ -37,10 +37,11 @@ namespace GameServerStandIn
 
         /// <summary>
         /// The value a player is ranked by for type (0 arena rank, 1 deck power, 2 best unit power,
-        /// 3 the power of unit targetId), or null when the player has no such value; unitId is the
-        /// unit ranked by types 2 and 3 (the row's icon and power are that unit's).
+        /// 3 the power of unit targetId, 4 the points in gacha targetId), or null when the player has
+        /// no such value; unitId is the unit ranked by types 2 and 3 (the row's icon and power are
+        /// that unit's; type 4's power is the points).
         /// </summary>
-        private static int? Value(int type, int targetId, int rank, int deckPower, IEnumerable<JsonNode> units, ref int unitId)
+        private static int? Value(int type, int targetId, int rank, int deckPower, IEnumerable<JsonNode> units, int? points, ref int unitId)
         {
             int best = 0;
             int bestId = unitId;
@@ -58,8 +59,30 @@ namespace GameServerStandIn
                 case 1: return deckPower;
                 case 2: return best;
                 case 3: return unitPower;
+                case 4: return points;
                 default: return null;
             }
+        }
+
+        /// <summary>The other players' points in a gacha (seed auction_points, by player id).</summary>
+        private static JsonObject Points(int gachaId)
+        {
+            return S.Rule("auction_points")[gachaId.ToString()] as JsonObject ?? new JsonObject();
+        }
+
+        /// <summary>The player's place among the points of the gacha (GachaData rank) and the points
+        /// still needed to pass the player above (next_rank_value, 0 at the top).</summary>
+        internal static void Place(JsonObject gacha)
+        {
+            int mine = I(gacha["rank_value"]), rank = 1, next = 0;
+            foreach (var p in Points(I(gacha["id"])))
+            {
+                if (I(p.Value) <= mine) continue;
+                rank++;
+                if (next == 0 || I(p.Value) - mine + 1 < next) next = I(p.Value) - mine + 1;
+            }
+            gacha["rank"] = rank;
+            gacha["next_rank_value"] = next;
         }
 
         /// <summary>
@@ -76,7 +99,8 @@ namespace GameServerStandIn
             foreach (JsonNode d in S.List("decks")) myDeckPower = System.Math.Max(myDeckPower, I(d["total_power"]));
             List<JsonNode> myUnits = new List<JsonNode>(S.List("units"));
             int myUnitId = I(S.Player["recommend_unit_id"]);
-            int? mine = Value(type, targetId, I(S.Rule("pvp")["rank"]), myDeckPower, myUnits, ref myUnitId);
+            JsonObject gacha = S.Find("gachas", "id", targetId);
+            int? mine = Value(type, targetId, I(S.Rule("pvp")["rank"]), myDeckPower, myUnits, gacha == null ? (int?)null : I(gacha["rank_value"]), ref myUnitId);
             if (mine != null)
                 entries.Add(new Entry { Value = mine.Value, Row = Row(I(S.Player["id"]), S.Player["name"].ToString(), I(S.Player["level"]), 0, myUnitId, type >= 2 ? mine.Value : myDeckPower) });
 
@@ -85,7 +109,7 @@ namespace GameServerStandIn
                 JsonObject p = (JsonObject)n;
                 int power = I(PvpRoutes.DeckOf(p)["total_power"]);
                 int unitId = PvpRoutes.FirstUnitId(p);
-                int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"], ref unitId);
+                int? v = Value(type, targetId, I(p["colosseo_rank"]), power, (JsonArray)p["units"], Points(targetId)[I(p["id"]).ToString()]?.GetValue<int>(), ref unitId);
                 if (v != null)
                     entries.Add(new Entry { Value = v.Value, Row = Row(I(p["id"]), p["name"].ToString(), I(p["level"]), I(p["player_type"]), unitId, type >= 2 ? v.Value : power) });
             }

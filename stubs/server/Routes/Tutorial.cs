@@ -1,4 +1,5 @@
 // Stand-in for the game server's tutorial API (part of the server stand-in): the player's tutorial_status moves on one phase per step, with the tutorial's gacha and battle results.
+using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -23,7 +24,8 @@ namespace GameServerStandIn
         private static void Register()
         {
             GameServer.Route("tutorial/getData", GetData);
-            GameServer.Route("tutorial/getGachaData", rq => Reply.List("gachas"));
+            // The tutorial's gacha menu: every gacha but the auction (its ranking and point box are not part of the tutorial).
+            GameServer.Route("tutorial/getGachaData", rq => Reply.Data(new JsonArray(S.List("gachas").Where(g => g["gacha_type"].ToString() != "auction_gacha").Select(g => g.DeepClone()).ToArray())));
             // Plain reply: the tutorial battles' result comes through RequestAsync, read without encryptData.
             GameServer.Route("tutorial/setData", SetData, false);
         }

@@ -77,7 +77,7 @@ namespace GameServerStandIn
                 ["recommend_player_unit_id"] = I(player["recommend_player_unit_id"]),
                 ["quest_id"] = I(player["quest_id"]),
                 ["last_play_time"] = last == null ? DateTimeOffset.UtcNow.ToUnixTimeSeconds()
-                    : new DateTimeOffset(DateTime.Parse(last.ToString()), TimeSpan.Zero).ToUnixTimeSeconds(),
+                    : new DateTimeOffset(DateTime.Parse(last.ToString()), TimeSpan.FromHours(9)).ToUnixTimeSeconds(),
                 ["union_id"] = I(player["union_id"]),
                 ["vip"] = I(player["vip"]),
                 ["union_point"] = I(player["union_point"]),

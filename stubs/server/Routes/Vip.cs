@@ -1,4 +1,4 @@
-// Stand-in for the game server's VIP API (part of the server stand-in): the player's VIP data and the next level's threshold (seed vip_levels).
+// Stand-in for the game server's VIP API (part of the server stand-in): the player's VIP data and the next level's threshold (master_vip).
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -15,11 +15,9 @@ namespace GameServerStandIn
         private static JsonNode Top(Request rq)
         {
             JsonObject next = new JsonObject();
-            foreach (JsonNode v in (JsonArray)S.Root["vip_levels"])
-            {
-                if (I(v[0]) == I(S.Player["vip"]) + 1)
-                    next = new JsonObject { ["id"] = I(v[0]), ["total_pf_coin_1"] = I(v[1]), ["created"] = "", ["modified"] = "" };
-            }
+            string[] v = Row("master_vip", I(S.Player["vip"]) + 1);
+            if (v != null)
+                next = new JsonObject { ["id"] = int.Parse(v[0]), ["total_pf_coin_1"] = int.Parse(v[1]), ["created"] = "", ["modified"] = "" };
             return Reply.Data(new JsonObject { ["playerData"] = S.Player.DeepClone(), ["next_vip_data"] = next });
         }
     }
