@@ -106,6 +106,8 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (web.rp.code != (int)RESPONSE_CODE.OK)
                 OnError<T>(web.rp, RequestAsync(url, fields, cb, encryptData));
 
+            if (web.rp.code == (int)RESPONSE_CODE.OK && web.rp.contents != null)
+                MonoSingleton<ContentsDataProcess>.Instance.SetContentUnlockData(web.rp.contents);
             if (web.rp.code == (int)RESPONSE_CODE.OK && cb != null)
                 cb(web.rp.body);
         }

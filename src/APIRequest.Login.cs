@@ -471,11 +471,12 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             if (web.rp.code == GD.httpPacket.success)
             {
-                MonoSingleton<MyPageDataProcess>.Instance.SetResponseData(web.rp);
-                MonoSingleton<MyPageDataProcess>.Instance.SetHomeIndexData();
-
+                // The unlocks are queued against the level the client knew before this reply.
                 if (web.rp.contents != null)
                     MonoSingleton<ContentsDataProcess>.Instance.SetContentUnlockData(web.rp.contents);
+
+                MonoSingleton<MyPageDataProcess>.Instance.SetResponseData(web.rp);
+                MonoSingleton<MyPageDataProcess>.Instance.SetHomeIndexData();
 
                 if (isRefresh)
                     yield return coHomeBadge(null);

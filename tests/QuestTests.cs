@@ -80,6 +80,10 @@ public class QuestTests
         Assert.Equal(2, Singleton<TableManager>.Instance.waveDictionary[201].Count);
         Assert.All(Quests.CurrentQuestStart.playerQuestInfo.drop, d => Assert.Equal(2, d.wave));
 
+        // A player of level 7 (1650 exp), as the client knows it.
+        GameServer.State.Player["exp"] = 1650;
+        GameServer.State.Player["level"] = 7;
+        MonoSingleton<AccountManager>.Instance.MyPageData = new PlayerData { level = 7 };
         game.Run(QuestResult(true, 3));
         QuestResultData result = Quests.CurrentQuestResult;
         Assert.Equal(1, result.playerQuest.clear_count);
@@ -87,11 +91,13 @@ public class QuestTests
         Assert.Equal(80, result.exp);
         Assert.Equal(50000 + 800, result.playerData.game_coin_1);
         Assert.Contains(result.playerQuestInfo.drop, d => d.equipment_id == 3);
-        // 750 + 80 exp is level 6 (master_player_exp), with its AP maximum; the level missions follow.
-        Assert.Equal(6, result.playerData.level);
-        Assert.Equal(75, result.playerData.action_point_max);
+        // 1650 + 80 exp is level 8 (master_player_exp), with its AP maximum and the Colosseo, which
+        // the level-up popup names; the level missions follow.
+        Assert.Equal(8, result.playerData.level);
+        Assert.Equal(85, result.playerData.action_point_max);
+        Assert.Equal("Colosseo unlocked!\n", MonoSingleton<ContentsDataProcess>.Instance.GetContentUnlockString());
         game.Run(Api.coMissionGetPlayerMissionList());
-        Assert.Equal(6, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Find(m => m.mission_id == 6).progress);
+        Assert.Equal(8, MonoSingleton<MissionDataProcess>.Instance.MissionDataList.Find(m => m.mission_id == 6).progress);
         // Aria's sword gains the equipment exp; master_equipment's proficiency 0 is reached.
         PlayerUnitEquipment sword = Assert.Single(result.playerUnitEquipment);
         Assert.Equal(5, sword.proficiency);

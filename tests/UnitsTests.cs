@@ -274,8 +274,8 @@ public class UnitsTests
     public void RandomBoxGivesOneItemOfItsTableRowsEach()
     {
         long before = ServerItemCount(2) + ServerItemCount(20) + ServerItemCount(5);
-        // The use reads the home data again, then stops at the header (a prefab).
-        Record.Exception(() => game.Run(Api.coPlayerUseItem(30, 2)));
+        // The use reads the home data again, then stops at the header (a prefab, not here).
+        Assert.Contains("at APIRequest.coPlayerUseItem", Record.Exception(() => game.Run(Api.coPlayerUseItem(30, 2))).Message);
         Assert.Equal(0, ServerItemCount(30));
         // Box 30's rows of master_item_box: gold, an exp potion or an AP potion.
         Assert.Equal(before + 2, ServerItemCount(2) + ServerItemCount(20) + ServerItemCount(5));

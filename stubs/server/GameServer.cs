@@ -259,9 +259,10 @@ namespace GameServerStandIn
                     JsonNode body = route.Handler(rq);
                     result["code"] = 0;
                     result["body"] = body;
-                    // The contents that level-ups opened (PlayerState.AddExp) go in the header of home/index, where the client reads them.
+                    // The contents that level-ups opened (PlayerState.AddExp) go in the header of the quest result
+                    // or of home/index, whichever comes first: the replies where the client reads them.
                     JsonNode contents = State.Root["contents"];
-                    if (action == "home/index" && contents != null)
+                    if ((action == "home/index" || action == "quest/questResult") && contents != null)
                     {
                         State.Root.Remove("contents");
                         result["contents"] = contents;
