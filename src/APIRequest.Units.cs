@@ -496,6 +496,9 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<AccountManager>.Instance.UpdateDeck(web.rp.body.data);
+                // The tutorial's second deck step is taken by saving the deck.
+                if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.quest_second_arrange)
+                    MonoSingleton<TutorialDataProcess>.Instance.NextPhase();
 
                 if (bJoin && unit_id != 0 && cbJoin != null)
                     cbJoin(unit_id);

@@ -265,6 +265,7 @@ public class TutorialDataProcess : MonoSingleton<TutorialDataProcess>
                 break;
 
             case Phase.inspection_fealtyup://deck insert process
+            case Phase.quest_second_arrange:
             case Phase.quest_second_victory://전투 결과 끝난 이후
             case Phase.tutorial_end:
                 // These phases only save progress with no extra payload.

@@ -15,9 +15,8 @@ namespace GameServerStandIn
         private const int TutorialEnd = 23;
 
         /// <summary>The phases saved by tutorial/setData (TutorialDataProcess.NextPhase and the
-        /// tutorial battles); quest_second_arrange is the client's own and saved by none. Every
-        /// other phase is a scenario step of tutorial/getData.</summary>
-        private static readonly int[] SetDataPhases = { PlayerName, 9, 11, QuestFirstVictory, GachaExecute, QuestSecondVictory, TutorialEnd };
+        /// tutorial battles). Every other phase is a scenario step of tutorial/getData.</summary>
+        private static readonly int[] SetDataPhases = { PlayerName, 9, 11, QuestFirstVictory, GachaExecute, QuestSecondArrange, QuestSecondVictory, TutorialEnd };
 
         [Routes]
         private static void Register()
@@ -53,12 +52,12 @@ namespace GameServerStandIn
         private static JsonNode GetData(Request rq)
         {
             int next = Status + 1;
-            if (System.Array.IndexOf(SetDataPhases, next) < 0 && next != QuestSecondArrange)
+            if (System.Array.IndexOf(SetDataPhases, next) < 0)
                 Save(next);
             return new JsonObject { ["player_data"] = S.Player.DeepClone() };
         }
 
-        /// <summary>Saves the first setData phase after the saved one (skipping the client's own).</summary>
+        /// <summary>Saves the first setData phase after the saved one.</summary>
         private static int Advance()
         {
             int status = Status;
