@@ -306,8 +306,8 @@ public class CharInfoScreen : ScreenBase
         BackButton.SetActive(true);
         goChaListRoot.SetActive(true);
 
-        // At the end_scenario tutorial phase the screen opens straight into the profile and then
-        // moves on to MyPage by itself.
+        // At the end_scenario tutorial phase the screen opens straight into the profile, saves the
+        // step and then moves on to MyPage by itself.
         if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.end_scenario)
         {
             SetProfileUI(true);
@@ -318,6 +318,7 @@ public class CharInfoScreen : ScreenBase
     private IEnumerator coTutorialEvent()
     {
         yield return UIPopup_Textbox.LoadFromFileAsync("tutorial_start_13");
+        MonoSingleton<TutorialDataProcess>.Instance.NextPhase();
         yield return new WaitForSeconds(2.0f);
 
         FadeLoading.Process(MonoSingletonDontDestroyed<ScreenManager>.Instance.SetAsync(ScreenState.MyPage));

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The home screen: the player's territory map with its facilities and the characters walking on
 /// it. Wires the facility, inspection and character callbacks, shows the fealty-up and production
-/// results the server sends back, and plays the facility build effects.
+/// results the server sends back, plays the facility build effects and the tutorial's home steps.
 /// </summary>
 public class MyPageScreen : ScreenBase
 {
@@ -61,6 +61,11 @@ public class MyPageScreen : ScreenBase
 			if (facility != null)
 				OnFacilityTouch(facility);
 		}
+	}
+
+	public override void OnEnter()
+	{
+		PlayTutorialPhase();
 	}
 
 	public override void OnExit()
@@ -189,6 +194,87 @@ public class MyPageScreen : ScreenBase
 	{
 		if (MonoStaticUI<UIStaticHeader>.Instance != null)
 			MonoStaticUI<UIStaticHeader>.Instance.Refresh();
+	}
+
+	#endregion
+
+	#region Tutorial
+
+	/// <summary>
+	/// Plays the tutorial step that is next on the home screen, and the next one each time a step
+	/// is saved while the screen is up: the name entry and the tips end in NextPhase, the fealty
+	/// and request steps in a tap on a character (WorldActor.OnActorPressed), the other home steps
+	/// are saved at once. The quests, the gacha and the unit screen take their own steps.
+	/// </summary>
+	void PlayTutorialPhase()
+	{
+		TutorialDataProcess tutorial = MonoSingleton<TutorialDataProcess>.Instance;
+		if (tutorial.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
+			return;
+		StartCoroutine(coWaitTutorialPhase(tutorial.NEXT_TutorialPhase));
+
+		switch (tutorial.NEXT_TutorialPhase)
+		{
+			case TutorialDataProcess.Phase.playername:
+				UIPopup_CreateNickname nickname = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_CreateNickname>(PopupType.CreateNickname, true, false);
+				if (nickname != null)
+					nickname.Set(string.Empty, OnTutorialName);
+				break;
+			case TutorialDataProcess.Phase.inspection_scenario:
+				ShowTutorialTip(UIPopup_TutorialTip.TipType.inspection);
+				break;
+			case TutorialDataProcess.Phase.facility_scenario:
+				ShowTutorialTip(UIPopup_TutorialTip.TipType.facility);
+				break;
+			case TutorialDataProcess.Phase.inspection_fealtyup:
+			case TutorialDataProcess.Phase.facility_create:
+				foreach (WorldActor actor in MonoSingleton<WorldCharManager>.Instance.WorldActorList)
+				{
+					actor.SetTutorialFealtyCB(x => tutorial.NextPhase());
+					actor.SetTutorialRequestCB(x => tutorial.NextPhase(string.Empty, x));
+				}
+				break;
+			case TutorialDataProcess.Phase.quest_first_scenario:
+			case TutorialDataProcess.Phase.gacha_scenario:
+			case TutorialDataProcess.Phase.quest_second_scenario:
+			case TutorialDataProcess.Phase.fragment_scenario:
+			case TutorialDataProcess.Phase.fragment_detail:
+			case TutorialDataProcess.Phase.notice:
+			case TutorialDataProcess.Phase.tutorial_end:
+				tutorial.NextPhase();
+				break;
+		}
+	}
+
+	IEnumerator coWaitTutorialPhase(TutorialDataProcess.Phase phase)
+	{
+		while (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == phase)
+			yield return null;
+		PlayTutorialPhase();
+	}
+
+	void ShowTutorialTip(UIPopup_TutorialTip.TipType type)
+	{
+		UIPopup_TutorialTip popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_TutorialTip>(PopupType.TutorialTip);
+		if (popup != null)
+			popup.Set(type, OnTutorialTip);
+	}
+
+	/// <summary>
+	/// The name entry's OK (UIPopup_CreateNickname): the name is saved with the playername step.
+	/// </summary>
+	public void OnTutorialName(string name)
+	{
+		MonoSingletonDontDestroyed<UIPopupManager>.Instance.HidePopup(PopupType.CreateNickname);
+		MonoSingleton<TutorialDataProcess>.Instance.NextPhase(name);
+	}
+
+	/// <summary>
+	/// A scenario step's tip closed: the step is saved.
+	/// </summary>
+	public void OnTutorialTip(int value)
+	{
+		MonoSingleton<TutorialDataProcess>.Instance.NextPhase();
 	}
 
 	#endregion
