@@ -1,5 +1,8 @@
 extern alias server;
 
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using GameServer = server::GameServerStandIn.GameServer;
@@ -7,8 +10,8 @@ using Phase = TutorialDataProcess.Phase;
 
 /// <summary>
 /// Title to my page: terms, server list, login, server select, batch download, the continue code,
-/// the SNS link, maintenance, home and badges, and the tutorial gate, through the APIRequest
-/// coroutines and the data processes against the server stand-in.
+/// the SNS link, maintenance, home and badges, and the tutorial from the opening to complete,
+/// through the APIRequest coroutines and the data processes against the server stand-in.
 /// </summary>
 [Collection("game")]
 public class LoginTests
@@ -133,50 +136,94 @@ public class LoginTests
     }
 
     [Fact]
-    public void TutorialGateFollowsTheServersTutorialStatus()
+    public void NewPlayerTakesTheTutorialFromTheOpeningToComplete()
     {
         TutorialDataProcess tutorial = MonoSingleton<TutorialDataProcess>.Instance;
-
-        // Finished tutorial: both phases complete, and a tutorial step is refused.
+        GameServer.State.Player["tutorial_status"] = (int)Phase.opening;
         LogIn(1);
+
+        // The opening battle's setup builds its fixed units, then stops at the battle screen (a prefab).
+        game.Run(tutorial.BattleProcess());
+        Assert.Equal(new[] { 6, 8, 7 }, BattleManager.PlayerUnitDatas.Select(x => x.Base.id));
+        Assert.Equal(13, BattleManager.EnemyWaveDatas.SelectMany(x => x.UnitDatas).Count());
+
+        // The loading overlay (a prefab) in place, so that the calls NextPhase starts run.
+        FieldInfo overlayField = typeof(TransparentLoading).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+        TransparentLoading overlay = new GameObject("TransparentLoading").AddComponent<TransparentLoading>();
+        typeof(TransparentLoading).GetField("BackgroundWidget", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(overlay, overlay.gameObject.AddComponent<UIWidget>());
+        overlayField.SetValue(null, overlay);
+        MyPageScreen home = new GameObject("MyPage").AddComponent<MyPageScreen>();
+        WorldActor actor = new GameObject("WorldActor").AddComponent<WorldActor>();
+        actor.WorldCharData = new WorldCharData(WorldActorIcon.adv, MonoSingleton<CharacterDataProcess>.Instance.GetUnitData(1));
+        MonoSingleton<WorldCharManager>.Instance.WorldActorList.Add(actor);
+        try
+        {
+            // The opening battle's steps (its map and prefabs don't exist), then its exit's fetch.
+            for (Phase next = Phase.opening_point2; next <= Phase.playername; next++)
+                Take(Call(() => tutorial.NextPhase()), next);
+            game.Run(Api.coTutorialGetData());
+
+            // My page: the name popup and the tips are prefabs, so their OK is pressed here; the
+            // fealty and request steps are taps on a character; the other home steps save at once.
+            Take(Call(home.OnEnter), Phase.playername);
+            Take(Call(() => home.OnTutorialName("Hero")), Phase.inspection_scenario);
+            Take(Call(() => home.OnTutorialTip(0)), Phase.inspection_fealtyup);
+            Take(Call(() => actor.OnActorPressed()), Phase.facility_scenario);
+            Take(Call(() => home.OnTutorialTip(0)), Phase.facility_create);
+            Take(Call(() => actor.OnActorPressed()), Phase.quest_first_victory);
+
+            // Away from my page: the quest battles (maps, prefabs) save their step as they end; the
+            // gacha draws; the second deck is saved; the unit screen's profile event saves its step.
+            home.gameObject.SetActive(false);
+            Take(Api.coTutorialSetData(string.Empty), Phase.gacha_scenario);
+            home.gameObject.SetActive(true);
+            Take(Call(home.OnEnter), Phase.gacha_execute);
+            home.gameObject.SetActive(false);
+            Take(Api.coGachaExecute(1, 1), Phase.quest_second_scenario);
+            home.gameObject.SetActive(true);
+            Take(Call(home.OnEnter), Phase.quest_second_arrange);
+            home.gameObject.SetActive(false);
+            Take(Api.coDeckUpdatePlayerDeck(1, "1," + tutorial.TutorialGachaUnit.id + ",0,0,0"), Phase.quest_second_victory);
+            Take(Api.coTutorialSetData(string.Empty), Phase.fragment_scenario);
+            home.gameObject.SetActive(true);
+            Take(Call(home.OnEnter), Phase.end_scenario);
+            home.gameObject.SetActive(false);
+            Take(Call(() => tutorial.NextPhase()), Phase.notice);
+            home.gameObject.SetActive(true);
+            Take(Call(home.OnEnter), Phase.complete);
+        }
+        finally
+        {
+            overlayField.SetValue(null, null);
+            MonoSingleton<WorldCharManager>.Instance.WorldActorList.Clear();
+            UnityEngine.Object.Destroy(overlay.gameObject);
+            UnityEngine.Object.Destroy(home.gameObject);
+            UnityEngine.Object.Destroy(actor.gameObject);
+        }
+
+        // Complete on both sides with the chosen name; the quest list is no longer held back.
+        Assert.Equal("Hero", (string)GameServer.State.Player["name"]);
+        game.Run(Api.coServerSelect(1));
         Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
-        game.Run(Api.coTutorialGetData());
-        Assert.True(game.Logged("code:2004"));
-        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+        game.Run(Api.coQuestGetQuestList(GD.QuestType.toStr(QuestType.main)));
+        Assert.True(game.Logged("code:0"));
+    }
 
-        // Mid tutorial: the phase after the saved one is next, with 30/30 AP.
-        GameServer.State.Player["tutorial_status"] = (int)Phase.download_phase;
-        game.Run(Api.coServerSelect(1));
-        Assert.Equal(Phase.download_phase, tutorial.CUR_TutorialPhase);
-        Assert.Equal(Phase.playername, tutorial.NEXT_TutorialPhase);
-        Assert.Equal(30, MonoSingleton<AccountManager>.Instance.MyPageData.action_point_max);
+    /// <summary>Runs what takes a tutorial step (it may stop at a prefab) and the frames until the
+    /// client's phase is next, then a frame for my page to play it; the server has saved the same.</summary>
+    private void Take(IEnumerator step, Phase next)
+    {
+        game.Run(step);
+        Assert.True(Engine.RunUntil(() => MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == next, 2000),
+            "at " + MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase + ", not " + next);
+        Engine.RunUntil(() => false, 2);
+        Assert.Equal(next == Phase.complete ? 0 : (int)next - 1, (int)GameServer.State.Player["tutorial_status"]);
+        Assert.True(game.Exceptions.TrueForAll(GameFixture.IsMissingPrefab), string.Join("\n", game.Exceptions));
+    }
 
-        // After the opening battle getData only fetches: the name step is setData's.
-        game.Run(Api.coTutorialGetData());
-        Assert.Equal(Phase.playername, tutorial.NEXT_TutorialPhase);
-
-        // The name step saves the name and moves both sides on.
-        game.Run(Api.coTutorialSetData("Hero"));
-        Assert.Equal(Phase.inspection_scenario, tutorial.NEXT_TutorialPhase);
-        Assert.Equal("Hero", MonoSingleton<AccountManager>.Instance.MyPageData.name);
-        game.Run(Api.coServerSelect(1));
-        Assert.Equal(Phase.inspection_scenario, tutorial.NEXT_TutorialPhase);
-
-        // The gacha menu is read without a step; getData takes the scenario step.
-        GameServer.State.Player["tutorial_status"] = (int)Phase.quest_first_victory;
-        game.Run(Api.coServerSelect(1));
-        game.Run(Api.coTutorialGetData_GachaScenario());
-        Assert.Equal(2, tutorial.GachaDataList.Count);
-        Assert.Equal(Phase.gacha_scenario, tutorial.NEXT_TutorialPhase);
-        game.Run(Api.coTutorialGetData());
-        Assert.Equal(Phase.gacha_execute, tutorial.NEXT_TutorialPhase);
-
-        // The last step ends the tutorial on both sides.
-        GameServer.State.Player["tutorial_status"] = (int)Phase.notice;
-        game.Run(Api.coServerSelect(1));
-        game.Run(Api.coTutorialSetData(string.Empty));
-        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
-        game.Run(Api.coServerSelect(1));
-        Assert.Equal(Phase.complete, tutorial.NEXT_TutorialPhase);
+    private static IEnumerator Call(System.Action action)
+    {
+        action();
+        yield break;
     }
 }
