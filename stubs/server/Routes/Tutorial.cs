@@ -71,8 +71,9 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A saved step: at playername the name sent; at the tutorial draw the first unit of gacha 1
-        /// (data: GachaResult, player_unit: the unit); after the tutorial battles the quest result.
+        /// A saved step: at playername the name sent; at the tutorial draw the first unit of gacha 1,
+        /// or the player's own when it is owned already (data: GachaResult, player_unit: the unit);
+        /// after the tutorial battles the quest result.
         /// </summary>
         private static JsonNode SetData(Request rq)
         {
@@ -86,7 +87,7 @@ namespace GameServerStandIn
                     foreach (JsonNode c in (JsonArray)S.Rule("gacha_contents")["1"])
                     {
                         if (c[0].ToString() != "unit") continue;
-                        JsonObject unit = S.AddUnit(I(c[1]));
+                        JsonObject unit = S.Find("units", "unit_id", I(c[1])) ?? S.AddUnit(I(c[1]));
                         return new JsonObject
                         {
                             ["data"] = new JsonObject
