@@ -36,12 +36,17 @@ namespace GameServerStandIn
                 return new PlayerState((JsonObject)JsonNode.Parse(r.ReadToEnd()));
         }
 
-        /// <summary>The rows of the client's master table Resources/name.csv, cells by position as its SetRow reads them.</summary>
+        private static readonly Dictionary<string, List<string[]>> s_Tables = new Dictionary<string, List<string[]>>();
+
+        /// <summary>The rows of the client's master table Resources/name.csv, cells by position as its SetRow
+        /// reads them; each table is read once (requests are answered one at a time).</summary>
         public static List<string[]> Table(string name)
         {
+            List<string[]> rows;
+            if (s_Tables.TryGetValue(name, out rows)) return rows;
             using (Stream s = typeof(PlayerState).Assembly.GetManifestResourceStream(name + ".csv"))
             using (StreamReader r = new StreamReader(s))
-                return CSVParser.Parse(r.ReadToEnd());
+                return s_Tables[name] = CSVParser.Parse(r.ReadToEnd());
         }
 
         /// <summary>The row of a master table whose id (first cell) is id, or null.</summary>
