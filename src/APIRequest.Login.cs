@@ -57,6 +57,12 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         }
     }
 
+    /// <summary>Where the account's hash/sign pair is kept on the device, per server URL.</summary>
+    static string PlayerAuthKey
+    {
+        get { return SB.Str(PlayerPrefs.GetString("debug_server_url"), "_player_auth"); }
+    }
+
     // 로그인
     public IEnumerator coLogin(int id)
     {
@@ -68,7 +74,6 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         if (!CheckInternetReachability(coLogin(id)))
             yield break;
 
-        string authKey = SB.Str(PlayerPrefs.GetString("debug_server_url"), "_player_auth");
         DkWebJSON<apiLogin, RDLogin> web = new DkWebJSON<apiLogin, RDLogin>();
         if (id == 0)
         {
@@ -88,7 +93,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         else
         {
             PlayerAuth auth = new PlayerAuth();
-            string savedAuth = GlobalUtils.GetLocalData(authKey);
+            string savedAuth = GlobalUtils.GetLocalData(PlayerAuthKey);
             if (savedAuth.Length > 0)
                 auth = JsonUtility.FromJson<PlayerAuth>(savedAuth);
 
@@ -125,7 +130,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (web.rp.code == GD.httpPacket.success)
             {
                 if (web.rp.body.player_auth != null)
-                    GlobalUtils.SetLocalData(authKey, JsonUtility.ToJson(web.rp.body.player_auth));
+                    GlobalUtils.SetLocalData(PlayerAuthKey, JsonUtility.ToJson(web.rp.body.player_auth));
 
                 MonoSingleton<AccountManager>.Instance.SetLoginData(web.rp.body.player_manage_data, web.rp.body.server_manage_data);
             }
@@ -369,7 +374,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             {
                 MonoSingleton<AccountManager>.Instance.SetLocalIdKey(player_id);
                 if (web.rp.body.player_auth != null)
-                    GlobalUtils.SetLocalData(SB.Str(PlayerPrefs.GetString("debug_server_url"), "_player_auth"), JsonUtility.ToJson(web.rp.body.player_auth));
+                    GlobalUtils.SetLocalData(PlayerAuthKey, JsonUtility.ToJson(web.rp.body.player_auth));
                 MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SystemString.Get("msg_restart_game"), OnClickTitle, false);
             }
         }
