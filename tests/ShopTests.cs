@@ -46,7 +46,14 @@ public class ShopTests
         GachaResult provision = MonoSingleton<GachaDataProcess>.Instance.getData(1);
         Assert.Equal(new[] { 1004, 1005 }, provision.unit.ConvertAll(u => u.unit_id));
         Assert.Equal(44, provision.item[0].item_id);
-        Assert.Equal(100f, provision.unit[0].provision + provision.unit[1].provision + provision.item[0].provision, 3);
+        // Each entry's share of master_gacha_contents' drop_ratio weights (5, 3 and 40).
+        Assert.Equal(500f / 48, provision.unit[0].provision, 3);
+        Assert.Equal(300f / 48, provision.unit[1].provision, 3);
+        Assert.Equal(4000f / 48, provision.item[0].provision, 3);
+        // An equipment rate names the piece's effect (master_equipment), as the rates popup reads it.
+        game.Run(MonoSingleton<APIRequest>.Instance.coGachaGetProvision(2));
+        GachaEquipment staff = MonoSingleton<GachaDataProcess>.Instance.getData(2).equipment[0];
+        Assert.Equal("Intelligence+10", SB.Str(SystemString.Get("word_" + staff.effect_type), "+", staff.effect_value));
         // The cash gacha's free draw is open: the gacha button's badge.
         Assert.True(MonoSingleton<GachaDataProcess>.Instance.IsBadgeCheck());
     }
@@ -58,12 +65,13 @@ public class ShopTests
         Assert.Equal(3000, S.Count(226));
         Assert.Equal(0, PlayerState.I(S.Get("gachas", 1)["free_num"]));
 
-        long fragments = S.Count(44);
+        long fragments = S.Count(44), bonus = S.Count(40);
         int units = S.List("units").Count;
         game.Run(MonoSingleton<APIRequest>.Instance.coGachaExecute(1, 10));
 
-        // 10 x 300 with 10% off.
+        // 10 x 300 with 10% off, and the ten-draw's bonus Fragment of All.
         Assert.Equal(300, S.Count(226));
+        Assert.Equal(bonus + 1, S.Count(40));
         Assert.True(S.Count(44) > fragments || S.List("units").Count > units);
     }
 

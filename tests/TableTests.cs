@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -71,8 +72,10 @@ public class TableTests
         Assert.NotNull(root);
         var missing = new SortedSet<string>();
         foreach (string file in Directory.GetFiles(Path.Combine(root.FullName, "src"), "*.cs", SearchOption.AllDirectories))
-            foreach (Match m in Regex.Matches(File.ReadAllText(file), @"SystemString\.Get\(\s*""([^""]+)"""))
-                if (tables.systemstringList.GetRow(m.Groups[1].Value) == null)
+            // A key built at runtime ("label_contact_type_" + i) needs rows under its prefix.
+            foreach (Match m in Regex.Matches(File.ReadAllText(file), @"SystemString\.Get\s*\(\s*""([^""]+)""(\s*\+)?"))
+                if (m.Groups[2].Success ? !tables.systemstringList.Data.Keys.Any(k => k.StartsWith(m.Groups[1].Value))
+                    : tables.systemstringList.GetRow(m.Groups[1].Value) == null)
                     missing.Add(m.Groups[1].Value);
         Assert.Empty(missing);
 

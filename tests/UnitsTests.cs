@@ -180,6 +180,9 @@ public class UnitsTests
         UnitData elza = Chars.GetUnitDataByItemIndex(1005);
         Assert.NotNull(elza);
         Assert.Equal(3, elza.Data.grade);
+        // Her own class and skills (master_unit), as every unit the server gives.
+        Assert.Equal(2, elza.Data.class_id);
+        Assert.Equal(10051, elza.Data.skill_id_1);
         Assert.Equal(0, LocalItemCount(45));
     }
 

@@ -286,7 +286,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A unit of the master table given to the player. An owned unit gives its fragments instead
+        /// A unit of the master table given to the player, of its class (master_unit) and with its own
+        /// skills at level 1. An owned unit gives its fragments instead
         /// (its fragment item of item_values, as many as class_up's unit_get_fragment_count of its
         /// class), and the item added is returned, as Add returns it.
         /// </summary>
@@ -305,6 +306,13 @@ namespace GameServerStandIn
             unit = (JsonObject)List("units")[0].DeepClone();
             unit["id"] = NextId("units");
             unit["unit_id"] = unitId;
+            unit["class_id"] = int.Parse(Row("master_unit", unitId)[2]);
+            // The seed numbers a unit's skills unit_id * 10 + slot.
+            for (int i = 0; i <= 5; i++)
+            {
+                unit["skill_id_" + i] = unitId * 10 + i;
+                unit["level_" + i] = 1;
+            }
             unit["level"] = 1;
             unit["exp"] = 0;
             unit["grade"] = 1;

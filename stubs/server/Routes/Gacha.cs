@@ -1,5 +1,7 @@
-// Stand-in for the game server's gacha API (part of the server stand-in): the gacha list and draws from the seed's gacha_contents.
+// Stand-in for the game server's gacha API (part of the server stand-in): the gacha list and draws from master_gacha_contents.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -29,9 +31,10 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// count draws for use_amount each of use_item_id, each drawing one of gacha_contents. The client
-        /// sends no "free" flag: a single draw is free while free_num lasts; ten at once get
-        /// continuous_discount_rate off. Each draw is a point of the gacha (rank_value).
+        /// count draws for use_amount each of use_item_id, each drawing one of the gacha's contents by
+        /// their drop_ratio. The client sends no "free" flag: a single draw is free while free_num lasts;
+        /// ten at once get continuous_discount_rate off and the continuous reward. Each draw is a point
+        /// of the gacha (rank_value).
         /// </summary>
         private static JsonNode Execute(Request rq)
         {
@@ -52,11 +55,38 @@ namespace GameServerStandIn
             gacha["rank_value"] = I(gacha["rank_value"]) + count;
             GachaPointRoutes.Progress(gacha, count);
 
-            JsonArray contents = (JsonArray)S.Rule("gacha_contents")[I(gacha["id"]).ToString()];
+            List<string[]> contents = Contents(gacha);
             JsonArray drawn = new JsonArray();
             for (int i = 0; i < count; i++)
-                drawn.Add(contents[s_Random.Next(contents.Count)].DeepClone());
+            {
+                int roll = s_Random.Next(contents.Sum(c => int.Parse(c[5])));
+                drawn.Add(Reward(contents.Find(c => (roll -= int.Parse(c[5])) < 0)));
+            }
+            if (count >= 10 && gacha["continuous_reward_type"].ToString().Length > 0)
+                drawn.Add(new JsonArray(gacha["continuous_reward_type"].ToString(), I(gacha["continuous_reward_id"]), I(gacha["continuous_reward_amount"])));
             return Reply.Data(Give(drawn));
+        }
+
+        /// <summary>The rows of master_gacha_contents of the gacha.</summary>
+        internal static List<string[]> Contents(JsonObject gacha)
+        {
+            return Table("master_gacha_contents").FindAll(c => int.Parse(c[1]) == I(gacha["id"]));
+        }
+
+        /// <summary>A row of master_gacha_contents as [type, id, amount]: its unit, item or equipment, drop_item_amount of it.</summary>
+        internal static JsonArray Reward(string[] content)
+        {
+            int amount = int.Parse(content[7]);
+            if (int.Parse(content[2]) > 0) return new JsonArray("unit", int.Parse(content[2]), amount);
+            if (int.Parse(content[4]) > 0) return new JsonArray("equipment", int.Parse(content[4]), amount);
+            return new JsonArray("item", int.Parse(content[3]), amount);
+        }
+
+        /// <summary>A piece of equipment as the client's GachaEquipment: its effect type and (highest) value of master_equipment.</summary>
+        internal static JsonObject Equipment(int id)
+        {
+            string[] row = Row("master_equipment", id);
+            return new JsonObject { ["equipment_id"] = id, ["effect_type"] = row[3], ["effect_value"] = float.Parse(row[5]), ["rarity"] = int.Parse(row[2]) };
         }
 
         /// <summary>
@@ -82,7 +112,7 @@ namespace GameServerStandIn
                 else if (type == "equipment")
                 {
                     S.AddEquipment(id, amount);
-                    equipments.Add(new JsonObject { ["equipment_id"] = id, ["effect_type"] = "", ["rarity"] = 1 });
+                    equipments.Add(Equipment(id));
                 }
                 else
                 {

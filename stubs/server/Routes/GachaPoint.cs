@@ -1,4 +1,6 @@
-// Stand-in for the game server's gacha extras (part of the server stand-in): drop rates from the seed's gacha_contents and the point box of each gacha's missionList.
+// Stand-in for the game server's gacha extras (part of the server stand-in): drop rates of master_gacha_contents and the point box of each gacha's missionList.
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -14,23 +16,29 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// What the gacha of gacha_id can give, as a GachaResult; every entry of gacha_contents is drawn
-        /// alike (gacha/execute), so each has the same share of 100.
+        /// What the gacha of gacha_id can give, as a GachaResult; each entry's rate is its share (of 100)
+        /// of the drop_ratio weights gacha/execute draws by.
         /// </summary>
         private static JsonNode GetProvision(Request rq)
         {
             JsonObject gacha = S.Get("gachas", rq.Int("gacha_id"));
-            JsonArray contents = (JsonArray)S.Rule("gacha_contents")[I(gacha["id"]).ToString()];
-            float provision = 100f / contents.Count;
+            List<string[]> contents = GachaRoutes.Contents(gacha);
+            float total = contents.Sum(c => int.Parse(c[5]));
             JsonArray items = new JsonArray(), units = new JsonArray(), equipments = new JsonArray();
-            foreach (JsonNode c in contents)
+            foreach (string[] c in contents)
             {
-                string type = c[0].ToString();
-                int id = I(c[1]), amount = I(c[2]);
+                JsonArray r = GachaRoutes.Reward(c);
+                string type = r[0].ToString();
+                int id = I(r[1]), amount = I(r[2]);
+                float provision = int.Parse(c[5]) * 100 / total;
                 if (type == "unit")
                     units.Add(new JsonObject { ["unit_id"] = id, ["grade"] = 1, ["sub_grade"] = 1, ["provision"] = provision });
                 else if (type == "equipment")
-                    equipments.Add(new JsonObject { ["equipment_id"] = id, ["effect_type"] = "", ["effect_value"] = 0, ["provision"] = provision, ["rarity"] = 1 });
+                {
+                    JsonObject equipment = GachaRoutes.Equipment(id);
+                    equipment["provision"] = provision;
+                    equipments.Add(equipment);
+                }
                 else
                     items.Add(new JsonObject { ["item_id"] = id, ["count"] = amount, ["provision"] = provision, ["unit_id"] = 0, ["grade"] = 0, ["sub_grade"] = 0 });
             }

@@ -84,10 +84,11 @@ namespace GameServerStandIn
                     if (rq.Str("name").Length > 0) S.Player["name"] = rq.Str("name");
                     return Reply.Empty();
                 case GachaExecute:
-                    foreach (JsonNode c in (JsonArray)S.Rule("gacha_contents")["1"])
+                    foreach (string[] c in GachaRoutes.Contents(S.Get("gachas", 1)))
                     {
-                        if (c[0].ToString() != "unit") continue;
-                        JsonObject unit = S.Find("units", "unit_id", I(c[1])) ?? S.AddUnit(I(c[1]));
+                        JsonArray r = GachaRoutes.Reward(c);
+                        if (r[0].ToString() != "unit") continue;
+                        JsonObject unit = S.Find("units", "unit_id", I(r[1])) ?? S.AddUnit(I(r[1]));
                         return new JsonObject
                         {
                             ["data"] = new JsonObject

@@ -214,15 +214,8 @@ namespace GameServerStandIn
             S.Spend(itemId, I(S.Root["grades"][index][3]));
 
             JsonObject unit = S.AddUnit(unitId);
-            unit["class_id"] = I(master["class_id"]);
             unit["grade"] = I(grade[0]);
             unit["sub_grade"] = I(grade[1]);
-            // The seed numbers a unit's skills unit_id * 10 + slot.
-            for (int i = 0; i <= 5; i++)
-            {
-                unit["skill_id_" + i] = unitId * 10 + i;
-                unit["level_" + i] = 1;
-            }
             return Reply.Empty();
         }
     }
