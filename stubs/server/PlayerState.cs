@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServerStandIn
@@ -47,6 +48,15 @@ namespace GameServerStandIn
             using (Stream s = typeof(PlayerState).Assembly.GetManifestResourceStream(name + ".csv"))
             using (StreamReader r = new StreamReader(s))
                 return s_Tables[name] = CSVParser.Parse(r.ReadToEnd());
+        }
+
+        private static readonly Random s_Dice = new Random();
+
+        /// <summary>One of rows at random, each weighted by its cell at column weight.</summary>
+        public static string[] Draw(List<string[]> rows, int weight)
+        {
+            int roll = s_Dice.Next(rows.Sum(r => int.Parse(r[weight])));
+            return rows.Find(r => (roll -= int.Parse(r[weight])) < 0);
         }
 
         /// <summary>The row of a master table whose id (first cell) is id, or null.</summary>

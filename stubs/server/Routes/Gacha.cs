@@ -1,7 +1,6 @@
 // Stand-in for the game server's gacha API (part of the server stand-in): the gacha list and draws from master_gacha_contents.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -9,8 +8,6 @@ namespace GameServerStandIn
 {
     internal static class GachaRoutes
     {
-        private static readonly Random s_Random = new Random();
-
         [Routes]
         private static void Register()
         {
@@ -58,10 +55,7 @@ namespace GameServerStandIn
             List<string[]> contents = Contents(gacha);
             JsonArray drawn = new JsonArray();
             for (int i = 0; i < count; i++)
-            {
-                int roll = s_Random.Next(contents.Sum(c => int.Parse(c[5])));
-                drawn.Add(Reward(contents.Find(c => (roll -= int.Parse(c[5])) < 0)));
-            }
+                drawn.Add(Reward(Draw(contents, 5)));
             if (count >= 10 && gacha["continuous_reward_type"].ToString().Length > 0)
                 drawn.Add(new JsonArray(gacha["continuous_reward_type"].ToString(), I(gacha["continuous_reward_id"]), I(gacha["continuous_reward_amount"])));
             return Reply.Data(Give(drawn));

@@ -1,6 +1,5 @@
 // Stand-in for the game server's player API (part of the server stand-in): items, equipment list, other players, AP and gold purchases, config.
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json.Nodes;
 using static GameServerStandIn.PlayerState;
 
@@ -12,7 +11,6 @@ namespace GameServerStandIn
         private const int PurchasePrice = 50;
         private const int PurchasesPerDay = 5;
         private const int GoldPerPurchase = 10000;
-        private static readonly System.Random Dice = new System.Random();
 
         [Routes]
         private static void Register()
@@ -77,9 +75,7 @@ namespace GameServerStandIn
                 S.Spend(itemId, count);
                 for (int i = 0; i < count; i++)
                 {
-                    int roll = Dice.Next(rows.Sum(r => int.Parse(r[3])));
-                    string[] drawn = rows.Find(r => (roll -= int.Parse(r[3])) < 0);
-                    got.Add(S.Add(int.Parse(drawn[2]), 1));
+                    got.Add(S.Add(int.Parse(Draw(rows, 3)[2]), 1));
                 }
             }
             else
