@@ -179,6 +179,11 @@ public class Actor : MonoBehaviour
         List<Material> materialList = new List<Material>();
         
         modelRenderers = modelObject.GetComponentsInChildren<Renderer>();
+        if (!visible)
+        {
+            foreach (var renderer in modelRenderers)
+                renderer.enabled = false;
+        }
         
 		foreach (Renderer renderer in modelRenderers)
 		{
@@ -280,14 +285,14 @@ public class Actor : MonoBehaviour
             
             if(isReversed)
             {
-                // Reversed playback starts at the clip's end and runs backwards at speed -1.
-                modelAnimation[animationName].speed = -1f;
+                // Reversed playback starts at the clip's end and runs backwards at the negated speed.
+                modelAnimation[animationName].speed = pause ? 0f : -speed;
                 modelAnimation[animationName].time = modelAnimation[animationName].length;
             }
             else
             {
-                // A fixed 1 or -1 is set here, not the Speed property.
-                modelAnimation[animationName].speed = 1f;
+                // The Speed property is applied here, or 0 while paused.
+                modelAnimation[animationName].speed = pause ? 0f : speed;
                 modelAnimation[animationName].time = 0f;
             }
 
