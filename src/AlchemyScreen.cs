@@ -225,7 +225,7 @@ public class AlchemyScreen : ScreenBase
 
         if(script != null)
         {
-            script.Set(m_listMenu[_nIndex], m_bIsBadge[_nIndex], cbSelectMenu);
+            script.Set(m_listMenu[_nIndex], m_bIsBadge[(int)m_listMenu[_nIndex]], cbSelectMenu);
             script.setSelect(m_eCurMenu);
         }
     }
