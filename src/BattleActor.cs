@@ -1847,7 +1847,11 @@ public class BattleActor : MonoBehaviour
                                                 break;
                                             }
                                         }
-                                        if (useAttackOrder)
+                                        if (useAttackOrder && (attackOrderList.Count == 0 || (!attackOrderList[attackOrderIndex].IsFirst && !attackOrderList[attackOrderIndex].IsRepeat)))
+                                        {
+                                            SetCurrentSkill(basicSkill, value: false);
+                                        }
+                                        else if (useAttackOrder)
                                         {
                                             AttackOrderData attackOrderData = attackOrderList[attackOrderIndex];
                                             // While silenced, charmed or confused, skip ahead to a
@@ -1883,8 +1887,10 @@ public class BattleActor : MonoBehaviour
                                                 // 100 agility gives 1.01.
                                                 currentSkill.Timeline.Speed = 1f + (float)Agility * 0.0001f;
                                             }
-                                            // Advances past used one-time entries. This loops
-                                            // forever if every entry is one-time and already used.
+                                            // Advances past used one-time entries. This stops after
+                                            // one full pass if every entry is one-time and already used;
+                                            // from then on the basic skill is used.
+                                            int searchCount = 0;
                                             do
                                             {
                                                 if (++attackOrderIndex >= attackOrderList.Count)
@@ -1892,7 +1898,7 @@ public class BattleActor : MonoBehaviour
                                                     attackOrderIndex = 0;
                                                 }
                                             }
-                                            while (!attackOrderList[attackOrderIndex].IsFirst && !attackOrderList[attackOrderIndex].IsRepeat);
+                                            while (++searchCount < attackOrderList.Count && !attackOrderList[attackOrderIndex].IsFirst && !attackOrderList[attackOrderIndex].IsRepeat);
                                         }
                                         if (currentSkill != null)
                                         {
@@ -2548,6 +2554,7 @@ public class BattleActor : MonoBehaviour
         Actor.Pause = false;
         SP = 0;
         TerminateCurrentSkill();
+        ChangeState(StateType.Move);
         SetCurrentSkill(mysterySkill, value: true);
         for (int i = 0; i < Extensions.Count; i++)
         {
