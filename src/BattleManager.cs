@@ -1073,8 +1073,8 @@ public class BattleManager : MonoSingleton<BattleManager>
 		videoPlayer.aspectRatio = VideoAspectRatio.FitInside;
 		videoPlayer.renderMode = VideoRenderMode.CameraNearPlane;
 		videoPlayer.audioOutputMode = VideoAudioOutputMode.AudioSource;
-		// The player's audio goes to the added source on track index 1.
-		videoPlayer.SetTargetAudioSource(1, audioSource);
+		// The player's audio goes to the added source on track index 0.
+		videoPlayer.SetTargetAudioSource(0, audioSource);
 		videoPlayer.Prepare();
 		while (!videoPlayer.isPrepared)
 		{
