@@ -436,6 +436,7 @@ public class CharIcon : MonoBehaviour
 		selectCB = null;
 		baseSelectCB = null;
 		gachaSelectCB = null;
+		selectIcon = null;
 		player_id = 0;
 
 		// The scale is reset here and again by SetSize(1.0f) below. Both leave the root at unit
