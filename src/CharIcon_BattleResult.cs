@@ -174,14 +174,15 @@ public class CharIcon_BattleResult : MonoBehaviour
 
 			if(fCurExp >= cNextExp.threshold_exp)
 			{
-				cNextExp = GetNextLvExp(fCurExp);
-				curUnitLevel = cNextExp.id - 1;
+				master_unit_expRow cNewExp = GetNextLvExp(fCurExp);
 
 				// Levels only advance while they do not exceed the account's level. Past that,
 				// experience is held one below the next threshold, so the bar stays just short of
 				// full.
-				if(curUnitLevel <= MonoSingleton<AccountManager>.Instance.MyPageData.level)
+				if(cNewExp.id - 1 <= MonoSingleton<AccountManager>.Instance.MyPageData.level)
 				{
+					cNextExp = cNewExp;
+					curUnitLevel = cNextExp.id - 1;
 					cCurExp = Singleton<TableManager>.Instance.unit_expList.GetRow(curUnitLevel);
 
 					charIcon.SetLevel(curUnitLevel);
