@@ -345,7 +345,7 @@ public class CharInfoScreen : ScreenBase
 
         for (int i = 0; i < goEquipItem.Length; ++i)
         {
-            MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/EquipmentIcon", goEquipItem[i]);
+            MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/Ico_EquipIcon", goEquipItem[i]);
             goEquipItem[i] = null;
         }
         for (int i = 0; i < goPowerItem.Length; ++i)
@@ -1970,7 +1970,7 @@ public class CharInfoScreen : ScreenBase
             int gradeFragmentCount = 0;
 
             // 성급률업
-            bool isCallGradeUp = Singleton<GlobalUtils>.Instance.isNextGradeUpCheck(selectedUnitData.Unit.BaseGrade.id + 1);
+            bool isCallGradeUp = Singleton<GlobalUtils>.Instance.isNextGradeUpCheck(sortedCharList[i].Unit.BaseGrade.id + 1);
             if (isCallGradeUp)
             {
                 if (Singleton<TableManager>.Instance.unit_fragmentList.TryGetValue(sortedCharList[i].Unit.Data.unit_id, out row))
@@ -1980,13 +1980,13 @@ public class CharInfoScreen : ScreenBase
                     if (cItem != null)
                         gradeFragmentCount = cItem.Count;
                 }
-                if (Singleton<TableManager>.Instance.grade_fragmentList.TryGetValue(sortedCharList[i].Unit.Data.unit_id, out row))
+                if (Singleton<TableManager>.Instance.grade_fragmentList.TryGetValue(sortedCharList[i].Unit.Data.grade, out row))
                 {
                     ItemBase cItem = MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex((int)row.id);
                     if (cItem != null)
                         gradeFragmentCount += cItem.Count;
                 }
-                if (Singleton<TableManager>.Instance.class_fragmentList.TryGetValue(sortedCharList[i].Unit.Data.unit_id, out row))
+                if (Singleton<TableManager>.Instance.class_fragmentList.TryGetValue(sortedCharList[i].Unit.Data.class_id, out row))
                 {
                     ItemBase cItem = MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex((int)row.id);
                     if (cItem != null)
