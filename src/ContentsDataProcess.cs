@@ -97,11 +97,10 @@ public class ContentsDataProcess : MonoSingleton<ContentsDataProcess>
             if (row.type != 2)
                 continue;
             
-            // Collects entries whose level falls in (prev, next], but only the last match is
-            // returned since contents is reassigned.
+            // Collects entries whose level falls in (prev, next] and appends each message.
             if (prev < pair.Value.required_user_level && next >= pair.Value.required_user_level )
             {
-                contents = SB.Str(pair.Value.content_unlock_desc, SystemString.Get("label_content_unlock_msg"), "\n");
+                contents += SB.Str(pair.Value.content_unlock_desc, SystemString.Get("label_content_unlock_msg"), "\n");
                 if (pair.Value.scene_type == 1 && !UnLockContent.ContainsKey(row.name))
                     UnLockContent.Add(row.name, pair.Value);
             }
