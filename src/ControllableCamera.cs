@@ -94,12 +94,12 @@ public class ControllableCamera : MonoBehaviour
         targetPosition.y = currentHeight;
         targetPosition.z += Mathf.Sin(currentAngle) * distance;
 
-        // Looks from a point 1 unit above the origin; the rotation faces away from it along the
+        // Looks at a point 1 unit above the origin; the rotation faces toward it along the
         // offset.
         originPosition.y += offsetY;
 
         transform.position = targetPosition;
-        transform.rotation = Quaternion.LookRotation(targetPosition - originPosition);
+        transform.rotation = Quaternion.LookRotation(originPosition - targetPosition);
     }
 
     public void StartAutoHandle()
