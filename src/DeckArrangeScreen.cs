@@ -608,10 +608,16 @@ public class DeckArrangeScreen : ScreenBase
 				// 강신 유닛을 뽑아냄.
 				for (int i = 0; i < forceJoinList.Count; ++i)
 				{
+					if (System.Array.Exists(tempDeck, x => x != null && x.unit_id == forceJoinList[i]))
+						continue;
+
 					UnitData unitData = sortedCharList.Find(x => x.Data.unit_id == forceJoinList[i]);
-					if (unitData != null)
+					int slot = System.Array.IndexOf(tempDeck, null);
+					if (slot < 0)
+						slot = System.Array.FindIndex(tempDeck, x => !forceJoinList.Contains(x.unit_id));
+					if (unitData != null && slot >= 0)
 					{
-						tempDeck[i] = unitData.Data;
+						tempDeck[slot] = unitData.Data;
 					}
 				}
 
