@@ -267,10 +267,9 @@ public class EquipItemIcon : MonoBehaviour
 		{
 			case ShowType.EquipInven:
 			{
-				if(m_cUnitEquip != null)
+				var item = (m_cUnitEquip == null) ? null : MonoSingleton<EquipmentDataProcess>.Instance.GetEquipment(m_cUnitEquip.player_equipment_id);
+				if(item != null)
 				{
-					var item = MonoSingleton<EquipmentDataProcess>.Instance.GetEquipment(m_cUnitEquip.player_equipment_id);
-					// item is not checked for null here, unlike in Set and SetCrown.
 					m_toggleFrame[0].SetToggleState((int)item.Base.rarity - 1);
 					m_toggleFrame[1].SetToggleState((int)item.Base.rarity - 1);
 
