@@ -21,6 +21,7 @@ public class EquipmentIcon : MonoBehaviour {
 
 	public void Set(PlayerUnitEquipment data, System.Action<int> cb){
 		goEmpty.SetActive(data == null);
+		this.callback = cb;
 
 		if (data != null){
 			equipment = MonoSingleton<EquipmentDataProcess>.Instance.GetEquipment( data.player_equipment_id );
