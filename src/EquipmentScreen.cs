@@ -1090,7 +1090,6 @@ public class EquipmentScreen : ScreenBase
 				}
 				else
 				{
-					isSkipRefresh = true;
 					popup.Set(cData, m_scrSelectedItem.getItem.Data.id, onReleaseAndChangeEquip);
 				}
 			}
@@ -1104,6 +1103,7 @@ public class EquipmentScreen : ScreenBase
 
 	void onReleaseAndChangeEquip(UnitData src, UnitData dest, int equipment_id)
 	{
+		isSkipRefresh = true;
 		TransparentLoading.Process(true, coReleaseAnChangeEquipProcess(src, dest, equipment_id));
 	}
 
@@ -1215,8 +1215,8 @@ public class EquipmentScreen : ScreenBase
 		setInfoEnable();
 
 		bool bChangeBtn = true;
-		// The equip button shows when the piece is equipped on this unit, otherwise the release
-		// button shows.
+		// IsEquip is false when the piece is equipped on this unit: the release button shows then,
+		// otherwise the equip button shows.
 		bChangeBtn = m_scrSelectedItem.IsEquip(m_nSelectUnitIdx);
 		setEquipBtnChange(bChangeBtn);
 	}
