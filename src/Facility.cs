@@ -213,7 +213,7 @@ public class Facility : MonoBehaviour
 			}
 
 			// An icon hidden during a sweep is not shown again until the sweep ends.
-			if( Data.CurrentProductionVolume > 0 && !floatingIcon.isFloating && !InspectionControll.Instance.IsPlaying)
+			if( Data.CurrentProductionVolume > 0 && floatingIcon != null && !floatingIcon.isFloating && !InspectionControll.Instance.IsPlaying)
 			{
 				SetActiveFloatingIcon(true);
 			}
@@ -221,7 +221,8 @@ public class Facility : MonoBehaviour
 			if( cbCallback != null )
 				cbCallback(Data.CurrentProductionVolume);
 
-			floatingIcon.RefreshInfo();
+			if (floatingIcon != null)
+				floatingIcon.RefreshInfo();
 
 			yield return new WaitForSeconds(0.2f);
 		}
@@ -232,7 +233,8 @@ public class Facility : MonoBehaviour
 		// Convert.ToDateTime uses the current culture. It throws FormatException on a string it
 		// cannot parse.
 		LastVisitTime = System.Convert.ToDateTime(Data.serverData.Data.last_visit_time);
-		floatingIcon.RefreshInfo();
+		if (floatingIcon != null)
+			floatingIcon.RefreshInfo();
 	}
 
 	public void SetProductionCallback(Action<int> cb)
