@@ -271,7 +271,7 @@ public class FacilityProcess : MonoBehaviour
         {
             // Type 3 takes the tutorial path. Type 2 is an upgrade, and any other type gets the
             // normal build effect.
-            StartCoroutine(coFacilityProposalTutorialEvent(obj, data, proposalEventType));
+            StartCoroutine(coFacilityProposalTutorialEvent(obj, data, proposalEventType, OnTouch));
         }
         else
         {
@@ -300,9 +300,12 @@ public class FacilityProcess : MonoBehaviour
         data.FaclityProcess.SetProgressBar(false);
         data.FaclityProcess.SetCursor(false);
 
-        // Waits frame by frame until OnTouch sets the flag.
-        while (!bFacilityTouch)
+        // Waits frame by frame until OnTouch sets the flag or a touch completes the build.
+        while (!bFacilityTouch && !data.FaclityProcess.IsCreateComplete)
             yield return 0;
+
+        if (cbTouch != null)
+            cbTouch();
 
         data.goRsc.SetActive(true);
 
