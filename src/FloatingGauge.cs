@@ -47,7 +47,7 @@ public class FloatingGauge : MonoBehaviour
 
                 if (assistIconSprite != null)
                 {
-                    assistIconSprite.gameObject.SetActive(visible);
+                    assistIconSprite.gameObject.SetActive(visible && assistVisible);
                 }
             }
         }
@@ -56,6 +56,7 @@ public class FloatingGauge : MonoBehaviour
     private BattleActor actor;
     private GameObject targetObject;
     private bool visible = true;
+    private bool assistVisible = true;
     private Vector3 offset = Vector3.zero;
 
     public void LateUpdate()
@@ -150,6 +151,7 @@ public class FloatingGauge : MonoBehaviour
     {
         if (assistIconSprite != null)
         {
+            assistVisible = visible;
             assistIconSprite.SetActive(visible);
         }
     }
