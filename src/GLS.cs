@@ -123,10 +123,9 @@ public class master_power_upList : BaseTableList
 			master_power_upRow.use_heart_count = ((array [12].Length <= 0) ? 0 : Convert.ToInt32(array [12]));
 			master_power_upRow.use_intellect_item_id = ((array [13].Length <= 0) ? 0 : Convert.ToInt32(array [13]));
 			master_power_upRow.use_intellect_count = ((array [14].Length <= 0) ? 0 : Convert.ToInt32(array [14]));
-			// Convert.ToSingle parses with the current culture. Under a culture that uses a comma
-			// as the decimal mark, a cell such as "1.5" can fail or give a different number, so
-			// this column depends on the device locale.
-			master_power_upRow.status_up_factor = ((array [15].Length <= 0) ? 0f : Convert.ToSingle(array [15]));
+			// Convert.ToSingle parses with the invariant culture, so a cell such as "1.5" gives
+			// the same number whatever the device locale is.
+			master_power_upRow.status_up_factor = ((array [15].Length <= 0) ? 0f : Convert.ToSingle(array [15], System.Globalization.CultureInfo.InvariantCulture));
 			this.Data [master_power_upRow.id] = master_power_upRow;
 		}
 	}
