@@ -85,10 +85,12 @@ public class GachaResultProcess : MonoBehaviour
 		if (goUnitCam != null)
 		{
 			MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(goUnitCam);
+			goUnitCam = null;
 		}
 		if (goUnit != null)
 		{
 			MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(goUnit);
+			goUnit = null;
 		}
 		for (int i = 0; i < itemIconEffectList.Length; i++)
 		{
@@ -96,7 +98,8 @@ public class GachaResultProcess : MonoBehaviour
 			{
 				MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(itemIconEffectList[i].iconEffect);
 				MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(itemIconEffectList[i].iconEndEffect);
-				MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(itemIconEffectList[i].itemIcon);
+				MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/RewardIcon", itemIconEffectList[i].itemIcon);
+				itemIconEffectList[i].itemIcon = null;
 			}
 		}
 	}
@@ -171,11 +174,13 @@ public class GachaResultProcess : MonoBehaviour
 				{
 					itemIconEffectList[index] = new ItemIconEffect();
 				}
+				itemIconEffectList[index].isOpen = false;
 				itemIconEffectList[index].equipmentData = list[i].equipment;
+				itemIconEffectList[index].unitData = null;
 				if (list[i].unit != null)
 				{
-					// unitData is only set when present, so a reused slot can still hold a unit
-					// from an earlier draw.
+					// unitData is cleared first and only set when present, so a reused slot holds
+					// no unit from an earlier draw.
 					itemIconEffectList[index].unitData = list[i].unit;
 				}
 				itemIconEffectList[index].itemData = list[i].item;
@@ -306,7 +311,12 @@ public class GachaResultProcess : MonoBehaviour
 	private System.Collections.IEnumerator coItemOpen(ItemIconEffect itemIconEffect)
 	{
 		yield return new WaitForEndOfFrame();
+		if (itemIconEffect.itemIcon != null)
+		{
+			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/RewardIcon", itemIconEffect.itemIcon);
+		}
 		GameObject obj = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", tsmGachaItem[itemIconEffect.pos_index]);
+		itemIconEffect.itemIcon = obj;
 		RewardIcon component = obj.GetComponent<RewardIcon>();
 		if (itemIconEffect.itemData != null)
 		{
@@ -474,6 +484,7 @@ public class GachaResultProcess : MonoBehaviour
 			if (goUnitCam != null)
 			{
 				MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(goUnitCam);
+				goUnitCam = null;
 			}
 			if (goUnit != null)
 			{
