@@ -309,6 +309,7 @@ public class GachaScreen : ScreenBase {
 		for(int i = 0; i < goSubMenu.Length; ++i) {
 			goSubMenu[i].SetActive(false);
 		}
+		for(int i = 0; i < goGachaMenuTop.Length; ++i) goGachaMenuTop[i].SetActive(false);
 		
 		goSubMenu[menu_index].SetActive(true);
 		goGachaMenuTop[menu_index].SetActive(true);
@@ -437,8 +438,8 @@ public class GachaScreen : ScreenBase {
 
 			if(menuState == GachaMenu.pickup)
 			{
+				ReleasePickUpUnit();
 				if(selectGachaData.pick_up_contents_ids.Length > 0) {
-					ReleasePickUpUnit();
 					string[] pickupIndex = selectGachaData.pick_up_contents_ids.Split(',');
 
 					for(int i = 0; i < pickupIndex.Length; ++i) {
@@ -947,6 +948,7 @@ public class GachaScreen : ScreenBase {
 		}
 		
 		yield return null;
+		if(indexes.Length == 0) yield break;
 
 		characterInfoWidget.gameObject.SetActive(true);
 		// The info widget starts fully transparent and is faded in per unit below.
