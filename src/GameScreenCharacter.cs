@@ -283,6 +283,8 @@ public class GameScreenCharacter : MonoBehaviour
 	public void ActiveTalk(bool value, string talkStr)
 	{
 		this.talkObject.SetActive(value);
+		if (!string.IsNullOrEmpty(talkStr))
+			this.talkLabel.text = talkStr;
 	}
 	#endregion
 }
