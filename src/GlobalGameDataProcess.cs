@@ -150,14 +150,32 @@ public class GlobalGameDataProcess : MonoSingleton<GlobalGameDataProcess>
 			{
 				yield return req.Send();
 				// The folder is created only after the request finishes; the body is written
-				// without checking whether the request succeeded.
+				// only when the request succeeded with a non-empty body.
+				if(Singleton<GlobalUtils>.Instance.IsFailedRequest(req) || req.downloadedBytes == 0)
+				{
+					Debug.Log(SB.Str("Download failed:", fullfilepath));
+					yield break;
+				}
 				if(!Directory.Exists(Application.persistentDataPath + "/gachamovie/"))
 				{
 					Directory.CreateDirectory(Application.persistentDataPath + "/gachamovie/");
 				}
-				FileStream fs = new FileStream(SB.Str(localFilePath), FileMode.Create);
-				fs.Write(req.downloadHandler.data, 0, (int)req.downloadedBytes);
-				fs.Close();
+				try
+				{
+					using (FileStream fs = new FileStream(SB.Str(localFilePath), FileMode.Create))
+					{
+						fs.Write(req.downloadHandler.data, 0, (int)req.downloadedBytes);
+						fs.Close();
+					}
+				}
+				catch (Exception)
+				{
+					if(File.Exists(localFilePath))
+					{
+						File.Delete(localFilePath);
+					}
+					throw;
+				}
 			}
 		}
 		else
