@@ -205,6 +205,7 @@ public class ItemIcon : MonoBehaviour {
     void InitValueBeforeIcon() {
         cbLongItem = null;
         cbHasItem = null;
+        cbPressDown = null;
 
         labelCount.SetActive(false);
         SetEmpty(false);
@@ -266,7 +267,10 @@ public class ItemIcon : MonoBehaviour {
         goUseRoot.SetActive(false);
 
         isEmpty = false;
+        Item = null;
         this.ItemIndex = itemindex;
+        defaultItem = Singleton<TableManager>.Instance.itemList.GetRow(itemindex);
+        item_EffectType = GD.ItemEffectType.toEnum(defaultItem.effect_type);
         StartCoroutine(ItemIconManager.SetItemIconAsync(sprImg, itemindex, false));
 
         InitValueAfterIcon();
@@ -437,6 +441,9 @@ public class ItemIcon : MonoBehaviour {
                 this.ItemIndex  = item.ItemIndex;
                 this.isEmpty    = true;
                 SetEmpty(true);
+            } else {
+                this.isEmpty    = false;
+                SetEmpty(false);
             }
             goPowerCheck.SetActive(isEnough);
             goPowerEmpty.SetActive(isEnough == false);
