@@ -31,6 +31,7 @@ public class MonoStaticUI<T> : MonoBehaviour
 
 	protected virtual void OnDestroy()
 	{
-		singleton = null;
+		if (singleton == this)
+			singleton = null;
 	}
 }
