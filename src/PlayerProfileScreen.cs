@@ -163,6 +163,7 @@ public class PlayerProfileScreen : ScreenBase
 		}
 		// Starts every visit on the first tab, whatever tab was open before.
 		m_toggleMenu[0].value = true;
+		m_toggleMenu[1].SetActive(true);
 		if (profilePlayerID != 0)
 		{
 			m_toggleMenu[1].SetActive(false);
@@ -485,6 +486,7 @@ public class PlayerProfileScreen : ScreenBase
 		if (goCharUI3D != null)
 		{
 			MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(goCharUI3D);
+			goCharUI3D = null;
 		}
 		if (myChar3dActor != null)
 		{
