@@ -109,6 +109,8 @@ public class PvPTopScreen : ScreenBase
 
 	private int rankerIndex;
 
+	private int replayRankerIndex;
+
 	private GameObject goBGCamera;
 
 	private Vector3 staticPos_Right = Vector3.zero;
@@ -587,14 +589,15 @@ public class PvPTopScreen : ScreenBase
 
 	private void EventRankerReplay(GameObject go)
 	{
-		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SB.FormatStr(SystemString.Get("msg_ranker_replay_confirm", false), MonoSingleton<PvPDataProcess>.Instance.RankerInfo[rankerIndex].name), onReplayOk, null, true);
+		replayRankerIndex = rankerIndex;
+		MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox(SB.FormatStr(SystemString.Get("msg_ranker_replay_confirm", false), MonoSingleton<PvPDataProcess>.Instance.RankerInfo[replayRankerIndex].name), onReplayOk, null, true);
 	}
 
 	private void onReplayOk()
 	{
-		// rankerIndex is read when the player confirms, so the rotation may have moved to another
-		// ranker since the dialog opened.
-		int player_id = MonoSingleton<PvPDataProcess>.Instance.RankerInfo[rankerIndex].player_id;
+		// The ranker named in the dialog is used, even if the rotation has moved on since it
+		// opened.
+		int player_id = MonoSingleton<PvPDataProcess>.Instance.RankerInfo[replayRankerIndex].player_id;
 		TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPvPPlayerLatestReplay(player_id, RankerReplay));
 	}
 
