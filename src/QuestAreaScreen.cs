@@ -108,13 +108,13 @@ public class QuestAreaScreen : ScreenBase
 		progressQuest.Clear();
 		MonoSingleton<QuestDataProcess>.Instance.GetProgressMainQuestList(MonoSingleton<QuestDataProcess>.Instance.CurChapterIndex, ref progressQuest);
 		
-		// Every in-progress quest is matched against every point by quest id; this assumes every
-		// slot was filled, because a null point would throw here.
+		// Every in-progress quest is matched against every point by quest id; a null slot, left
+		// by a row with no matching point, is skipped.
 		for( int j=0 ; j<progressQuest.Count ; ++j )
 		{
 			for( int k=0 ; k<areaPoint.Length ; ++k )
 			{
-				if( areaPoint[k].OriginData.id == progressQuest[j].quest_id )
+				if( areaPoint[k] != null && areaPoint[k].OriginData.id == progressQuest[j].quest_id )
 				{
 					areaPoint[k].SetProgressData(progressQuest[j]);
 					
@@ -277,6 +277,7 @@ public class QuestAreaScreen : ScreenBase
 		}
 
 		MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(areaRoot);
+		areaRoot = null;
 	}
 
 	public void SetAreaPointCallback( Action<PlayerQuest> cb )
