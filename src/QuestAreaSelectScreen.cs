@@ -618,7 +618,7 @@ public class QuestAreaSelectScreen : ScreenBase
         }
 
         GameObject[] newObjects;
-        if (mapObjects.TryGetValue(currentMapIndex, out newObjects) == true)
+        if (mapObjects.TryGetValue(index, out newObjects) == true)
         {
             for (int i = 0; i < newObjects.Length; ++i)
             {
