@@ -64,7 +64,7 @@ public class QuestDataProcess : MonoSingleton<QuestDataProcess>
 	/// </summary>
 	public int CurQuestIndex = 1;
 	/// <summary>
-	/// CurQuestIndex is also used by GetMaxDailyLimitCount as a quest id for the table lookup.
+	/// 선택한 chapter
 	/// </summary>
 	public int CurChapterIndex = 1;
 
@@ -717,20 +717,16 @@ public class QuestDataProcess : MonoSingleton<QuestDataProcess>
             }
             else
             {
-                // The end is midnight, openDayCount days after today, capped at the last day of
-                // the month. Example: the 29th of a 30-day month with 3 open days gives the 30th,
-                // not the 2nd.
-                int dayOfMonth = DateTime.DaysInMonth(MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Year, MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Month);
-                DateTime tt = new DateTime(MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Year, MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Month, 
-                    (dayOfMonth >= MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Day + openDayCount) ? MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Day + openDayCount : dayOfMonth);
+                // The end is midnight, openDayCount days after today, and may fall in the next
+                // month. Example: the 29th of a 30-day month with 3 open days gives the 2nd.
+                DateTime tt = MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime.Date.AddDays(openDayCount);
 
                 TimeSpan ts = tt - MonoSingleton<GlobalGameDataProcess>.Instance.ServerTime;
 
                 // Whole days are folded into the hour field, so 1 day 5 h 7 m 3 s prints as
                 // 29:07:03.
                 int time = 24 * ts.Days + ts.Hours;
-                // The parenthesised sections are for negative values, which can appear when the
-                // month cap puts the end time before the current server time.
+                // The parenthesised sections are for negative values.
                 remainString = string.Format("{0:00;(#,#0);0}:{1:00;(#0);0}:{2:00;(#0);00}", time, ts.Minutes, ts.Seconds);
                 result = tt;
                 Debug.Log("End:" + result + " / " + remainString);
@@ -937,9 +933,8 @@ public class QuestDataProcess : MonoSingleton<QuestDataProcess>
     public int GetMaxDailyLimitCount(int quest_id)
     {
         PlayerQuest playerQuest = MonoSingleton<QuestDataProcess>.Instance.GetQuestProgress(quest_id);
-        // The fallback row comes from CurQuestIndex, not from quest_id, and throws when that id is
-        // not in the table.
-        master_questRow questrow = Singleton<TableManager>.Instance.questList.GetRow(MonoSingleton<QuestDataProcess>.Instance.CurQuestIndex);
+        // The fallback row comes from quest_id, and throws when that id is not in the table.
+        master_questRow questrow = Singleton<TableManager>.Instance.questList.GetRow(quest_id);
 
         // The player's stored maximum wins over the table value once progress exists.
         return playerQuest == null ? questrow.daily_limit_count : playerQuest.max_daily_limit_count;
