@@ -101,18 +101,16 @@ public class QuestMapManager : MonoSingleton<QuestMapManager>
         WorldMapManager = worldMapObject.GetOrAddComponent<WorldMapManager>();
         if (WorldMapManager != null) WorldMapManager.Set(worldMapObject, Camera);
 
-        // Bounds come from the first child's renderer only. The loop encapsulates that same
-        // renderer's bounds once per MeshFilter found, so repeats add nothing.
-        var chunk = worldMapObject.transform.GetChild(0).gameObject;
-        Renderer renderer = chunk.GetComponent<Renderer>();
-
+        // Bounds cover the renderer of every MeshFilter under the map, so maps built from
+        // several chunks or child meshes are measured whole.
         worldBounds = new Bounds(worldMapObject.transform.position, Vector3.zero);
-        var componets = renderer.GetComponentsInChildren<MeshFilter>();
+        var componets = worldMapObject.GetComponentsInChildren<MeshFilter>();
         foreach (var c in componets)
         {
-            if (c != null)
+            Renderer meshRenderer = c != null ? c.GetComponent<Renderer>() : null;
+            if (meshRenderer != null)
             {
-                worldBounds.Encapsulate(renderer.bounds);
+                worldBounds.Encapsulate(meshRenderer.bounds);
             }
         }
 
