@@ -283,7 +283,7 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 			string[] allAssetBundles = assetBundleManifest.GetAllAssetBundles();
 			foreach (string text in allAssetBundles)
 			{
-				Hash128 assetBundleHash = assetBundleManifest.GetAssetBundleHash(Path.GetFileName(text));
+				Hash128 assetBundleHash = assetBundleManifest.GetAssetBundleHash(text);
 				BundleData orCreateBundleData2 = GetOrCreateBundleData(text);
 				string[] allDependencies = assetBundleManifest.GetAllDependencies(text);
 				orCreateBundleData2.Hash = assetBundleHash;
@@ -338,6 +338,7 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 		if (loadingBundles == null)
 		{
 			loadingBundles = new List<BundleData>();
+			loadingBundles.Add(bundleData);
 		}
 		for (int i = 0; i < bundleData.Dependencies.Length; i++)
 		{
@@ -362,7 +363,13 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 		{
 			yield return SendRequestWithProgress(request, bundleData.ShortName, bundleData.Size);
 		}
-		// If the request failed, GetContent is used without a check and IsLoading is not reset.
+		// If the request failed, the bundle stays null and IsLoading is reset.
+		if (request.error != null)
+		{
+			Debug.LogErrorFormat(this, "ResourceManager: Bundle request failed (message={0})", request.error);
+			bundleData.IsLoading = false;
+			yield break;
+		}
 		bundleData.AssetBundle = DownloadHandlerAssetBundle.GetContent(request);
 		bundleData.IsLoading = false;
 	}
@@ -443,7 +450,7 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 		}
 		if (callback != null)
 		{
-			callback(bundleData.AssetBundle.LoadAsset<T>(prefixedPath));
+			callback((bundleData.AssetBundle != null) ? bundleData.AssetBundle.LoadAsset<T>(prefixedPath) : null);
 		}
 	}
 
