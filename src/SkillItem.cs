@@ -61,6 +61,7 @@ public class SkillItem : MonoBehaviour
 		if(m_goIcon != null)
 		{
 			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/Ico_SkillIcon", m_goIcon, false);
+			m_goIcon = null;
 		}
 	}
 	private void Awake()
