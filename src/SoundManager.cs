@@ -431,8 +431,7 @@ public class SoundManager : MonoSingletonDontDestroyed<SoundManager>
             sound.Set(SoundType.SE,
                         clip,
                         false, GetVolume(SoundType.SE));
-            // The player is not started here; the caller must play the returned player, which
-            // stays null if the clip fails to load.
+            // The returned player stays null if the clip fails to load.
             sound.UseSegmentLoop(false, 0f);
             sound.UseAutoDestroy(bAutoDestroy);
             sound.Play(0f);
@@ -456,6 +455,7 @@ public class SoundManager : MonoSingletonDontDestroyed<SoundManager>
                 clip,
                 loop, GetVolume(SoundType.BGM));
             m_bgm.UseSegmentLoop(false, 0f);
+            m_bgm.Play(0f);
             // The resource path is stored as the current key, so a later Play with a table key of
             // the same text is treated as already playing.
             m_bgmKey = path;
