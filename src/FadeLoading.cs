@@ -106,7 +106,7 @@ public class FadeLoading : MonoBehaviour
 			yield return waitForEndOfFrame;
 		}
 
-		yield return process;
+		yield return Singleton<GlobalUtils>.Instance.CatchExceptions(process);
 
 		// Two extra frames let the new screen draw before the fade-out begins.
 		yield return waitForEndOfFrame;

@@ -386,6 +386,40 @@ public class GlobalUtils
 		return request.isNetworkError || request.isHttpError || !string.IsNullOrEmpty(request.error);
 	}
 
+	/// <summary>
+	/// Steps the process and the routines it yields in turn, as a coroutine would, but ends at an
+	/// exception (logged) instead of ending the caller, so a loading overlay can still close.
+	/// </summary>
+	public IEnumerator CatchExceptions(IEnumerator process)
+	{
+		Stack<IEnumerator> running = new Stack<IEnumerator>();
+		running.Push(process);
+		while(running.Count > 0)
+		{
+			object current;
+			try
+			{
+				if(!running.Peek().MoveNext())
+				{
+					running.Pop();
+					continue;
+				}
+				current = running.Peek().Current;
+			}
+			catch(Exception e)
+			{
+				Debug.LogException(e);
+				yield break;
+			}
+			if(current is IEnumerator && !(current is CustomYieldInstruction))
+			{
+				running.Push((IEnumerator)current);
+				continue;
+			}
+			yield return current;
+		}
+	}
+
 	public void CopyToClipboard(string text)
 	{
 		TextEditor editor = new TextEditor();

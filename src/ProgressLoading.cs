@@ -184,7 +184,7 @@ public class ProgressLoading : MonoBehaviour
 			yield return waitForEndOfFrame;
 		}
 
-		yield return process;
+		yield return Singleton<GlobalUtils>.Instance.CatchExceptions(process);
 
 		yield return waitForEndOfFrame;
 		yield return waitForEndOfFrame;

@@ -86,9 +86,9 @@ public class TransparentLoading : MonoBehaviour
 			}
 		}
 		
-		yield return process;
+		yield return Singleton<GlobalUtils>.Instance.CatchExceptions(process);
 
-		// Skipped if the process throws, which leaves the counters raised and the overlay up.
+		// Also reached if the process throws, so the counters are always lowered.
 		if(--runningLoadings == 0)
 		{
 			instance.gameObject.SetActive(false);					

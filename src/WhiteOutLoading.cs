@@ -98,7 +98,7 @@ public class WhiteOutLoading : MonoBehaviour
 			yield return waitForEndOfFrame;
 		}
 		
-		yield return process;
+		yield return Singleton<GlobalUtils>.Instance.CatchExceptions(process);
 		
 		// Two extra frames let the new screen draw before fading back out.
 		yield return waitForEndOfFrame;
