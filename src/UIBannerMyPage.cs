@@ -142,8 +142,11 @@ public class UIBannerMyPage : MonoBehaviour
         m_isInitialize = true;
 
         // Centres on the second banner, which fires onCenter and starts the auto-advance loop.
-        // With no banners listed the modulo is by zero and throws.
-        uiCenterOnChild.CenterOn(listBanner[(m_nSel + 1) % listBanner.Count].transform);
+        // With no banners listed there is nothing to centre on.
+        if (listBanner.Count > 0)
+        {
+            uiCenterOnChild.CenterOn(listBanner[(m_nSel + 1) % listBanner.Count].transform);
+        }
     }
 
     /// <summary>
