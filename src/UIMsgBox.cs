@@ -160,7 +160,7 @@ public class UIMsgBox : UIPopupScale
 
         // Default Setting
         goBtnOK.SetActive(MsgBoxButtonType.OK == m_info.buttonType);
-        goBtnYesno.SetActive(MsgBoxButtonType.YesNo == m_info.buttonType);
+        goBtnYesno.SetActive(MsgBoxButtonType.YesNo == m_info.buttonType || MsgBoxButtonType.OkCancel == m_info.buttonType);
         goBtnApply.SetActive(MsgBoxButtonType.Apply == m_info.buttonType);
     }
 
