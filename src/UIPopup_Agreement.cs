@@ -255,11 +255,11 @@ public class UIPopup_Agreement : UIPopup {
 
 	/// <summary>
 	/// Despite the parameter name, Unity passes true when the app gains focus, so the view is
-	/// hidden on gaining focus and shown on losing it.
+	/// shown on gaining focus and hidden on losing it.
 	/// </summary>
 	private void OnApplicationFocus(bool isPause)
 	{
-		if (isPause)
+		if (!isPause)
 		{
 			if (_webView != null)
 			{
