@@ -142,6 +142,12 @@ public class UIPopup_AuctionRanking : UIPopup {
 		if (item != null)
 			item.Set( Data.top[index] );
 	}
+	void cbLastWeekUpdate ( GameObject go, int index )
+	{
+		UIScr_GachaRankItem item = go.GetComponent<UIScr_GachaRankItem>();
+		if (item != null)
+			item.Set( Data.self[index] );
+	}
 	void cbRewardUpdate(GameObject _go, int _nIndex)
 	{
 		UIScr_RankingReward item = _go.GetComponent<UIScr_RankingReward>();
@@ -194,7 +200,7 @@ public class UIPopup_AuctionRanking : UIPopup {
 			scrollview.InitPosition(false);
 			break;
 		case 1: // 지난주 랭킹
-			scrollview.Init("UI/Prefab/Scr_GachaRankItem", Data.self.Count, cbListUpdate, true);
+			scrollview.Init("UI/Prefab/Scr_GachaRankItem", Data.self.Count, cbLastWeekUpdate, true);
 			scrollview.InitPosition(false);
 
 			int setIndex = -1;
