@@ -327,9 +327,9 @@ public class UIPopup_ChatTop : UIPopup
 	{
 		TalkList.Clear();
 		List< MessageList > msgList = null;
-		// With no messages cached for the room, TalkList stays empty and the scroll view is not
-		// rebuilt.
-		if( !ChatDataProcess.Instance.MessageList.TryGetValue( room_id, out msgList ) ) yield break;
+		// With no messages cached for the room, TalkList stays empty and the scroll view is
+		// rebuilt with no rows.
+		if( !ChatDataProcess.Instance.MessageList.TryGetValue( room_id, out msgList ) ) msgList = new List< MessageList >();
 		// 更新中は何もしない
 		frontBG.SetActive( true );
 		for( int i = 0; i < msgList.Count; i++ )
