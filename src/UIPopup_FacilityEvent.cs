@@ -111,10 +111,10 @@ public class UIPopup_FacilityEvent : UIPopup
                 // The stat is per minute; times 60 gives the hourly value, for example 0.5 becomes
                 // 30.00.
                 labelUpgrade_PrevEffect01.text = SB.Str(string.Format( "{0:F2}", ( data.serverData.GetStat( nLevelO ) *60f ) )); 
-        		// The next value adds the base per-minute amount to the stat before converting to
-        		// hours, unlike the previous value.
+        		// GetStat already includes the base per-minute amount, so the next value is converted
+        		// the same way as the previous one.
         		labelUpgrade_NextEffect01.text = SB.FormatStr( SystemString.Get( "label_facility_production_value" ),
-                                                      string.Format( "{0:F2}",( data.serverData.Base.producted_amount_per_minute + data.serverData.GetStat( nNextLevelO ) ) * 60f )); 
+                                                      string.Format( "{0:F2}",( data.serverData.GetStat( nNextLevelO ) ) * 60f )); 
                 labelUpgrade_PrevEffect02.text = SB.Str(data.serverData.Base.product_store_amount); 
         		labelUpgrade_NextEffect02.text = string.Empty;
                 goUpgrade_Arraw01.SetActive( true );
