@@ -31,6 +31,7 @@ public class UIPopup_GradeUpExchange : UIPopup
     ItemBase baseItem = null;
     UnitData playerUnitData = null;
     int CurrentCount = 0;
+    int destBaseCount = 0;
     #endregion
 
     #region UNITY_FUNCTIONS
@@ -63,8 +64,8 @@ public class UIPopup_GradeUpExchange : UIPopup
 
         int unitID = 0;
         master_itemRow _item = null;
-        // When the unit has no fragment row, unitID stays 0 and _item stays null, so reading
-        // _item.name below throws.
+        // When the unit has no fragment row, unitID stays 0 and _item stays null, so the
+        // fragment name below is left empty.
         if (Singleton<TableManager>.Instance.unit_fragmentList.TryGetValue(unitData.Base.id, out _item))
             unitID = (int)_item.id;
 
@@ -74,6 +75,7 @@ public class UIPopup_GradeUpExchange : UIPopup
         // Fragments the player doesn't own yet are shown from the table id alone; owned ones use
         // the inventory item so the icon starts from the held count.
         ItemBase destItem = MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex(unitID);
+        destBaseCount = destItem != null ? destItem.Count : 0;
         if (destItem == null)
         {
             StartCoroutine(destItemIcon.SetAsync(unitID, null, false, () =>
@@ -88,7 +90,7 @@ public class UIPopup_GradeUpExchange : UIPopup
                 onSliderLevelChange();
             }));
         }
-        labelExchangeDesc.text = SB.FormatStr(SystemString.Get("label_exchange_fragment"), item.Name, _item.name);
+        labelExchangeDesc.text = SB.FormatStr(SystemString.Get("label_exchange_fragment"), item.Name, _item != null ? _item.name : string.Empty);
         labelExchangeCount.text = SB.FormatStr(SystemString.Get("label_exchange_count"), CurrentCount, item.Count);
     }
 
@@ -160,7 +162,7 @@ public class UIPopup_GradeUpExchange : UIPopup
         {
             // Previews the counts after the trade: source loses CurrentCount, clamped at 0, and
             // the fragment gains CurrentCount.
-            int srcCount = srcItemIcon.getCount() - CurrentCount;
+            int srcCount = baseItem.Count - CurrentCount;
             if (srcCount < 0)
                 srcCount = 0;
 
@@ -169,7 +171,7 @@ public class UIPopup_GradeUpExchange : UIPopup
 
         if (destItemIcon != null)
         {
-            int destCount = destItemIcon.getCount() + CurrentCount;
+            int destCount = destBaseCount + CurrentCount;
             destItemIcon.SetCount(destCount, true, true);
         }
     }
