@@ -46,6 +46,7 @@ public class UIPopup_ItemExchange : UIPopup
     #region PRIVATE_VALUE
     ItemBase    m_cBasicItem            = null;
     ItemIcon    m_scrSelectIcon         = null;
+    int         m_nSelectItemIdx        = -1;
     GameObject  m_goInfoIcon            = null;
 
     List<int>   m_listItemIdx           = new List<int>();
@@ -71,6 +72,7 @@ public class UIPopup_ItemExchange : UIPopup
     public void Set(ItemBase _cSelectItem, int _nSelectCount)
     {
         m_scrSelectIcon     = null;
+        m_nSelectItemIdx    = -1;
         m_listItemIdx.Clear();
 
         if (m_scrollView    != null)        m_scrollView.Destory();
@@ -109,7 +111,7 @@ public class UIPopup_ItemExchange : UIPopup
     {
         // With no selection the prompt layout is shown and the exchange area stays in its first
         // state.
-        if( m_scrSelectIcon == null )
+        if( m_nSelectItemIdx < 0 )
         {
             m_goSelectType[0].SetActive(true);
             m_goSelectType[1].SetActive(false);
@@ -127,7 +129,7 @@ public class UIPopup_ItemExchange : UIPopup
             m_goExchange[0].SetActive(false);
             m_goExchange[1].SetActive(true);
 
-            master_itemRow _cItem = Singleton<TableManager>.Instance.itemList.GetRow(m_scrSelectIcon.ItemIndex);
+            master_itemRow _cItem = Singleton<TableManager>.Instance.itemList.GetRow(m_nSelectItemIdx);
             if (_cItem != null)
             {
                 m_labelName.text = _cItem.name;
@@ -145,7 +147,7 @@ public class UIPopup_ItemExchange : UIPopup
 
             m_goInfoIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_ItemIcon", m_goInfoIconRoot);
             ItemIcon _scrIcon = m_goInfoIcon.GetComponent<ItemIcon>();
-            _scrIcon.SetDisplay(m_scrSelectIcon.ItemIndex, null);
+            _scrIcon.SetDisplay(m_nSelectItemIdx, null);
             _scrIcon.SetSize(0.9f);
         }
     }
@@ -157,9 +159,13 @@ public class UIPopup_ItemExchange : UIPopup
         {
             _scrIcon.SetDisplay(m_listItemIdx[_nIndex], cbItemSelect);
             _scrIcon.SetSize(0.8f);
-            // Recycled icons start unselected; the selection highlight sits on the icon object,
-            // not the list index.
-            _scrIcon.setStatusEnable(ItemIcon.StatusType.Selected, false);
+            // Recycled icons are highlighted only when they show the selected item.
+            bool _bSelected = m_listItemIdx[_nIndex] == m_nSelectItemIdx;
+            _scrIcon.setStatusEnable(ItemIcon.StatusType.Selected, _bSelected);
+            if (_bSelected)
+                m_scrSelectIcon = _scrIcon;
+            else if (_scrIcon == m_scrSelectIcon)
+                m_scrSelectIcon = null;
 
             // Each choice shows the box quantity, since that many of the picked item will be
             // received.
@@ -178,19 +184,20 @@ public class UIPopup_ItemExchange : UIPopup
             m_scrSelectIcon.setStatusEnable(ItemIcon.StatusType.Selected, false);
 
         m_scrSelectIcon = _scrIcon;
+        m_nSelectItemIdx = _scrIcon.ItemIndex;
         setInfoDisplay();
     }
 
     void EventExchange(GameObject _go)
     {
         // Both a chosen item and a nonzero count are needed before the request is sent.
-        if (m_scrSelectIcon == null)
+        if (m_nSelectItemIdx < 0)
             return;
 
         if (m_nSelectCount == 0)
             return;
 
-        TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItemBox(m_cBasicItem.ItemIndex, m_nSelectCount, m_scrSelectIcon.ItemIndex));
+        TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItemBox(m_cBasicItem.ItemIndex, m_nSelectCount, m_nSelectItemIdx));
         ClosePopup();
     }
 
