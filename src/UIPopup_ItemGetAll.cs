@@ -76,9 +76,9 @@ public class UIPopup_ItemGetAll : UIPopup
     public void Set(GetItemType _eType, List<GetItemData> _listPresent = null)
     {
         m_eType = _eType;
-        m_listPresentData = _listPresent;
+        m_listPresentData = _listPresent ?? new List<GetItemData>();
 
-        // A null list throws here, because the Present overload gives no empty-list default.
+        // A null list is shown as an empty list.
         setScreen(m_listPresentData.Count);
     }
 
