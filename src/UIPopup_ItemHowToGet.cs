@@ -62,10 +62,11 @@ public class UIPopup_ItemHowToGet : UIPopup
 
         labelName.text = iItemRow.name;                                                 // アイテム名をセット
         ItemBase iBase = MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex(itemIndex);
-        // The count label is left unchanged when the player does not have the item, so it can
-        // still show the previous item's count.
+        // The count label shows zero when the player does not have the item.
         if (iBase != null)
             labelCount.text = SB.Str(iBase.Count);                                      // アイテム個数が存在したらセットする
+        else
+            labelCount.text = "0";
 
         // 一度削除
         if (goRewardIcon != null)
