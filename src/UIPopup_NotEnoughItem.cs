@@ -34,6 +34,7 @@ public class UIPopup_NotEnoughItem : UIPopup
 		if(m_goItemIcon != null)
 		{
 			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/RewardIcon", m_goItemIcon);
+			m_goItemIcon = null;
 		}
 	}
 	private void setPublicUI()
