@@ -80,8 +80,8 @@ public class UIPopup_ShopBuyComplete : UIPopup
 		iconItem.SetItem(item_id, item_count);
 		
 		labelItemName.text = itemRow.name;
-        // Only this overload passes the item row. setText case 2 reads row.effect_type, so it
-        // needs that row.
+        // Only this overload passes the item row; setText case 2 reads it to tell an action-point
+        // item.
         setText(_nIsGetType, itemRow);
 
         this.cbClose = _cbClose;
@@ -269,9 +269,9 @@ public class UIPopup_ShopBuyComplete : UIPopup
                 break;
             case 2:
                 m_labelTitle.text = SystemString.Get("word_use_complete");
-                // row is null when this is called from SetEquipment or SetUnit, so type 2 is only
-                // valid from Set.
-                if (GD.ItemEffectType.toEnum(row.effect_type) == Item_EffectType.action_point)
+                // row is null when this is called from SetEquipment or SetUnit, and then the
+                // obtained message is shown.
+                if (row != null && GD.ItemEffectType.toEnum(row.effect_type) == Item_EffectType.action_point)
                 {
                     labelDesc.text = SystemString.Get("msg_used");
                 }
