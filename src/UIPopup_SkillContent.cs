@@ -72,8 +72,8 @@ public class UIPopup_SkillContent : MonoBehaviour
         List<skill_effectRow> list = null;
         if(Singleton<TableManager>.Instance.skill_effectDictionary.TryGetValue(data.m_nID, out list))
         {
-            // Icon slots beyond the effect count are hidden; if the skill has no entry, the slots
-            // keep whatever the previous call left.
+            // Icon slots beyond the effect count are hidden; if the skill has no entry, all slots
+            // are hidden.
             for(int j = 0; j < sprEffIcon.Length; ++j)
             {
                 if (j < list.Count)
@@ -86,6 +86,11 @@ public class UIPopup_SkillContent : MonoBehaviour
                     sprEffIcon[j].enabled = false;
                 }
             }
+        }
+        else
+        {
+            for(int j = 0; j < sprEffIcon.Length; ++j)
+                sprEffIcon[j].enabled = false;
         }
     }
 
