@@ -18,7 +18,7 @@ public class UIPopup_SnSComplete : UIPopup
 
     void Awake()
     {
-        // Both buttons close the same way; the stored callback is not invoked here.
+        // Both buttons close the same way and then invoke the stored callback.
         m_btnClose.SetEventOnClick(EventOk);
         m_btnOk.SetEventOnClick(EventOk);
 
@@ -51,6 +51,10 @@ public class UIPopup_SnSComplete : UIPopup
     /// </summary>
     private void EventOk(GameObject _go)
     {
+        System.Action acState = m_acState;
+        m_acState = null;
         ClosePopup(false);
+        if(acState != null)
+            acState();
     }
 }
