@@ -352,7 +352,7 @@ public class UIPopup_Textbox : UIPopup
 
 					// A \f segment waits for one more tap or the auto timer, then clears the box.
 					// Without \f the next line adds to stackedText.
-					if (texts[i].IsStop == true && isSkipping == false)
+					if (texts[i].IsStop == true)
 					{
 						autoWaiting = true;
 						if (isSkipping == false)
@@ -832,7 +832,7 @@ public class UIPopup_Textbox : UIPopup
 					Vector3 relativeScale = new Vector3(scale - currentScale.x, scale - currentScale.y, 0f);
 					Vector3 previousScale = Vector3.zero;
 
-					Vector3 relativeRotation = new Vector3(0f, 0f, angle);
+					Vector3 relativeRotation = new Vector3(0f, 0f, angle - currentRotation.z);
 					Vector3 previousRotation = Vector3.zero;
 
 					Color previousColor = characterData.MainColor;
