@@ -69,8 +69,8 @@ public class UIPopup_TitleServerList : UIPopup
         m_listItem = new List<GameObject>();
         m_nMenuIdx = 0;
 
-        // Counts only non-recommended servers into pages, starting a new page at every tenth; e.g.
-        // 25 such servers give nMaxPage 3.
+        // Counts every server into pages, starting a new page at every tenth; e.g.
+        // 25 servers give nMaxPage 3.
         int nIndex = 0;
         int m_nMaxPage = 1;
         foreach (var item in MonoSingleton<GameSettingManager>.Instance.serverList)
@@ -79,14 +79,12 @@ public class UIPopup_TitleServerList : UIPopup
 
             if (item.Value.is_recommended != 0 && item.Value.is_account_creating_lock == 0)
                 m_listRecommData.Add(item.Value);
-            else
+
+            nIndex++;
+            if (nIndex == 10)
             {
-                nIndex++;
-                if (nIndex == 10)
-                {
-                    m_nMaxPage++;
-                    nIndex = 0;
-                }
+                m_nMaxPage++;
+                nIndex = 0;
             }
         }
 
@@ -190,9 +188,9 @@ public class UIPopup_TitleServerList : UIPopup
 
             vecLocalPos.y -= posInterval_Y;
 
-            // Expects a comma-separated list of integer ids; an empty or non-numeric entry makes
-            // int.Parse throw.
-            string[] strData = MonoSingleton<AccountManager>.Instance.LoginData.player_server_id_list.Split(',');
+            // Expects a comma-separated list of integer ids; empty entries are skipped and a
+            // non-numeric entry makes int.Parse throw.
+            string[] strData = MonoSingleton<AccountManager>.Instance.LoginData.player_server_id_list.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             List<int> listData = new List<int>();
             for (int i = 0; i < strData.Length; i++)
             {
