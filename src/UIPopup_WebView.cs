@@ -271,7 +271,7 @@ public class UIPopup_WebView : UIPopup
 	/// again on return.
 	/// </summary>
 	void OnApplicationFocus(bool isPause) {
-		if(isPause)
+		if(!isPause)
 		{
 			if(_webView != null)
 				_webView.Hide();
