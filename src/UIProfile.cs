@@ -366,6 +366,9 @@ public class UIProfile : MonoBehaviour
 		// Horizontal drag spins the model about its vertical axis. Vertical drag orbits the camera
 		// around a point 1.5 above the model. Both are scaled by the UI root scale so the feel is
 		// the same at any resolution.
+		if(m_goModel == null) {
+			return;
+		}
 		float rotRate = pan.x*GlobalUtils.GetFirstUIRootScale();
 		m_goModel.transform.Rotate(Vector3.down,  rotRate*-0.5f);
 		float rotRateZ = pan.y*GlobalUtils.GetFirstUIRootScale();
