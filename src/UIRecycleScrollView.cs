@@ -31,6 +31,7 @@ public class UIRecycleScrollView : MonoBehaviour
 	protected string mItemName;
 	protected string mFormat;
 	protected string m_assetpath;
+	private System.Action<GameObject, int> mItemEvent;
 	public List<UIRecycleScrollItem> mItems;
 
 	protected Transform mTrans;
@@ -231,6 +232,7 @@ public class UIRecycleScrollView : MonoBehaviour
 		m_assetpath = path;
 		mMaxSize = size;
 		mIsRecycle = isRecycle;
+		mItemEvent = eve;
 		mItemName = "item";
 		mFormat = "d" + size.ToString().Length;
 
@@ -339,6 +341,24 @@ public class UIRecycleScrollView : MonoBehaviour
 			for (int i = mItemSize; i < mObjectPool.Count; ++i)
 			{
 				mObjectPool[i].SetActive(false);
+			}
+			for (int i = mObjectPool.Count; i < mItemSize; i++)
+			{
+				GameObject obj = MonoSingletonDontDestroyed<UIPool>.Instance.
+					GetGameObject(m_assetpath, mGrid.gameObject);
+				mObjectPool.Add(obj);
+			}
+			for (int i = mItems.Count; i < mItemSize; ++i)
+			{
+				UIRecycleScrollItem item = mObjectPool[i].GetComponent<UIRecycleScrollItem>();
+				if (null == item)
+				{
+					item = mObjectPool[i].AddComponent<UIRecycleScrollItem>();
+				}
+				int index = (0 < mItems.Count) ? mItems[mItems.Count - 1].scrollitem_Index + 1 : i;
+				item.SetActive(true);
+				item.Init(this, index, IndexofName(index), mItemEvent);
+				mItems.Add(item);
 			}
 			for (int i = 0; i < mItemSize; ++i)
 			{
