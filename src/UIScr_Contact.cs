@@ -244,6 +244,7 @@ public class UIScr_Contact : UIRecycleScrollItem
 		Debug.Log ("Select:" + index);
 
 		labelMonth.text = monthList[index];
+		labelTimeMonth.text = monthList[index];
 
 		if (dropDownMenu != null) {		
 			dropDownMenu.ClosePopup();
@@ -254,6 +255,7 @@ public class UIScr_Contact : UIRecycleScrollItem
 		Debug.Log ("Select:" + index);
 
 		labelDay.text = dayList[index];
+		labelTimeDay.text = dayList[index];
 
 		if (dropDownMenu != null) {		
 			dropDownMenu.ClosePopup();
@@ -265,6 +267,7 @@ public class UIScr_Contact : UIRecycleScrollItem
 		Debug.Log ("Select:" + index);
 
 		labelHour.text = timeList[index];
+		labelTimeHour.text = timeList[index];
 
 		if (dropDownMenu != null) {		
 			dropDownMenu.ClosePopup();
