@@ -58,6 +58,8 @@ public class UIScr_GachaPointRewardItem : UIRecycleScrollItem
 
 		// Throws if no reward row matched, because cReward is still null; only "item" rewards fill
 		// in the labels and icon.
+		m_labelCount.text = string.Empty;
+		m_labelItemName.text = string.Empty;
 		switch(cReward.contents_type)
 		{
 		case "unit":
