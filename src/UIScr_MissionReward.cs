@@ -23,6 +23,8 @@ public class UIScr_MissionReward : UIRecycleScrollItem
 		public void Set(int _nMissionId)
 		{
 
+				OnReleaseUIResources();
+
 				master_mission_rewardRow rewardData = Singleton<TableManager>.Instance.mission_rewardList.GetRow(_nMissionId);
 
 				goRewardIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", tsmRewardIcon);
