@@ -146,12 +146,13 @@ public class UIScr_QuestSweepResult : UIRecycleScrollItem
 			dropRewardList.AddRange( dropItemList );
 
 			// rewardCnt is shared across items and equipment, so icons fill tsmRewardIcon slots in
-			// a row; more distinct drops than slots runs past the array.
+			// a row; drops beyond the last slot are not shown.
 			int rewardCnt = 0;
 			for( int i=0 ; i<dropItemList.Count ; i++ )
 			{
 				// アイテムIDが 「0」→「報酬なし」 のため飛ばす
 				if( dropItemList[i].item_id == 0 ){ continue; }
+				if( rewardCnt >= tsmRewardIcon.Length ){ break; }
 
 				// 報酬アイコンをつける
 				GameObject goObj = UIPool.Instance.GetGameObject( "UI/Prefab/RewardIcon", tsmRewardIcon[rewardCnt] );
@@ -175,6 +176,7 @@ public class UIScr_QuestSweepResult : UIRecycleScrollItem
 			{
 				// アイテムIDが 「0」→「報酬なし」 のため飛ばす
 				if( dropEquipmentList[i].equipment_id == 0 ){ continue; }
+				if( rewardCnt >= tsmRewardIcon.Length ){ break; }
 
 				// 報酬アイコンをつける
 				GameObject goObj = UIPool.Instance.GetGameObject( "UI/Prefab/RewardIcon", tsmRewardIcon[rewardCnt] );
