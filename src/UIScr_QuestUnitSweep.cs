@@ -227,6 +227,7 @@ public class UIScr_QuestUnitSweep : UIRecycleScrollItem
 					var	dialogRecovery	= MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_PvPBuyRefreshCount>( PopupType.PvPBuyRefreshCount, true, false );
 					if( dialogRecovery != null )
 					{
+						QuestBase recoveryQuest	= progressQuestDataList[ i ];
 						// Choice 0 buys more attempts and redraws the row once the request
 						// returns; choice 1 opens the VIP shop on the coin tab.
 						dialogRecovery.Set( UIPopup_PvPBuyRefreshCount.Type.Quest, ( x ) =>
@@ -234,10 +235,10 @@ public class UIScr_QuestUnitSweep : UIRecycleScrollItem
 								switch( x )
 								{
 								case 0:
-									// The recovery request passes baseData.id, the first quest's
-									// id, whichever slot was clicked.
+									// The recovery request passes the id of the quest in the
+									// clicked slot.
 									TransparentLoading.Process( true, MonoSingleton<APIRequest>.Instance.coQuestRecoveryLimitCount(
-																											baseData.id,
+																											recoveryQuest.Base.id,
 																											( xRecovery ) =>
 																											{
 																												RefreshRemainCount();
