@@ -106,7 +106,7 @@ public class UIScr_SpecialShopSpItem : UIRecycleScrollItem
 
         {
 			// End dates in 2030 or later mean an open-ended sale, and the period is hidden.
-			if( System.DateTime.Parse( m_cData.selling_end_datetime ).Year < 2030 )
+			if( !string.IsNullOrEmpty( m_cData.selling_end_datetime ) && System.DateTime.Parse( m_cData.selling_end_datetime ).Year < 2030 )
 			{
 				m_labelTerm.text	= SB.Str( m_cData.selling_start_datetime, "~\n", m_cData.selling_end_datetime );
 			}
