@@ -217,7 +217,7 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		{
 			id = (int)value4.id;
 		}
-		// The fragment icon is not returned in OnReleaseUIResources, only the character icon is.
+		// The fragment icon is returned in OnReleaseUIResources along with the character icon.
 		goFragmentIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_ItemIcon", tsmFragmentIcon);
 		fragmentIcon = goFragmentIcon.GetComponent<ItemIcon>();
 		// Frame and count are hidden after the icon loads, since SetAsync finishes later.
@@ -236,6 +236,11 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/Ico_CharaIcon", goCharIcon);
 			goCharIcon = null;
 			charIcon = null;
+		}
+		if (goFragmentIcon != null)
+		{
+			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/Ico_ItemIcon", goFragmentIcon);
+			goFragmentIcon = null;
 		}
 	}
 
