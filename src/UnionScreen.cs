@@ -330,6 +330,9 @@ public class UnionScreen : ScreenBase
         ReleaseChar();
 
         yield return LoadAllChar();
+
+        goCharUI3D = MonoSingletonDontDestroyed<InstanceManager>.Instance.GetFromResources("UI/Etc/CharUI3D_UNION");
+        goCharUI3D.SetActive(false);
     }
 
 
