@@ -83,6 +83,10 @@ public class VipShopScreen : ScreenBase
 	/// </summary>
 	bool[] m_bIsBadge = new bool[3];
     private List<master_special_shopRow> listMenuRow = new List<master_special_shopRow>();
+	/// <summary>
+	/// Shop id most recently loaded by coRefreshScreen.
+	/// </summary>
+	int m_nShopID = -1;
 
     #endregion
 
@@ -203,9 +207,9 @@ public class VipShopScreen : ScreenBase
     /// <param name="shopid">상점ID (-1이면 현재 메뉴의 상점)</param>
     public void RefreshScreen(int shopid = -1)
     {
-        // -1 means the shop of the currently selected tab.
+        // -1 means the shop loaded last, or else the shop of the currently selected tab.
         if (shopid == -1)
-            shopid = GetMenuShopID(m_eMenu);
+            shopid = (m_nShopID != -1) ? m_nShopID : GetMenuShopID(m_eMenu);
 
         TransparentLoading.Process(true, coRefreshScreen(shopid, m_eMenu, GetMenuIndex(m_eMenu)));
     }
@@ -222,6 +226,7 @@ public class VipShopScreen : ScreenBase
     IEnumerator coRefreshScreen(int shopid, VipShopMenu menuType, int menuCount)
 	{
         // 한정 상품 정보를 얻는다.
+        m_nShopID = shopid;
         yield return MonoSingleton<APIRequest>.Instance.coSpecialShopGetShopObjects(shopid);
 
 		// 뱃지를 초기화 한다.
@@ -316,7 +321,7 @@ public class VipShopScreen : ScreenBase
         var newSelectShopType = GetVipShopMenuEnum(data.shop_type);
         
 		// Tapping the tab that is already selected does not trigger a reload.
-		if(m_eMenu == newSelectShopType)
+		if(m_eMenu == newSelectShopType && m_nShopID == data.id)
 			return;
 
 		Debug.Log("메뉴 선택 : " + data.shop_type);
