@@ -24,6 +24,7 @@ public class WorldActor : MonoBehaviour
     private float fNextActionTime;
     private float moveTime;
     private float waitTime;
+    private bool keyMotionStarted;
     /// <summary>
     /// 캐릭터 오브젝트
     /// </summary>
@@ -142,10 +143,11 @@ public class WorldActor : MonoBehaviour
         interpolate = Quaternion.Slerp(this.transform.rotation, qtRot, Time.deltaTime * 20f);
         this.transform.rotation = interpolate;
 
-        // The actor stops playing after the Key_Motion started by coSetDir finishes. From then on
-        // this branch runs again on every frame until the state is changed from elsewhere.
-        if (this.actor.IsPlaying == false)
+        // The actor stops playing after the Key_Motion started by coSetDir finishes. This branch
+        // then runs once for that Key_Motion.
+        if (keyMotionStarted && this.actor.IsPlaying == false)
         {
+            keyMotionStarted = false;
             this.actor.Play(Actor.AnimationType.BattleIdle);
 
             if (currentProposal != null)
@@ -173,6 +175,7 @@ public class WorldActor : MonoBehaviour
     /// <returns></returns>
     private IEnumerator coSetDir()
     {
+        keyMotionStarted = false;
         Vector3 camPos = WorldMapCameraProcess.Instance.MainCamera.transform.position;
         camPos.y = 0.0f;
         Vector3 charPos = this.transform.position;
@@ -202,6 +205,7 @@ public class WorldActor : MonoBehaviour
         this.gameObject.transform.rotation = Quaternion.Euler(fowardDir);
 
         this.actor.Play(Actor.AnimationType.Key_Motion);
+        keyMotionStarted = true;
 
     }
 
@@ -281,8 +285,9 @@ public class WorldActor : MonoBehaviour
         interpolate = Quaternion.Slerp(this.transform.rotation, qtRot, Time.deltaTime * 20f);
         this.transform.rotation = interpolate;
 
-        if (this.actor.IsPlaying == false)
+        if (keyMotionStarted && this.actor.IsPlaying == false)
         {
+            keyMotionStarted = false;
             this.actor.Play(Actor.AnimationType.BattleIdle);
 
             if (currentProposal != null)
