@@ -100,7 +100,7 @@ public class CharIcon_BattleResult : MonoBehaviour
 					// Mastery is reached when current proficiency plus the gained experience meets
 					// the base threshold; for example, 80 + 25 against 100 reaches it. Such slots
 					// first show VALID and switch to MASTER after the first wait.
-					if( _cEquipData[i].proficiency + _nExp >= cEquipData.Base.proficiency )
+					if( cEquipData != null && _cEquipData[i].proficiency + _nExp >= cEquipData.Base.proficiency )
 					{
 						//装備たどりつく.
 						m_toggleEquip[i].SetToggleState((int)EQUIPMENT_EXP_TYPE.VALID);

@@ -25,7 +25,7 @@ public class EquipmentIcon : MonoBehaviour {
 
 		if (data != null){
 			equipment = MonoSingleton<EquipmentDataProcess>.Instance.GetEquipment( data.player_equipment_id );
-			labelTestName.text = equipment.Name;
+			labelTestName.text = (equipment == null) ? string.Empty : equipment.Name;
 		}
 		else{
 			equipment = null;
