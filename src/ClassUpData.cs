@@ -22,9 +22,8 @@ public class class_upList : BaseTableList {
 	public override void SetRow (string source)
 	{
 		foreach(var columns in CSVParser.Parse(source)){
-			// float.Parse follows the current culture, so on a device whose locale uses a comma as
-			// the decimal mark, "1.5" may fail or read wrongly.
-			class_upRow item = new class_upRow{id=columns[0].Length>0?System.Convert.ToInt32(columns[0]):0,class_name=columns[1],class_level=columns[2].Length>0?System.Convert.ToInt32(columns[2]):0,growth_health_bonus=columns[3].Length>0?float.Parse(columns[3]):0,growth_strength_bonus=columns[4].Length>0?float.Parse(columns[4]):0,growth_intelligence_bonus=columns[5].Length>0?float.Parse(columns[5]):0,growth_agility_bonus=columns[6].Length>0?float.Parse(columns[6]):0,unit_get_fragment_count=columns[7].Length>0?System.Convert.ToInt32(columns[7]):0,};
+			// float.Parse uses the invariant culture, so "1.5" reads the same in every locale.
+			class_upRow item = new class_upRow{id=columns[0].Length>0?System.Convert.ToInt32(columns[0]):0,class_name=columns[1],class_level=columns[2].Length>0?System.Convert.ToInt32(columns[2]):0,growth_health_bonus=columns[3].Length>0?float.Parse(columns[3], System.Globalization.CultureInfo.InvariantCulture):0,growth_strength_bonus=columns[4].Length>0?float.Parse(columns[4], System.Globalization.CultureInfo.InvariantCulture):0,growth_intelligence_bonus=columns[5].Length>0?float.Parse(columns[5], System.Globalization.CultureInfo.InvariantCulture):0,growth_agility_bonus=columns[6].Length>0?float.Parse(columns[6], System.Globalization.CultureInfo.InvariantCulture):0,unit_get_fragment_count=columns[7].Length>0?System.Convert.ToInt32(columns[7]):0,};
 			Data[item.id] = item;
 		}
 	}

@@ -45,8 +45,8 @@ public class MyPageDataProcess : MonoSingleton<MyPageDataProcess>
 	public void Initialize()
 	{
 		// Basic data rows 1010, 1020 and 1100 must exist, or this throws.
-		pinch_in  = System.Convert.ToSingle(Singleton<TableManager>.Instance.basicdataList.GetRow(1010).value);
-		pinch_out = System.Convert.ToSingle(Singleton<TableManager>.Instance.basicdataList.GetRow(1020).value);
+		pinch_in  = System.Convert.ToSingle(Singleton<TableManager>.Instance.basicdataList.GetRow(1010).value, System.Globalization.CultureInfo.InvariantCulture);
+		pinch_out = System.Convert.ToSingle(Singleton<TableManager>.Instance.basicdataList.GetRow(1020).value, System.Globalization.CultureInfo.InvariantCulture);
 		max_unit = System.Convert.ToInt32(Singleton<TableManager>.Instance.basicdataList.GetRow(1100).value);
 	}
 

@@ -60,8 +60,8 @@ public class master_unit_rscList : BaseTableList {
 	public master_unit_rscList() {}
 	/// <summary>
 	/// Names are read in the order ja, ko, en, which differs from the role type table where English
-	/// comes before Korean. The float columns parse with the current culture, so a comma-decimal
-	/// locale may misread or reject values like "1.5".
+	/// comes before Korean. The float columns parse with the invariant culture, so "1.5" reads the
+	/// same in every locale.
 	/// </summary>
 	public override void SetRow( string source ) {
 		foreach (string[] s in CSVParser.Parse(source)){
@@ -69,8 +69,8 @@ public class master_unit_rscList : BaseTableList {
 					id = s[0].Length > 0 ? Convert.ToInt64 (s[0]) : 0,  
 					resource = s[1],  
 					animation_index = s[2].Length > 0 ? Convert.ToInt32 (s[2]) : 0,  
-					size_width = s[3].Length > 0 ? Convert.ToSingle (s[3]) : 0.0f,  
-					size_height = s[4].Length > 0 ? Convert.ToSingle (s[4]) : 0.0f,  
+					size_width = s[3].Length > 0 ? Convert.ToSingle (s[3], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
+					size_height = s[4].Length > 0 ? Convert.ToSingle (s[4], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
 					name_ja = s[5],  
 					name_ko = s[6],  
 					name_en = s[7],  
@@ -436,9 +436,9 @@ public class skill_effectList : BaseTableList {
 					order_by = s[11],  
 					attribute = s[12],  
 					icon = s[13],  
-					effect_time = s[14].Length > 0 ? Convert.ToSingle (s[14]) : 0.0f,  
-					lvup_rate = s[15].Length > 0 ? Convert.ToSingle (s[15]) : 0.0f,  
-					lvup_effect_time = s[16].Length > 0 ? Convert.ToSingle (s[16]) : 0.0f,  
+					effect_time = s[14].Length > 0 ? Convert.ToSingle (s[14], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
+					lvup_rate = s[15].Length > 0 ? Convert.ToSingle (s[15], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
+					lvup_effect_time = s[16].Length > 0 ? Convert.ToSingle (s[16], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
 			};
 			Data[row.id] = row;
 		}
@@ -610,8 +610,8 @@ public class unit_grade_growthList : BaseTableList {
 					unit_id = s[1].Length > 0 ? Convert.ToInt32 (s[1]) : 0,  
 					grade_number = s[2].Length > 0 ? Convert.ToInt32 (s[2]) : 0,  
 					type = s[3],  
-					growth_rate = s[4].Length > 0 ? Convert.ToSingle (s[4]) : 0.0f,  
-					minimum_growth_rate = s[5].Length > 0 ? Convert.ToSingle (s[5]) : 0.0f,  
+					growth_rate = s[4].Length > 0 ? Convert.ToSingle (s[4], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
+					minimum_growth_rate = s[5].Length > 0 ? Convert.ToSingle (s[5], System.Globalization.CultureInfo.InvariantCulture) : 0.0f,  
 			};
 			Data[row.id] = row;
 		}

@@ -10,8 +10,7 @@ public class master_enemyRow : BaseTableRow
 	public int unit_id;
 	public int is_boss;
 	/// <summary>
-	/// Parsed with Convert.ToSingle, which follows the current culture, so a decimal comma or point
-	/// must match it.
+	/// Parsed with Convert.ToSingle and the invariant culture, so the decimal mark is a point.
 	/// </summary>
 	public float model_magnification;
 	public int level;
@@ -42,7 +41,7 @@ public class master_enemyList : BaseTableList
                 id = data[0].Length > 0 ? Convert.ToInt32(data[0]) : 0,
                 unit_id = data[1].Length > 0 ? Convert.ToInt32(data[1]) : 0,
                 is_boss = data[2].Length > 0 ? Convert.ToInt32(data[2]) : 0,
-                model_magnification = data[3].Length > 0 ? Convert.ToSingle(data[3]) : 0,
+                model_magnification = data[3].Length > 0 ? Convert.ToSingle(data[3], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 level = data[4].Length > 0 ? Convert.ToInt32(data[4]) : 0,
                 grade = data[5].Length > 0 ? Convert.ToInt32(data[5]) : 0,
                 role_icon = data[6]

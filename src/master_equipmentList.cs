@@ -41,8 +41,8 @@ public class master_equipmentList : BaseTableList
                 rarity = data[2].Length > 0 ? Convert.ToInt32(data[2]) : 0,
                 effect_type_en = data[3],
                 effect_type_ja = data[4],
-                effect_value_max = data[5].Length > 0 ? Convert.ToSingle(data[5]) : 0,
-                effect_value_min = data[6].Length > 0 ? Convert.ToSingle(data[6]) : 0,
+                effect_value_max = data[5].Length > 0 ? Convert.ToSingle(data[5], System.Globalization.CultureInfo.InvariantCulture) : 0,
+                effect_value_min = data[6].Length > 0 ? Convert.ToSingle(data[6], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 proficiency = data[7].Length > 0 ? Convert.ToInt32(data[7]) : 0
             };
             Data[row.id] = row;

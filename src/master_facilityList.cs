@@ -17,7 +17,7 @@ public class master_facilityRow : BaseTableRow
 	public int target_item_id;
 	public int product_store_amount;
 	/// <summary>
-	/// Float parsed with the current culture's decimal separator.
+	/// Float parsed with the invariant culture's decimal point.
 	/// </summary>
 	public float producted_amount_per_minute;
 	public string max_up_param;
@@ -60,13 +60,13 @@ public class master_facilityList : BaseTableList
                 target_product = data[7],
                 target_item_id = data[8].Length > 0 ? Convert.ToInt32(data[8]) : 0,
                 product_store_amount = data[9].Length > 0 ? Convert.ToInt32(data[9]) : 0,
-                producted_amount_per_minute = data[10].Length > 0 ? Convert.ToSingle(data[10]) : 0,
+                producted_amount_per_minute = data[10].Length > 0 ? Convert.ToSingle(data[10], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 max_up_param = data[11],
                 max_up_value = data[12].Length > 0 ? Convert.ToInt32(data[12]) : 0,
                 buff_status_type = data[13],
                 buff_status_scope = data[14],
-                buff_status_value = data[15].Length > 0 ? Convert.ToSingle(data[15]) : 0,
-                growth_value = data[16].Length > 0 ? Convert.ToSingle(data[16]) : 0,
+                buff_status_value = data[15].Length > 0 ? Convert.ToSingle(data[15], System.Globalization.CultureInfo.InvariantCulture) : 0,
+                growth_value = data[16].Length > 0 ? Convert.ToSingle(data[16], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 description = data[17],
                 img_icon = data[18]
             };

@@ -44,7 +44,7 @@ public class master_gacha_contentsList : BaseTableList
                 drop_ratio = data[5].Length > 0 ? Convert.ToInt32(data[5]) : 0,
                 drop_unit_grade_id = data[6].Length > 0 ? Convert.ToInt32(data[6]) : 0,
                 drop_item_amount = data[7].Length > 0 ? Convert.ToInt32(data[7]) : 0,
-                specified_effect_value = data[8].Length > 0 ? Convert.ToSingle(data[8]) : 0
+                specified_effect_value = data[8].Length > 0 ? Convert.ToSingle(data[8], System.Globalization.CultureInfo.InvariantCulture) : 0
             };
             // A repeated id replaces the earlier entry silently.
             Data[row.id] = row;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Grade row; growth_factor is a float read with the current culture.
+/// Grade row; growth_factor is a float read with the invariant culture.
 /// </summary>
 public class master_gradeRow : BaseTableRow
 {
@@ -43,7 +43,7 @@ public class master_gradeList : BaseTableList
                 sub_grade_color = data[3],
                 name_en = data[4],
                 name_ja = data[5],
-                growth_factor = data[6].Length > 0 ? Convert.ToSingle(data[6]) : 0,
+                growth_factor = data[6].Length > 0 ? Convert.ToSingle(data[6], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 next_fragment_count = data[7].Length > 0 ? Convert.ToInt32(data[7]) : 0,
                 total_fragment_count = data[8].Length > 0 ? Convert.ToInt32(data[8]) : 0
             };

@@ -44,7 +44,7 @@ public class master_itemList : BaseTableList
                 description = data[4],
                 effect_value = data[5].Length > 0 ? Convert.ToInt32(data[5]) : 0,
                 expiration_minutes = data[6].Length > 0 ? Convert.ToInt32(data[6]) : 0,
-                platform_coin_rate = data[7].Length > 0 ? Convert.ToSingle(data[7]) : 0,
+                platform_coin_rate = data[7].Length > 0 ? Convert.ToSingle(data[7], System.Globalization.CultureInfo.InvariantCulture) : 0,
                 rarity = data[8].Length > 0 ? Convert.ToInt32(data[8]) : 0,
             };
             // Duplicate ids overwrite; empty ids map to 0.

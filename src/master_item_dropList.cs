@@ -45,8 +45,8 @@ public class master_item_dropList : BaseTableList
                 treasure_box_type = data[5],
                 min_count = data[6].Length > 0 ? Convert.ToInt32(data[6]) : 0,
                 max_count = data[7].Length > 0 ? Convert.ToInt32(data[7]) : 0,
-                gold_crown_rate = data[8].Length > 0 ? Convert.ToSingle(data[8]) : 0,
-                silver_crown_rate = data[9].Length > 0 ? Convert.ToSingle(data[9]) : 0,
+                gold_crown_rate = data[8].Length > 0 ? Convert.ToSingle(data[8], System.Globalization.CultureInfo.InvariantCulture) : 0,
+                silver_crown_rate = data[9].Length > 0 ? Convert.ToSingle(data[9], System.Globalization.CultureInfo.InvariantCulture) : 0,
             };
             // A repeated id replaces the earlier row.
             Data[row.id] = row;
