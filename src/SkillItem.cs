@@ -173,7 +173,7 @@ public class SkillItem : MonoBehaviour
 		scrSkillIcon.Set(this.skillData, this.currentLv, cbShowSkillInfo);
 		scrSkillIcon.setSize(0.85f);
 		List<skill_effectRow> list = null;
-		// Skills with no effect table entry leave the effect sprites as they were.
+		// Skills with no effect table entry hide every effect sprite.
 		if(Singleton<TableManager>.Instance.skill_effectDictionary.TryGetValue(this.skillData.id, out list))
 		{
 			for(int i = 0; i < this.sprEffIcon.Length; i++)
@@ -188,6 +188,11 @@ public class SkillItem : MonoBehaviour
 					this.sprEffIcon[i].enabled = false;
 				}
 			}
+		}
+		else
+		{
+			for(int i = 0; i < this.sprEffIcon.Length; i++)
+				this.sprEffIcon[i].enabled = false;
 		}
 	}
 

@@ -129,9 +129,11 @@ public class UIPopup_ItemPackDetail : UIPopup
         {
             scrIcon.SetDisplay(m_listItem[_nIndex].item_id, cbItemSelect);
             scrIcon.SetSize(0.85f);
-            // Recycled icons may carry an old highlight, so it is cleared here. This can also
-            // clear the highlight on the selected item once its row is reused.
+            // Recycled icons may carry an old highlight, so it is cleared here. This also gives up
+            // the selection once the selected item's row is reused.
             scrIcon.setStatusEnable(ItemIcon.StatusType.Selected, false);
+            if (scrIcon == m_scrSelectIcon)
+                m_scrSelectIcon = null;
             scrIcon.SetCount(m_listItem[_nIndex].item_count);
         }
     }
