@@ -135,9 +135,9 @@ public class UIScr_Contact : UIRecycleScrollItem
 		// prevent a null dereference there.
 		if (MonoSingleton<AccountManager>.Instance.CachedUserData != null) {
 			serverList.Clear ();
-			// The server id list is comma separated; int.Parse throws on an empty or non-numeric
-			// entry.
-			string[] strArray = MonoSingleton<AccountManager>.Instance.CachedUserData.player_server_id_list.Split (',');
+			// The server id list is comma separated; empty entries are skipped and int.Parse throws
+			// on a non-numeric entry.
+			string[] strArray = MonoSingleton<AccountManager>.Instance.CachedUserData.player_server_id_list.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
 			serverIndex.Clear ();
 
