@@ -67,6 +67,7 @@ public class UIScr_ChatList : UIRecycleScrollItem
     /// </summary>
     public void Set(UIPopup_ChatTop.ChatTalkData data, Action<int, string> cb, Action<int> replayCB = null)
     {
+        OnReleaseUIResources();
         Data = data;
         goTalk.SetActive(data.TalkType == UIPopup_ChatTop.TalkType.talk);
         goStamp.SetActive(data.TalkType == UIPopup_ChatTop.TalkType.stamp);
@@ -84,8 +85,8 @@ public class UIScr_ChatList : UIRecycleScrollItem
                 string strRoomT = roomT == null ? "NotFound:" + data.Data.room_id : roomT.name;
                 labelTitle.text = SB.FormatStr(SystemString.Get("label_chat_title"), data.Data.name, strRoomT, data.Data.modified);
 
-                // A new character icon is taken from the pool on each Set, so the row must be
-                // released before it is set again.
+                // A new character icon is taken from the pool on each Set; Set releases the
+                // previous one first.
                 goCharIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_CharaIcon", tsmCharIcon);
                 charIcon = goCharIcon.GetComponent<CharIcon>();
                 master_unitRow unitT = Singleton<TableManager>.Instance.unitList.GetRow(data.Data.unit_id);

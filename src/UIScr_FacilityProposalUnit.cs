@@ -25,6 +25,7 @@ public class UIScr_FacilityProposalUnit : UIRecycleScrollItem
 
 	public void Set(int unit_id)
 	{
+		OnReleaseUIResources();
 		UnitData unitData = MonoSingleton<CharacterDataProcess>.Instance.GetUnitDataByItemIndex (unit_id);
 		if (unitData != null) {
 			// Icon is taken from the pool and must be returned in OnReleaseUIResources under the

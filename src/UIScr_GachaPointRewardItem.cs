@@ -53,6 +53,7 @@ public class UIScr_GachaPointRewardItem : UIRecycleScrollItem
 		m_labelPoint.text = SB.Str(_cData.threshold_number, "Pt");
 
 		// Icon comes from the pool and is returned in OnReleaseUIResources.
+		OnReleaseUIResources();
 		m_goIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", m_goIconRoot);
 		RewardIcon cIcon = m_goIcon.GetComponent<RewardIcon>();
 

@@ -47,6 +47,7 @@ public class UIScr_LimitedQuestDetail : UIRecycleScrollItem
 
 	public void Set(QuestBase data, System.Action<int> cb, System.Action<int> cbRefresh)
 	{
+		OnReleaseUIResources();
 		Data = data;
 		labelQuestName.text = data.Base.name;
 		labelAPNumber.text = SB.Str(data.Base.necessary_elixir);

@@ -53,6 +53,7 @@ public class UIScr_UnitQuestDetail : UIRecycleScrollItem
 
 	public void Set(QuestBase data, Action<int> cb)
 	{
+		OnReleaseUIResources();
 		Data = data;
 		labelQuestName.text = data.Base.name;
 		labelAPNumber.text = SB.Str(data.Base.necessary_elixir);

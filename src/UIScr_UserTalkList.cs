@@ -53,8 +53,8 @@ public class UIScr_UserTalkList : UIRecycleScrollItem
 		// An unknown room shows "NotFound:" with its id instead of a name.
 		string text = (row == null) ? ("NotFound:" + data.Data.room_id) : row.name;
 		labelTitle.text = SB.FormatStr(SystemString.Get("label_chat_title"), data.Data.name, text, data.Data.modified);
-		// A new icon is taken on every Set without returning the old one; release relies on
-		// OnReleaseUIResources running between uses.
+		// The icon from the previous use goes back to the pool before a new one is taken.
+		OnReleaseUIResources();
 		goCharIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_CharaIcon", tsmCharIcon);
 		charIcon = goCharIcon.GetComponent<CharIcon>();
 		master_unitRow row2 = Singleton<TableManager>.Instance.unitList.GetRow(data.Data.unit_id);
