@@ -1,12 +1,14 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The project's own UI code: the recycling scroll view and grid, the click wiring of NGUIExtensions,
-/// and the web view popup reading the SNS callback URL.
+/// the web view popup reading the SNS callback URL, the transparent loading overlay and the static UI
+/// singleton.
 /// </summary>
 [Collection("game")]
 public class UiTests
@@ -105,6 +107,32 @@ public class UiTests
             Assert.Equal(30, last.scrollitem_Index);
             Assert.False(last.gameObject.activeSelf);
             Assert.True(view.mItems[view.Count - 2].gameObject.activeSelf);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(view.gameObject);
+        }
+    }
+
+    [Fact]
+    public void RecycleScrollViewResizedToMoreRowsDrawsTheNewRows()
+    {
+        UIRecycleGrid grid;
+        UIRecycleScrollView view = BuildScrollView(out grid);
+        var shown = new List<int>();
+        try
+        {
+            // Two rows fit with room to spare; growing to five makes and draws cells for rows 2..4.
+            view.Init(CellPath, 2, (go, index) => shown.Add(index));
+            Engine.Step(1f / 60f);
+            Assert.Equal(2, view.Count);
+
+            shown.Clear();
+            view.Resize(5);
+
+            Assert.Equal(5, view.Count);
+            Assert.Equal(new[] { 0, 1, 2, 3, 4 }, view.mItems.ConvertAll(i => i.scrollitem_Index));
+            Assert.Contains(4, shown);
         }
         finally
         {
@@ -263,6 +291,83 @@ public class UiTests
         finally
         {
             DestroyAll(made);
+        }
+    }
+
+    // ---- TransparentLoading ----
+
+    private static IEnumerator RequestWithFailingStep()
+    {
+        yield return new WaitForSeconds(0.01f);
+        yield return FailingStep();
+    }
+
+    private static IEnumerator FailingStep()
+    {
+        yield return null;
+        throw new InvalidOperationException("request failed");
+    }
+
+    [Fact]
+    public void LoadingOverlayClosesWhenANestedStepOfTheProcessThrows()
+    {
+        // The overlay (a prefab) in place as InitializeInstance would leave it.
+        Type type = typeof(TransparentLoading);
+        const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+        TransparentLoading overlay = new GameObject("UiTests_TransparentLoading").AddComponent<TransparentLoading>();
+        UIWidget background = NewChild<UIWidget>(overlay.gameObject, "Background");
+        type.GetField("BackgroundWidget", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(overlay, background);
+        type.GetField("_instance", statics).SetValue(null, overlay);
+        try
+        {
+            game.Exceptions.Clear();
+            TransparentLoading.Process(true, RequestWithFailingStep());
+            Assert.True(background.gameObject.activeSelf);
+
+            Engine.RunUntil(() => false, 20);
+
+            // The failure is reported, and the overlay and input blocker are lowered again.
+            Assert.Contains(game.Exceptions, e => e is InvalidOperationException);
+            Assert.Equal(0, (int)type.GetField("runningLoadings", statics).GetValue(null));
+            Assert.Equal(0, (int)type.GetField("blockInputs", statics).GetValue(null));
+            Assert.False(overlay.gameObject.activeSelf);
+            Assert.False(background.gameObject.activeSelf);
+        }
+        finally
+        {
+            type.GetField("_instance", statics).SetValue(null, null);
+            type.GetField("runningLoadings", statics).SetValue(null, 0);
+            type.GetField("blockInputs", statics).SetValue(null, 0);
+            UnityEngine.Object.DestroyImmediate(overlay.gameObject);
+        }
+    }
+
+    // ---- MonoStaticUI ----
+
+    private sealed class StaticUiProbe : MonoStaticUI<StaticUiProbe>
+    {
+    }
+
+    [Fact]
+    public void StaticUiReplacedByASecondInstanceKeepsItAfterTheFirstIsDestroyed()
+    {
+        GameObject first = new GameObject("UiTests_StaticUi1");
+        GameObject second = new GameObject("UiTests_StaticUi2");
+        try
+        {
+            first.AddComponent<StaticUiProbe>();
+            StaticUiProbe replacement = second.AddComponent<StaticUiProbe>();
+
+            // The first holder's GameObject goes at the end of the frame.
+            Engine.Step(1f / 60f);
+
+            Assert.True(first == null);
+            Assert.Same(replacement, MonoStaticUI<StaticUiProbe>.Instance);
+        }
+        finally
+        {
+            if (first != null) UnityEngine.Object.DestroyImmediate(first);
+            UnityEngine.Object.DestroyImmediate(second);
         }
     }
 }
