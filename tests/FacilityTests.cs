@@ -2,6 +2,7 @@ extern alias server;
 
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -160,6 +161,46 @@ public class FacilityTests
         // The player's units walk on the map, as many as the home allows.
         game.Run(Api.coUnitGetPlayerUnitObjects());
         Assert.Equal(4, MonoSingleton<CharacterDataProcess>.Instance.ArrangeForWorldInfo().Count);
+    }
+
+    [Fact]
+    public void HomeBannerAndFacilityRunWithNothingToShow()
+    {
+        GlobalGameDataProcess global = MonoSingleton<GlobalGameDataProcess>.Instance;
+        long time = global.realServerTimeStamp;
+        GameObject carousel = new GameObject("banner");
+        Facility market = new GameObject("market").AddComponent<Facility>();
+        try
+        {
+            // Past the only banner's period (to 2030), the carousel is left empty.
+            SetServerTime(new DateTime(2031, 1, 1));
+            carousel.SetActive(false);
+            UIBannerMyPage banner = carousel.AddComponent<UIBannerMyPage>();
+            carousel.AddComponent<UIPanel>();
+            banner.scrollView = carousel.AddComponent<UIScrollView>();
+            banner.wrapContent = carousel.AddComponent<UIWrapContent>();
+            banner.uiGrid = carousel.AddComponent<UIGrid>();
+            banner.listToggle = new List<UIStateToggle>();
+            game.Run(banner.Initialization());
+            Assert.Empty(banner.listBanner);
+
+            // A facility model loaded after the home screen has gone (no floating icon) still
+            // counts its stock: the market's, since 2024, fills its storage.
+            FacilityData data = new FacilityData();
+            data.Set(new PlayerFacility { id = 1, facility_id = 1, facility_level = 1, hex_id = 11, production_volume = 5, last_visit_time = "2024-01-01 00:00:00" });
+            data.go = market.gameObject;
+            int stock = 0;
+            market.SetProductionCallback(v => stock = v);
+            game.Run(market.Initialize(data));
+            Assert.Equal(1000, stock);
+        }
+        finally
+        {
+            global.SetServerTime(time);
+            UnityEngine.Object.Destroy(carousel);
+            UnityEngine.Object.Destroy(market.gameObject);
+            Engine.Step(0f);
+        }
     }
 
     [Fact]

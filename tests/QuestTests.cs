@@ -207,6 +207,33 @@ public class QuestTests
         Assert.False(quests.IsUnlockUnitQuest(9999));
     }
 
+    /// <summary>A limited quest while it has no progress: it stays open to midnight after its last
+    /// open day, into the next month if need be, and allows its own row's daily attempts.</summary>
+    [Fact]
+    public void LimitedQuestEndAndDailyLimit()
+    {
+        GlobalGameDataProcess global = MonoSingleton<GlobalGameDataProcess>.Instance;
+        long time = global.realServerTimeStamp;
+        int selected = Quests.CurQuestIndex;
+        try
+        {
+            // Tuesday 30 April, noon: quest 601, closed on Sundays, runs to Sunday 5 May 00:00.
+            global.SetServerTime(GlobalUtils.DateTimeToUnixTime(new DateTime(2024, 4, 30, 12, 0, 0)));
+            string remain = null;
+            Assert.Equal(new DateTime(2024, 5, 5), Quests.GetRemainTimeOfLimitedQuest(Singleton<TableManager>.Instance.questList.GetRow(601), ref remain));
+            Assert.StartsWith("108:", remain);
+
+            // Another quest selected, as on the sweep list: unit quest 511 still has its 3.
+            Quests.CurQuestIndex = 101;
+            Assert.Equal(3, Quests.GetMaxDailyLimitCount(511));
+        }
+        finally
+        {
+            global.SetServerTime(time);
+            Quests.CurQuestIndex = selected;
+        }
+    }
+
     // ---------------------------------------------------------------- battle
 
     /// <summary>

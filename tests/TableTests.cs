@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -47,7 +48,17 @@ public class TableTests
     {
         TableManager tables = Singleton<TableManager>.Instance;
         IEnumerator init = tables.Initialize();
-        while (init.MoveNext()) { }
+        // On a device whose locale writes decimals with a comma, the dotted cells still read as written.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            while (init.MoveNext()) { }
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
 
         Assert.Equal("Dark Matter", tables.itemList.GetRow(1).name);
         Assert.Equal("Aria", tables.unitList.GetRow(1001).name_ja);
@@ -56,6 +67,7 @@ public class TableTests
         UnitGradeGrowthData growth = tables.GetUnitGradeGrowthRateData(1002, 3);
         Assert.Equal(0.7f, growth.strengthGrowthRate);
         Assert.Equal(0.02f, growth.strengthMinimumGrowthRate);
+        Assert.Equal(0.05f, tables.powerDictionary[1].Find(row => row.id == 12).status_up_factor);
     }
 
     [Fact]
