@@ -151,9 +151,9 @@ public class GachaResultProcess : MonoBehaviour
 				eff_filename = "Effect/UI/ef_Icon_gacha_unit.prefab";
 				effend_filename = "Effect/UI/ef_Icon_gacha_unit_end.prefab";
 				master_unitRow row = Singleton<TableManager>.Instance.unitList.GetRow(list[i].unit.unit_id);
-				master_gradeRow row2 = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
+				master_gradeRow gradeRow = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
 				// Units whose initial grade number is three or higher use the rare effect.
-				if (row2 != null && row2.grade_number >= 3)
+				if (gradeRow != null && gradeRow.grade_number >= 3)
 				{
 					eff_filename = "Effect/UI/ef_Icon_gacha_unit_R.prefab";
 					effend_filename = "Effect/UI/ef_Icon_gacha_unit_R_end.prefab";
@@ -240,8 +240,8 @@ public class GachaResultProcess : MonoBehaviour
 			_eff_filename = "Effect/UI/ef_Icon_gacha_unit.prefab";
 			_effend_filename = "Effect/UI/ef_Icon_gacha_unit_end.prefab";
 			master_unitRow row = Singleton<TableManager>.Instance.unitList.GetRow(_cData.unit.unit_id);
-			master_gradeRow row2 = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
-			if (row2 != null && row2.grade_number >= 3)
+			master_gradeRow gradeRow = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
+			if (gradeRow != null && gradeRow.grade_number >= 3)
 			{
 				_eff_filename = "Effect/UI/ef_Icon_gacha_unit_R.prefab";
 				_effend_filename = "Effect/UI/ef_Icon_gacha_unit_R_end.prefab";
@@ -282,8 +282,8 @@ public class GachaResultProcess : MonoBehaviour
 			if (itemIconEffectList[i].unitData != null)
 			{
 				master_unitRow row = Singleton<TableManager>.Instance.unitList.GetRow(itemIconEffectList[i].unitData.unit_id);
-				master_gradeRow row2 = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
-				if (row2 != null && row2.grade_number >= 3)
+				master_gradeRow gradeRow = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
+				if (gradeRow != null && gradeRow.grade_number >= 3)
 				{
 					MonoSingletonDontDestroyed<SoundManager>.Instance.Play("battle_se_effect_004", 0f);
 				}
@@ -340,10 +340,10 @@ public class GachaResultProcess : MonoBehaviour
 		{
 			component.SetEquipment(itemIconEffect.equipmentData.equipment_id, 1, Singleton<GlobalUtils>.Instance.cbTabEquipmentDetail, false);
 		}
-		BoxCollider component2 = tsmGachaItem[itemIconEffect.pos_index].GetComponent<BoxCollider>();
-		if (component2 != null)
+		BoxCollider itemCollider = tsmGachaItem[itemIconEffect.pos_index].GetComponent<BoxCollider>();
+		if (itemCollider != null)
 		{
-			component2.enabled = false;
+			itemCollider.enabled = false;
 		}
 	}
 
@@ -380,8 +380,8 @@ public class GachaResultProcess : MonoBehaviour
 				if (itemIconEffectList[i].unitData != null)
 				{
 					master_unitRow row = Singleton<TableManager>.Instance.unitList.GetRow(itemIconEffectList[i].unitData.unit_id);
-					master_gradeRow row2 = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
-					if (row2 != null && row2.grade_number >= 3)
+					master_gradeRow gradeRow = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
+					if (gradeRow != null && gradeRow.grade_number >= 3)
 					{
 						MonoSingletonDontDestroyed<SoundManager>.Instance.Play("battle_se_effect_004", 0f);
 					}

@@ -204,10 +204,10 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 						isCatalogLoading = false;
 						yield break;
 					}
-					using FileStream fileStream2 = new FileStream(catalogFilePath, FileMode.Create, FileAccess.Write);
+					using FileStream catalogFile = new FileStream(catalogFilePath, FileMode.Create, FileAccess.Write);
 					// The downloaded bytes are written unchanged and read back below through a
 					// DeflateStream.
-					fileStream2.Write(catalogRequest.downloadHandler.data, 0, catalogRequest.downloadHandler.data.Length);
+					catalogFile.Write(catalogRequest.downloadHandler.data, 0, catalogRequest.downloadHandler.data.Length);
 				}
 			}
 			// localHash holds the hash from the file before any download, so IsNewUpdate stays
@@ -219,46 +219,46 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 		{
 			try
 			{
-				using (FileStream fileStream3 = new FileStream(catalogFilePath, FileMode.Open, FileAccess.Read))
+				using (FileStream catalogFile = new FileStream(catalogFilePath, FileMode.Open, FileAccess.Read))
 				{
-					using (DeflateStream deflateStream = new DeflateStream(fileStream3, CompressionMode.Decompress))
+					using (DeflateStream deflateStream = new DeflateStream(catalogFile, CompressionMode.Decompress))
 					{
-						using (BinaryReader binaryReader2 = new BinaryReader(deflateStream))
+						using (BinaryReader reader = new BinaryReader(deflateStream))
 						{
 							// A file that is too short or has the wrong marker stops loading; the
 							// file itself is left in place.
-							if (fileStream3.Length < 8 || binaryReader2.ReadInt32() != 305419896)
+							if (catalogFile.Length < 8 || reader.ReadInt32() != 305419896)
 							{
 								Debug.LogError("ResourceManager: Catalog load failed (message=Inner data is corrupted)", this);
 								isCatalogLoading = false;
 								yield break;
 							}
 							// The stored hash was already read above and is skipped here.
-							binaryReader2.ReadUInt32();
+							reader.ReadUInt32();
 							// Layout after the header: bundle count, then for each bundle its
 							// name, size, asset count and asset paths. Each asset path maps to its
 							// bundle, and a later entry for the same path replaces an earlier one.
-							int num = binaryReader2.ReadInt32();
-							for (int i = 0; i < num; i++)
+							int bundleCount = reader.ReadInt32();
+							for (int i = 0; i < bundleCount; i++)
 							{
-								string key = binaryReader2.ReadString();
-								uint size = binaryReader2.ReadUInt32();
-								int num2 = binaryReader2.ReadInt32();
-								BundleData orCreateBundleData = GetOrCreateBundleData(key);
-								orCreateBundleData.Size = size;
-								for (int j = 0; j < num2; j++)
+								string bundleName = reader.ReadString();
+								uint size = reader.ReadUInt32();
+								int assetCount = reader.ReadInt32();
+								BundleData bundleData = GetOrCreateBundleData(bundleName);
+								bundleData.Size = size;
+								for (int j = 0; j < assetCount; j++)
 								{
-									string key2 = binaryReader2.ReadString();
-									assetCatalog[key2] = orCreateBundleData;
+									string assetPath = reader.ReadString();
+									assetCatalog[assetPath] = bundleData;
 								}
 							}
 						}
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
-				Debug.LogErrorFormat(this, "ResourceManager: Catalog load failed (message={0})", ex2.Message);
+				Debug.LogErrorFormat(this, "ResourceManager: Catalog load failed (message={0})", ex.Message);
 				isCatalogLoading = false;
 				yield break;
 			}
@@ -281,18 +281,18 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 			// dependencies are copied out also frees the manifest.
 			AssetBundleManifest assetBundleManifest = content.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
 			string[] allAssetBundles = assetBundleManifest.GetAllAssetBundles();
-			foreach (string text in allAssetBundles)
+			foreach (string bundleName in allAssetBundles)
 			{
-				Hash128 assetBundleHash = assetBundleManifest.GetAssetBundleHash(text);
-				BundleData orCreateBundleData2 = GetOrCreateBundleData(text);
-				string[] allDependencies = assetBundleManifest.GetAllDependencies(text);
-				orCreateBundleData2.Hash = assetBundleHash;
+				Hash128 assetBundleHash = assetBundleManifest.GetAssetBundleHash(bundleName);
+				BundleData bundleData = GetOrCreateBundleData(bundleName);
+				string[] allDependencies = assetBundleManifest.GetAllDependencies(bundleName);
+				bundleData.Hash = assetBundleHash;
 				// GetAllDependencies lists every transitive dependency, so each BundleData knows
 				// its full load set.
-				orCreateBundleData2.Dependencies = new BundleData[allDependencies.Length];
+				bundleData.Dependencies = new BundleData[allDependencies.Length];
 				for (int k = 0; k < allDependencies.Length; k++)
 				{
-					orCreateBundleData2.Dependencies[k] = GetOrCreateBundleData(allDependencies[k]);
+					bundleData.Dependencies[k] = GetOrCreateBundleData(allDependencies[k]);
 				}
 			}
 			content.Unload(unloadAllLoadedObjects: true);
@@ -539,16 +539,16 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 
 	public long GetUncachedBundleSize()
 	{
-		long num = 0L;
+		long totalSize = 0L;
 		foreach (KeyValuePair<string, BundleData> item in bundleCatalog)
 		{
 			BundleData value = item.Value;
 			if (!UnityEngine.Caching.IsVersionCached(GetBundleURL(value), value.Hash))
 			{
-				num += value.Size;
+				totalSize += value.Size;
 			}
 		}
-		return num;
+		return totalSize;
 	}
 
 	private BundleData GetOrCreateBundleData(string bundleName)
@@ -581,8 +581,8 @@ public class ResourceManager : MonoSingletonDontDestroyed<ResourceManager>
 		{
 			// Uses the catalog size when it is known, because downloadProgress may not reflect the
 			// real total. With 0 bytes expected it falls back to Unity's own fraction.
-			float num = ((expectedByte <= 0) ? request.downloadProgress : ((float)request.downloadedBytes / (float)expectedByte));
-			downloadProgress = string.Format("{0}... {1}%", requestName, Mathf.FloorToInt(num * 100f));
+			float progress = ((expectedByte <= 0) ? request.downloadProgress : ((float)request.downloadedBytes / (float)expectedByte));
+			downloadProgress = string.Format("{0}... {1}%", requestName, Mathf.FloorToInt(progress * 100f));
 			TransparentLoading.SetStatusText(downloadProgress);
 			ProgressLoading.SetDownloadStatusText(downloadProgress);
 			yield return null;

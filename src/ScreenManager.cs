@@ -31,37 +31,37 @@ public class ScreenManager : MonoSingletonDontDestroyed<ScreenManager>
 		{
 			return null;
 		}
-		GameObject fromResources = MonoSingletonDontDestroyed<InstanceManager>.Instance.GetFromResources(PathAttribute.GetPath(state));
-		ScreenBase component = fromResources.GetComponent<ScreenBase>();
-		MonoStaticUI<UIMainRoot>.Instance.SetChild(UIRootType.Base, fromResources);
-		fromResources.SetActive(true);
+		GameObject screenObject = MonoSingletonDontDestroyed<InstanceManager>.Instance.GetFromResources(PathAttribute.GetPath(state));
+		ScreenBase component = screenObject.GetComponent<ScreenBase>();
+		MonoStaticUI<UIMainRoot>.Instance.SetChild(UIRootType.Base, screenObject);
+		screenObject.SetActive(true);
 		loadedScreens.Add(state, component);
-		UIPanel orAddComponent = fromResources.GetOrAddComponent<UIPanel>();
-		if (orAddComponent != null)
+		UIPanel panel = screenObject.GetOrAddComponent<UIPanel>();
+		if (panel != null)
 		{
 			// Starts at 1 and rises past the depths in use by active screens, including the new
 			// one, so the new screen's panels are placed above them.
-			int num = 1;
+			int depth = 1;
 			foreach (KeyValuePair<ScreenState, ScreenBase> item in loadedScreens.GCFreeIterator())
 			{
 				if (item.Value.gameObject.activeSelf)
 				{
-					int panelMaxDepth = GetPanelMaxDepth(item.Value.gameObject, num);
-					if (num < panelMaxDepth)
+					int panelMaxDepth = GetPanelMaxDepth(item.Value.gameObject, depth);
+					if (depth < panelMaxDepth)
 					{
-						num = panelMaxDepth;
+						depth = panelMaxDepth;
 					}
 				}
 			}
-			MonoStaticUI<UIMainRoot>.Instance.MakeUIPanelPadding(orAddComponent);
-			UIPanel component2 = MonoStaticUI<UIMainRoot>.Instance.GetRoot(UIRootType.Base).GetComponent<UIPanel>();
-			int num2 = 0;
+			MonoStaticUI<UIMainRoot>.Instance.MakeUIPanelPadding(panel);
+			UIPanel basePanel = MonoStaticUI<UIMainRoot>.Instance.GetRoot(UIRootType.Base).GetComponent<UIPanel>();
+			int offset = 0;
 			UIPanel[] componentsInChildren = component.gameObject.GetComponentsInChildren<UIPanel>(includeInactive: true);
-			foreach (UIPanel uIPanel in componentsInChildren)
+			foreach (UIPanel childPanel in componentsInChildren)
 			{
 				// Gives each child panel a distinct depth one above the last, offset from the base
 				// root panel.
-				uIPanel.depth = component2.depth + num + num2++;
+				childPanel.depth = basePanel.depth + depth + offset++;
 			}
 		}
 		if (isInit)
@@ -267,12 +267,12 @@ public class ScreenManager : MonoSingletonDontDestroyed<ScreenManager>
 		if (m_listScreenSave.Count >= 2)
 		{
 			m_bIsBack = true;
-			int num = m_listScreenSave.Count - 2;
-			ScreenState screenState = m_listScreenSave[num];
-			m_listScreenSave.RemoveAt(num + 1);
+			int previousIndex = m_listScreenSave.Count - 2;
+			ScreenState screenState = m_listScreenSave[previousIndex];
+			m_listScreenSave.RemoveAt(previousIndex + 1);
 			if (_bIsMove)
 			{
-				m_listScreenSave.RemoveAt(num);
+				m_listScreenSave.RemoveAt(previousIndex);
 				if (!CheckIgnoreBackScreen(screenState))
 				{
 					Set(screenState);

@@ -13,22 +13,22 @@ public class SideInspectionUI : MonoBehaviour
 	public void AddSlot(UnitData unitData)
 	{
 		// Iterates from the end so each object moves into a slot already emptied.
-		for (int num = goSlotUIObject.Length - 1; num >= 0; num--)
+		for (int slot = goSlotUIObject.Length - 1; slot >= 0; slot--)
 		{
-			if (num == goSlotUIObject.Length - 1)
+			if (slot == goSlotUIObject.Length - 1)
 			{
-				if (goSlotUIObject[num] != null)
+				if (goSlotUIObject[slot] != null)
 				{
-					MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[num]);
-					goSlotUIObject[num] = null;
+					MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[slot]);
+					goSlotUIObject[slot] = null;
 				}
 			}
-			else if (goSlotUIObject[num] != null)
+			else if (goSlotUIObject[slot] != null)
 			{
-				goSlotUIObject[num + 1] = goSlotUIObject[num];
-				goSlotUIObject[num + 1].transform.parent = goSlotRoot[num + 1].transform;
-				goSlotUIObject[num + 1].transform.localPosition = Vector3.zero;
-				goSlotUIObject[num] = null;
+				goSlotUIObject[slot + 1] = goSlotUIObject[slot];
+				goSlotUIObject[slot + 1].transform.parent = goSlotRoot[slot + 1].transform;
+				goSlotUIObject[slot + 1].transform.localPosition = Vector3.zero;
+				goSlotUIObject[slot] = null;
 			}
 		}
 		goSlotUIObject[0] = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/InspectionChar", goSlotRoot[0]);
@@ -50,24 +50,24 @@ public class SideInspectionUI : MonoBehaviour
 	/// </summary>
 	private void ReleaseChar(GameObject gameobj)
 	{
-		for (int num = goSlotUIObject.Length - 1; num >= 0; num--)
+		for (int slot = goSlotUIObject.Length - 1; slot >= 0; slot--)
 		{
-			if (goSlotUIObject[num] != null && gameobj == goSlotUIObject[num])
+			if (goSlotUIObject[slot] != null && gameobj == goSlotUIObject[slot])
 			{
-				MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[num]);
-				goSlotUIObject[num] = null;
+				MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[slot]);
+				goSlotUIObject[slot] = null;
 			}
 		}
 	}
 
 	public void Release()
 	{
-		for (int num = goSlotUIObject.Length - 1; num >= 0; num--)
+		for (int slot = goSlotUIObject.Length - 1; slot >= 0; slot--)
 		{
-			if (goSlotUIObject[num] != null)
+			if (goSlotUIObject[slot] != null)
 			{
-				MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[num]);
-				goSlotUIObject[num] = null;
+				MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/InspectionChar", goSlotUIObject[slot]);
+				goSlotUIObject[slot] = null;
 			}
 		}
 	}

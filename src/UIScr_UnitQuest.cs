@@ -84,34 +84,34 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		charIcon.SetGrayScale(unitDataByItemIndex == null);
 		if (Singleton<TableManager>.Instance.unit_fragmentList.TryGetValue(row.id, out master_itemRow value))
 		{
-			int num = 0;
+			int fragmentCount = 0;
 			ItemBase itemByItemIndex = MonoSingleton<ItemDataProcess>.Instance.GetItemByItemIndex((int)value.id);
 			if (itemByItemIndex != null)
 			{
-				num = itemByItemIndex.Count;
+				fragmentCount = itemByItemIndex.Count;
 			}
-			master_gradeRow row2 = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
+			master_gradeRow gradeRow = Singleton<TableManager>.Instance.gradeList.GetRow(row.initial_grade);
 			// An unowned unit needs its initial grade's total shard count; an owned one needs its
 			// next grade's count unless no further grade exists.
-			int num2 = row2.total_fragment_count;
-			bool flag = true;
+			int neededCount = gradeRow.total_fragment_count;
+			bool canGradeUp = true;
 			if (unitDataByItemIndex != null)
 			{
-				flag = Singleton<GlobalUtils>.Instance.isNextGradeUpCheck(unitDataByItemIndex.BaseGrade.id + 1);
-				if (flag)
+				canGradeUp = Singleton<GlobalUtils>.Instance.isNextGradeUpCheck(unitDataByItemIndex.BaseGrade.id + 1);
+				if (canGradeUp)
 				{
-					num2 = unitDataByItemIndex.BaseGrade.next_fragment_count;
+					neededCount = unitDataByItemIndex.BaseGrade.next_fragment_count;
 				}
 			}
-			if (num >= num2)
+			if (fragmentCount >= neededCount)
 			{
 				// Once enough shards are held, the target reads "MAX" when the unit is at its top
 				// grade.
-				labelFragmentCount.text = SB.FormatStr(SystemString.Get("label_unitquest_fragment_count2"), num, (!flag) ? "MAX" : num2.ToString());
+				labelFragmentCount.text = SB.FormatStr(SystemString.Get("label_unitquest_fragment_count2"), fragmentCount, (!canGradeUp) ? "MAX" : neededCount.ToString());
 			}
 			else
 			{
-				labelFragmentCount.text = SB.FormatStr(SystemString.Get("label_unitquest_fragment_count1"), num, num2);
+				labelFragmentCount.text = SB.FormatStr(SystemString.Get("label_unitquest_fragment_count1"), fragmentCount, neededCount);
 			}
 		}
 		else
@@ -124,17 +124,17 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		goLock.SetActive(dataList[0].PlayerQuest == null);
 		if (dataList[0].PlayerQuest == null)
 		{
-			master_questRow row3 = Singleton<TableManager>.Instance.questList.GetRow(dataList[0].Base.required_quest_id);
-			if (row3 != null)
+			master_questRow unlockQuestRow = Singleton<TableManager>.Instance.questList.GetRow(dataList[0].Base.required_quest_id);
+			if (unlockQuestRow != null)
 			{
-				if (row3.type == GD.QuestType.toStr(QuestType.main))
+				if (unlockQuestRow.type == GD.QuestType.toStr(QuestType.main))
 				{
-					string text = SB.Str(row3.chapter_id);
-					if (Singleton<TableManager>.Instance.mainQuestDictionary.TryGetValue(row3.chapter_id, out List<master_questRow> value2))
+					string text = SB.Str(unlockQuestRow.chapter_id);
+					if (Singleton<TableManager>.Instance.mainQuestDictionary.TryGetValue(unlockQuestRow.chapter_id, out List<master_questRow> chapterQuests))
 					{
-						for (int i = 0; i < value2.Count; i++)
+						for (int i = 0; i < chapterQuests.Count; i++)
 						{
-							if (value2[i].id == row3.id)
+							if (chapterQuests[i].id == unlockQuestRow.id)
 							{
 								// Main quests are shown as chapter-position, for example the third
 								// quest of chapter 4 reads "4-3".
@@ -147,7 +147,7 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 				}
 				else
 				{
-					labelLockText.text = SB.FormatStr(SystemString.Get("label_unitquest_release_clear"), row3.name);
+					labelLockText.text = SB.FormatStr(SystemString.Get("label_unitquest_release_clear"), unlockQuestRow.name);
 				}
 			}
 			else
@@ -190,13 +190,13 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 			List<master_waveRow> list = Singleton<TableManager>.Instance.waveDictionary[baseQuestList[l].id];
 			for (int m = 0; m < list.Count; m++)
 			{
-				List<master_item_dropRow> value3 = null;
-				if (Singleton<TableManager>.Instance.itemDropDictionary.TryGetValue(list[m].id, out value3))
+				List<master_item_dropRow> dropRows = null;
+				if (Singleton<TableManager>.Instance.itemDropDictionary.TryGetValue(list[m].id, out dropRows))
 				{
-					for (int n = 0; n < value3.Count; n++)
+					for (int n = 0; n < dropRows.Count; n++)
 					{
-						master_itemRow row4 = Singleton<TableManager>.Instance.itemList.GetRow(value3[n].item_id);
-						if (row4 != null && row4.effect_type == GD.ItemEffectType.toStr(Item_EffectType.unit_fragment))
+						master_itemRow itemRow = Singleton<TableManager>.Instance.itemList.GetRow(dropRows[n].item_id);
+						if (itemRow != null && itemRow.effect_type == GD.ItemEffectType.toStr(Item_EffectType.unit_fragment))
 						{
 							toggleFocus[l].SetActive(tf: true);
 							if (l < dataList.Count)
@@ -213,9 +213,9 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 			}
 		}
 		int id = 0;
-		if (Singleton<TableManager>.Instance.unit_fragmentList.TryGetValue(row.id, out master_itemRow value4))
+		if (Singleton<TableManager>.Instance.unit_fragmentList.TryGetValue(row.id, out master_itemRow fragmentItem))
 		{
-			id = (int)value4.id;
+			id = (int)fragmentItem.id;
 		}
 		// The fragment icon is returned in OnReleaseUIResources along with the character icon.
 		goFragmentIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_ItemIcon", tsmFragmentIcon);

@@ -79,31 +79,31 @@ public class UIScr_UnitQuestDetail : UIRecycleScrollItem
 			master_enemy_groupRow row = Singleton<TableManager>.Instance.enemy_groupList.GetRow(list[i].enemy_groupe_id);
 			if (row != null)
 			{
-				master_enemyRow row2 = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_1);
+				master_enemyRow enemyRow = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_1);
 				// Role icons are kept unique, so five enemies of one role add a single entry.
-				if (row2 != null && !roleIconList.Contains(row2.role_icon))
+				if (enemyRow != null && !roleIconList.Contains(enemyRow.role_icon))
 				{
-					roleIconList.Add(row2.role_icon);
+					roleIconList.Add(enemyRow.role_icon);
 				}
-				row2 = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_2);
-				if (row2 != null && !roleIconList.Contains(row2.role_icon))
+				enemyRow = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_2);
+				if (enemyRow != null && !roleIconList.Contains(enemyRow.role_icon))
 				{
-					roleIconList.Add(row2.role_icon);
+					roleIconList.Add(enemyRow.role_icon);
 				}
-				row2 = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_3);
-				if (row2 != null && !roleIconList.Contains(row2.role_icon))
+				enemyRow = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_3);
+				if (enemyRow != null && !roleIconList.Contains(enemyRow.role_icon))
 				{
-					roleIconList.Add(row2.role_icon);
+					roleIconList.Add(enemyRow.role_icon);
 				}
-				row2 = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_4);
-				if (row2 != null && !roleIconList.Contains(row2.role_icon))
+				enemyRow = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_4);
+				if (enemyRow != null && !roleIconList.Contains(enemyRow.role_icon))
 				{
-					roleIconList.Add(row2.role_icon);
+					roleIconList.Add(enemyRow.role_icon);
 				}
-				row2 = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_5);
-				if (row2 != null && !roleIconList.Contains(row2.role_icon))
+				enemyRow = Singleton<TableManager>.Instance.enemyList.GetRow(row.enemy_id_5);
+				if (enemyRow != null && !roleIconList.Contains(enemyRow.role_icon))
 				{
-					roleIconList.Add(row2.role_icon);
+					roleIconList.Add(enemyRow.role_icon);
 				}
 			}
 		}
