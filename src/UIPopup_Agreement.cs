@@ -253,13 +253,9 @@ public class UIPopup_Agreement : UIPopup {
 		}
 	}
 
-	/// <summary>
-	/// Despite the parameter name, Unity passes true when the app gains focus, so the view is
-	/// shown on gaining focus and hidden on losing it.
-	/// </summary>
-	private void OnApplicationFocus(bool isPause)
+	private void OnApplicationFocus(bool hasFocus)
 	{
-		if (!isPause)
+		if (!hasFocus)
 		{
 			if (_webView != null)
 			{

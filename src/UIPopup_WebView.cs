@@ -270,8 +270,8 @@ public class UIPopup_WebView : UIPopup
 	/// The native view is drawn over the game, so it is hidden while the app loses focus and shown
 	/// again on return.
 	/// </summary>
-	void OnApplicationFocus(bool isPause) {
-		if(!isPause)
+	void OnApplicationFocus(bool hasFocus) {
+		if(!hasFocus)
 		{
 			if(_webView != null)
 				_webView.Hide();
