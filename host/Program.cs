@@ -1,4 +1,4 @@
-// The start (../shared/DESIGN.md, "The start"): does the engine's part of opening the first scene and no more.
+// The start: does the engine's part of opening the first scene and no more.
 // Usage: dotnet run --project host [-- SECONDS]   runs until Application.Quit or for SECONDS (default 10).
 using System;
 using System.Diagnostics;

@@ -1,6 +1,6 @@
 using System;
 
-// api*/RD* pairs for the calls that had none, in the form of apiResponse.cs: the api* class holds
+// api*/RD* pairs for the remaining calls, in the form of apiResponse.cs: the api* class holds
 // the "result" envelope, the RD* class closes ResponseDefault over the payload.
 
 [Serializable]
