@@ -1348,7 +1348,7 @@ public class BattleActor : MonoBehaviour
     /// <summary>
     /// Degrees per frame, scaled by the move slowdown.
     /// </summary>
-    public float RotateSpeed => CustomUpdateManager.FrameSecond * 72f * 10f * MoveSpeed;
+    public float RotateSpeed => CustomUpdateManager.FrameSecond * baseRotateSpeed * 10f * MoveSpeed;
 
     public StateType State => state;
 
@@ -1694,7 +1694,7 @@ public class BattleActor : MonoBehaviour
                     }
                 case StateType.Next:
                     base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, Quaternion.Euler(0f, -90f, 0f), RotateSpeed);
-                    base.transform.position += new Vector3(-1f * CustomUpdateManager.FrameSecond * 10f * MoveSpeed * 0.8f, 0f, 0f);
+                    base.transform.position += new Vector3(-1f * CustomUpdateManager.FrameSecond * baseMoveSpeed * MoveSpeed * 0.8f, 0f, 0f);
                     break;
                 case StateType.TutorialDisappear:
                     {
@@ -1702,7 +1702,7 @@ public class BattleActor : MonoBehaviour
                         if ((destination - base.transform.position).magnitude > 6f)
                         {
                             base.transform.rotation = Quaternion.RotateTowards(base.transform.rotation, Quaternion.LookRotation((base.transform.position - destination).normalized), RotateSpeed);
-                            base.transform.position = Vector3.MoveTowards(base.transform.position, destination, CustomUpdateManager.FrameSecond * 10f * MoveSpeed * 0.2f);
+                            base.transform.position = Vector3.MoveTowards(base.transform.position, destination, CustomUpdateManager.FrameSecond * baseMoveSpeed * MoveSpeed * 0.2f);
                         }
                         else
                         {
@@ -1821,7 +1821,7 @@ public class BattleActor : MonoBehaviour
                                 }
                                 if (Vector3.Distance(movePoint, base.transform.position) > Range)
                                 {
-                                    base.transform.position = Vector3.MoveTowards(base.transform.position, movePoint, CustomUpdateManager.FrameSecond * 10f * MoveSpeed);
+                                    base.transform.position = Vector3.MoveTowards(base.transform.position, movePoint, CustomUpdateManager.FrameSecond * baseMoveSpeed * MoveSpeed);
                                     isMoving = true;
                                 }
                                 else

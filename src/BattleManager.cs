@@ -36,11 +36,6 @@ public class BattleManager : MonoSingleton<BattleManager>
 		public IEnumerable<DropItem> DropItems;
 	}
 
-	/// <summary>
-	/// These four margins are kept for reference only. RepositionActors and
-	/// RepositionActorsForReady use the same numbers as literals, so a change here has no effect
-	/// unless it is made there too.
-	/// </summary>
 	private const float actorMarginX = 1.8f;
 
 	private const float actorMarginZ = 1.3f;
@@ -1247,7 +1242,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 			select x)
 		{
 			int orderIndex = ((actor.Team != BattleActor.TeamType.Player) ? (enemyIndex++) : (playerIndex++));
-			Vector3 offset = new Vector3((float)actor.Position * 1.8f, 0f, (float)orders[orderIndex] * 1.3f);
+			Vector3 offset = new Vector3((float)actor.Position * actorMarginX, 0f, (float)orders[orderIndex] * actorMarginZ);
 			if (actor.Team == BattleActor.TeamType.Player)
 			{
 				actor.transform.position = OriginObject.transform.position + actorPositionLeft + offset;
@@ -1278,7 +1273,7 @@ public class BattleManager : MonoSingleton<BattleManager>
 		foreach (BattleActor actor in actors.OrderBy((BattleActor x) => x.UnitData.Base.position_order))
 		{
 			int num = orderIndex++;
-			Vector3 offset = new Vector3((float)Mathf.Abs(orders[num]) * 1.1f, 0f, (float)orders[num] * 1.9f);
+			Vector3 offset = new Vector3((float)Mathf.Abs(orders[num]) * actorReadyMarginX, 0f, (float)orders[num] * actorReadyMarginZ);
 			if (team == BattleActor.TeamType.Player)
 			{
 				actor.transform.position = groupPosition + offset;

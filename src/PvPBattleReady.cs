@@ -44,8 +44,8 @@ public class PvPBattleReady : ScreenBase
 		NGUIExtensions.SetEventOnClick(btnGameStart, EventGameStart);
 		// Five slots, one per deck position; OnEnter and Release both index these arrays 0..4, so
 		// tsmEnemyDeckUnit must also hold at least five transforms.
-		goEnemyCharIcon = new GameObject[5];
-		EnemyCharIcon = new CharIcon_Deck[5];
+		goEnemyCharIcon = new GameObject[MaxCharCount];
+		EnemyCharIcon = new CharIcon_Deck[MaxCharCount];
 		GlobalUtils.SetUISound(base.gameObject);
 		NGUIExtensions.SoundCancel(btnBack);
 		NGUIExtensions.RemoveButtonSound(btnGameStart);
@@ -56,7 +56,7 @@ public class PvPBattleReady : ScreenBase
 		// Pooled icons from a previous visit are returned first so re-entering never stacks a
 		// second icon onto a slot.
 		Release();
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < MaxCharCount; i++)
 		{
 			// Empty deck positions return null and leave their slot without an icon; Release skips
 			// null slots.
@@ -72,9 +72,9 @@ public class PvPBattleReady : ScreenBase
 		labelEnemyName.text = MonoSingleton<PvPDataProcess>.Instance.TargetPlayerData.name;
 		labelEnemyRank.text = SB.Str(MonoSingleton<PvPDataProcess>.Instance.TargetPlayerData.colosseo_rank);
 		labelMatchCount.text = SB.Str(MonoSingleton<PvPDataProcess>.Instance.MyDataInfo.colosseo_point_now, "/", MonoSingleton<PvPDataProcess>.Instance.MainData.maxPoint);
-		// Deck type 2 is the PvP deck; the arrange screen must be configured before it is added or
+		// The deck type is the PvP one; the arrange screen must be configured before it is added or
 		// it opens on the wrong deck.
-		MonoSingletonDontDestroyed<GD>.Instance.SetDeckArrangeScreenString(2, 0, 0);
+		MonoSingletonDontDestroyed<GD>.Instance.SetDeckArrangeScreenString(PVP_Deck_Type, 0, 0);
 		MonoSingletonDontDestroyed<ScreenManager>.Instance.Add(ScreenState.DeckArrange, true);
 	}
 

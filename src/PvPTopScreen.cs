@@ -133,8 +133,8 @@ public class PvPTopScreen : ScreenBase
 		NGUIExtensions.SetEventOnClick(btnRankerReplay, EventRankerReplay);
 		NGUIExtensions.SetEventOnClick(btnRankerDetails, EventRankerDetails);
 		// Sized for a full five-unit deck; ActiveEnemyDeck fills these slots in sorted order.
-		goEnemyCharIcon = new GameObject[5];
-		EnemyCharIcon = new CharIcon[5];
+		goEnemyCharIcon = new GameObject[MaxCharCount];
+		EnemyCharIcon = new CharIcon[MaxCharCount];
 		GlobalUtils.SetUISound(base.gameObject);
 		NGUIExtensions.SoundCancel(btnBack);
 		NGUIExtensions.SoundCancel(btnEnemyClose);
@@ -191,10 +191,10 @@ public class PvPTopScreen : ScreenBase
 		// The lobby data must arrive before the list is built, because EnemyList and MainData are
 		// read just after.
 		yield return MonoSingleton<APIRequest>.Instance.coPvpTop();
-		yield return MonoSingleton<APIRequest>.Instance.coUnitGetPlayerDeck(2);
+		yield return MonoSingleton<APIRequest>.Instance.coUnitGetPlayerDeck(PVP_Deck_Type);
 		// The first list is capped at four rows, e.g. six opponents give four rows; RefreshScreen
 		// shows the full count.
-		int scrCount = (MonoSingleton<PvPDataProcess>.Instance.EnemyList.Count > 4) ? 4 : MonoSingleton<PvPDataProcess>.Instance.EnemyList.Count;
+		int scrCount = (MonoSingleton<PvPDataProcess>.Instance.EnemyList.Count > MaxEnemyCount) ? MaxEnemyCount : MonoSingleton<PvPDataProcess>.Instance.EnemyList.Count;
 		scrollview.Init("UI/Prefab/Scr_PvPEnemyUnit", scrCount, EventListUpdate, true);
 		scrollview.InitPosition(false);
 		// A refresh cost of zero is shown with the "free" label and no currency icon.
@@ -348,7 +348,7 @@ public class PvPTopScreen : ScreenBase
 			PlayerDeck targetPlayerDeck = MonoSingleton<PvPDataProcess>.Instance.TargetPlayerDeck;
 			PlayerUnit playerUnit = null;
 			List<PlayerUnit> units = new List<PlayerUnit>();
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < MaxCharCount; i++)
 			{
 				playerUnit = GD.GetUnitFromDeck(targetPlayerDeck, i);
 				if (playerUnit != null)

@@ -9,9 +9,9 @@ public class TouchEffectProcess : MonoBehaviour
 
 	public Camera MainCamera;
 
-	private ParticleSystem[] touchEffects = new ParticleSystem[10];
+	private ParticleSystem[] touchEffects = new ParticleSystem[maxTouchEffectCount];
 
-	private float?[] touchLifeTimes = new float?[10];
+	private float?[] touchLifeTimes = new float?[maxTouchEffectCount];
 
 	private int touchNextIndex;
 
@@ -20,7 +20,7 @@ public class TouchEffectProcess : MonoBehaviour
 	private void Start()
 	{
 		GameObject original = Resources.Load("Common/Prefab/touch_effect") as GameObject;
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < maxTouchEffectCount; i++)
 		{
 			touchEffects[i] = ((GameObject)Object.Instantiate(original, base.gameObject.transform)).GetComponent<ParticleSystem>();
 			touchEffects[i].gameObject.SetLayerRecursively("TOUCH_EFFECT");
@@ -42,7 +42,7 @@ public class TouchEffectProcess : MonoBehaviour
 				PlayEffect(touch.position);
 			}
 		}
-		for (int j = 0; j < 10; j++)
+		for (int j = 0; j < maxTouchEffectCount; j++)
 		{
 			if (!touchLifeTimes[j].HasValue)
 			{
@@ -70,7 +70,7 @@ public class TouchEffectProcess : MonoBehaviour
 		// Rounds local X and Y to whole units, keeping depth.
 		particleSystem.transform.localPosition = new Vector3(Mathf.Round(particleSystem.transform.localPosition.x), Mathf.Round(particleSystem.transform.localPosition.y), particleSystem.transform.localPosition.z);
 		touchLifeTimes[touchNextIndex] = calculatedLength;
-		if (++touchNextIndex >= 10)
+		if (++touchNextIndex >= maxTouchEffectCount)
 		{
 			touchNextIndex = 0;
 		}

@@ -169,9 +169,9 @@ public class WorldMapCameraProcess : MonoBehaviour
 		// The world-space difference between the pan point and the screen origin gives the pan
 		// distance, scaled by 0.8 and kept on the ground plane.
 		Vector3 a = MainCamera.ScreenToWorldPoint(ConvertTouchPoint(pan)) - MainCamera.ScreenToWorldPoint(ConvertTouchPoint(Vector3.zero));
-		float x = a.x * 0.8f;
+		float x = a.x * MultiplyDelta;
 		a.y = 0f;
-		float z = a.z * 0.8f;
+		float z = a.z * MultiplyDelta;
 		a.Set(x, a.y, z);
 		a += targetPosition;
 		// Keeps the target inside the map bounds on X and Z.
@@ -253,7 +253,7 @@ public class WorldMapCameraProcess : MonoBehaviour
 	{
 		Vector3 result = touchPoint;
 		result.x *= -1f;
-		result.y *= -1.6f;
+		result.y *= -YMultiplyDelta;
 		result.z = 0f - MainCamera.transform.position.z;
 		return result;
 	}
