@@ -89,7 +89,7 @@ public class CharIcon_BattleResult : MonoBehaviour
 		{
 			if(_cEquipData[i] != null)
 			{
-				if(_cEquipData[i].is_master == 1)
+				if(_cEquipData[i].is_master == TableCode.YesNo.YES)
 				{
 					//すでに熟練度マスター
 					m_toggleEquip[i].SetToggleState((int)EQUIPMENT_EXP_TYPE.MASTER);

@@ -66,7 +66,7 @@ public class CharIcon_Deck : MonoBehaviour
 		{
 			if(setcData.EquipmentList[i] != null)
 			{
-				if(setcData.EquipmentList[i].is_master == 1)
+				if(setcData.EquipmentList[i].is_master == TableCode.YesNo.YES)
 				{
 					toggleEquip[i].SetToggleState((int)EQUIPMENT_EXP_TYPE.MASTER);
 				}

@@ -116,7 +116,7 @@ public class EquipmentDataProcess : MonoSingleton<EquipmentDataProcess>
         // this unit.
         for (int i = 0; i < listUnitEquip.Count; i++)
         {
-            if (listUnitEquip[i].is_master == 1)
+            if (listUnitEquip[i].is_master == TableCode.YesNo.YES)
             {
                 int index = listEquipId.Find((x) => x == listUnitEquip[i].player_equipment_id);
                 if (index != 0)
@@ -149,7 +149,7 @@ public class EquipmentDataProcess : MonoSingleton<EquipmentDataProcess>
                 nCount++;
                 continue;
             }
-            if (unit.EquipmentList[i].is_master == 1)
+            if (unit.EquipmentList[i].is_master == TableCode.YesNo.YES)
             {
                 sb.Append(unit.EquipmentList[i].player_equipment_id);
                 if (i < unit.EquipmentList.Length - 1)

@@ -437,7 +437,7 @@ public class EquipmentScreen : ScreenBase
 				if (cEquip2 != null)
 				{
 					cTempData.m_fProficiency = cEquip2.proficiency;      // 프로피션시
-					masterCount += cEquip2.is_master == 1 ? 1 : 0;
+					masterCount += cEquip2.is_master == TableCode.YesNo.YES ? 1 : 0;
 					cTempData.m_cUnitEquip = cEquip2;
 				}
 			}		

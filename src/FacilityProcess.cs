@@ -383,7 +383,7 @@ public class FacilityProcess : MonoBehaviour
 
         // 건설 후 여는 팝업이 신규 기지, 업그레이드 공통으로 쓰이는 팝업이라
         // 튜토리얼 단계에 따른 팝업 레이어 관련 처리를 서버에서 주는 튜토리얼 스텝값으로 판단해 아래처럼 작성
-        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != 0)
+        if (MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
             MonoStaticUI<UIStaticHeader>.Instance.SetTutorialBG(true, new Vector3(149.6f, -272.6f, 0), 150f * 2, 100f * 2);
 
         // 건설 보고서 팝업.

@@ -154,7 +154,7 @@ public class InspectionControll : MonoBehaviour
 						{
 							Debug.Log(unitData.Base.id);
 							myPage.sideInspectionUI.AddSlot(unitData);
-							if (unitData.Data.fealty >= 500) {
+							if (unitData.Data.fealty >= CharacterDataProcess.MaxFealty) {
 								return;
 							}
 						}

@@ -182,9 +182,7 @@ public class ItemListScreen : ScreenBase
 	}
 
 	/// <summary>
-	/// The casts follow SearchType order: 1 is Box and 6 is ActionPoint for useitem; 2 to 5 are
-	/// Exp, Ether, Fruit and Scroll for material; 0 is Fragment. The eventitem tab gets an empty
-	/// list. "all" gets every value below End.
+	/// The eventitem tab gets an empty list. "all" gets every value below End.
 	/// </summary>
 	void setMenuFilter()
 	{
@@ -196,19 +194,19 @@ public class ItemListScreen : ScreenBase
 		}
 
 		m_dicFilterType.Add(MainMenu.useitem, new List<SearchType>());
-		m_dicFilterType[MainMenu.useitem].Add((SearchType)1);
-		m_dicFilterType[MainMenu.useitem].Add((SearchType)6);
+		m_dicFilterType[MainMenu.useitem].Add(SearchType.Box);
+		m_dicFilterType[MainMenu.useitem].Add(SearchType.ActionPoint);
 
 		m_dicFilterType.Add(MainMenu.material, new List<SearchType>());
-		m_dicFilterType[MainMenu.material].Add((SearchType)2);
-		m_dicFilterType[MainMenu.material].Add((SearchType)3);
-		m_dicFilterType[MainMenu.material].Add((SearchType)4);
-		m_dicFilterType[MainMenu.material].Add((SearchType)5);
+		m_dicFilterType[MainMenu.material].Add(SearchType.Exp);
+		m_dicFilterType[MainMenu.material].Add(SearchType.Ether);
+		m_dicFilterType[MainMenu.material].Add(SearchType.Fruit);
+		m_dicFilterType[MainMenu.material].Add(SearchType.Scroll);
 
 		m_dicFilterType.Add(MainMenu.eventitem, new List<SearchType>());
 
 		m_dicFilterType.Add(MainMenu.fragment, new List<SearchType>());
-		m_dicFilterType[MainMenu.fragment].Add((SearchType)0);
+		m_dicFilterType[MainMenu.fragment].Add(SearchType.Fragment);
 
 	}
 

@@ -102,7 +102,7 @@ public class UIScr_AccHowToGetItem : UIRecycleScrollItem
 
                             // A quest counts as completed at a clear result of 3 or more, the same
                             // grade the repeat-clear button checks for.
-                            bCompleted = _pQuestData.clear_result >= 3;
+                            bCompleted = _pQuestData.clear_result >= ResultType.GreenA;
                         }
                         // nRemain is 0 when the repeat-clear content is unlocked; only then can
                         // the button switch to its repeat-clear text.
@@ -130,7 +130,7 @@ public class UIScr_AccHowToGetItem : UIRecycleScrollItem
                                     clearCount = _pQuestData.total_count;
                                     rcvCount = _pQuestData.recovery_count;
 
-                                    bCompleted = _pQuestData.clear_result >= 3;
+                                    bCompleted = _pQuestData.clear_result >= ResultType.GreenA;
                                 }
                                 nRemain = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.sweep_limited));
                                 break;
@@ -147,7 +147,7 @@ public class UIScr_AccHowToGetItem : UIRecycleScrollItem
                                     clearCount = _pQuestData.total_count;
                                     rcvCount = _pQuestData.recovery_count;
 
-                                    bCompleted = _pQuestData.clear_result >= 3;
+                                    bCompleted = _pQuestData.clear_result >= ResultType.GreenA;
                                 }
                                 nRemain = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.sweep_unit));
                                 break;
@@ -162,7 +162,7 @@ public class UIScr_AccHowToGetItem : UIRecycleScrollItem
                                     clearCount = _pQuestData.total_count;
                                     rcvCount = _pQuestData.recovery_count;
 
-                                    bCompleted = _pQuestData.clear_result >= 3;
+                                    bCompleted = _pQuestData.clear_result >= ResultType.GreenA;
                                 }
                                 nRemain = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.sweep_event));
                                 break;
@@ -235,7 +235,7 @@ public class UIScr_AccHowToGetItem : UIRecycleScrollItem
 
         // A repeat-clear request is sent only for a quest cleared at exactly grade 3 with the
         // content unlocked; every other case goes to the callback with code 2.
-        if (_pPlayer != null && _pPlayer.clear_result == 3 && nRemain == 0)
+        if (_pPlayer != null && _pPlayer.clear_result == ResultType.GreenA && nRemain == 0)
             StartCoroutine(coSweepRequest());
         else
         {

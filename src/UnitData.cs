@@ -749,7 +749,7 @@ public class UnitData
     {
         for (int i = 0; i < EquippedList.Count; ++i)
         {
-            if ( EquippedList[ i ].is_master != 1 )
+            if ( EquippedList[ i ].is_master != TableCode.YesNo.YES )
                 continue;
             
             if (equipment_id == EquippedList[i].player_equipment_id)
@@ -772,7 +772,7 @@ public class UnitData
 
         for (int i = 0; i < EquippedList.Count; i++)
         {
-            if ( EquippedList[ i ].is_master != 1 )
+            if ( EquippedList[ i ].is_master != TableCode.YesNo.YES )
                 continue;
             EquipmentBase equip = MonoSingleton<EquipmentDataProcess>.Instance.GetEquipment(EquippedList[i].player_equipment_id);
             if (equip != null)

@@ -162,7 +162,7 @@ public class WorldMapCameraProcess : MonoBehaviour
 
 	private void OnPanning(Vector2 pan)
 	{
-		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != 0)
+		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			return;
 		}
@@ -187,7 +187,7 @@ public class WorldMapCameraProcess : MonoBehaviour
 
 	private void OnPinching(float pinch)
 	{
-		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != 0)
+		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			return;
 		}
@@ -216,7 +216,7 @@ public class WorldMapCameraProcess : MonoBehaviour
 
 	private void OnPinching(float pinch, float min, float max)
 	{
-		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != 0)
+		if (!IsEnabled || FocusObject != null || MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase != TutorialDataProcess.Phase.complete)
 		{
 			return;
 		}
@@ -239,7 +239,7 @@ public class WorldMapCameraProcess : MonoBehaviour
 
 	private void OnRotating(float rotate)
 	{
-		if (IsEnabled && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == 0)
+		if (IsEnabled && MonoSingleton<TutorialDataProcess>.Instance.NEXT_TutorialPhase == TutorialDataProcess.Phase.complete)
 		{
 			dummyObject.transform.Rotate(Vector3.up, rotate);
 		}
