@@ -43,16 +43,16 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
 			// A result of 1 means maintenance handling has taken over. The coroutine stops before
 			// any error popup or data update.
-			if (CheckMaintenance(web.rp) == 1)
+			if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
 				yield break;
 
 			// A nonzero code goes to OnError with a fresh copy of this call for a retry. The
 			// success branch below is guarded separately, so only one of the two branches ever
 			// runs.
-			if (web.rp.code != 0)
+			if (web.rp.code != GD.httpPacket.success)
 				OnError(web.rp as ResponseDefault<Pvp_Top>, coPvpTop());
 
-			if (web.rp.code == 0)
+			if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<PvPDataProcess>.Instance.PvPMainData(web.rp.body.data);
 			}
@@ -83,13 +83,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Player_GetSelfObjects>, coPlayerGetSelfObjects());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
             }
         }
@@ -133,15 +133,15 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Player_GetPlayerObjects>, coPlayerGetPlayerObjects(player_id, cb));
 
             // The callback runs only on success. On a nonzero code or a transport failure the
             // caller is never notified.
-            if (web.rp.code == 0 && cb != null)
+            if (web.rp.code == GD.httpPacket.success && cb != null)
             {
                 cb(web.rp.body.data);
             }
@@ -172,13 +172,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Pvp_UpdateTargetList>, coPvpUpdateTargetList());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
 				// The home data refresh is a nested coroutine and finishes completely before the
 				// new opponents and decks are stored. The screen refresh below therefore sees both
@@ -219,13 +219,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Pvp_GetColosseoPersonalRecord>, coPvpGetColosseoPersonalRecord());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // The popups are only looked up, never opened. The record data reaches whichever
                 // of the two is already showing, and is dropped if neither is open.
@@ -282,13 +282,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Pvp_ColosseoResult>, coPvpColosseoResult(state, seed, force));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // The stored result replaces the previous one outright and is read elsewhere after
                 // the call finishes.
@@ -317,13 +317,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Pvp_AddColosseoPoint>, coPvpAddColosseoPoint());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
 				// The home data is refreshed first. The player and ranking values from this reply
 				// are then written over it, so these fields reflect this reply.
@@ -376,13 +376,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Shop_GetShopListObjects>, coShopGetShopListObjects());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<ShopDataProcess>.Instance.SetShopList(web.rp.body.data);
             }
@@ -424,13 +424,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Shop_GetShopObjects>, coShopGetShopObjects(shopType));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<ShopDataProcess>.Instance.SetCurrentShopItemData(web.rp.body.data);
 
@@ -481,13 +481,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Shop_BuyShopItem>, coShopBuyShopItem(shopType, array_index));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // These three refreshes run one after another: home data, then the item list, then
                 // the shop contents. The header refresh and list redraw afterwards therefore show
@@ -536,13 +536,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Shop_UpdateList>, coShopUpdateList(shopType));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // The home data is refreshed before the new list is stored, so a currency spent on
                 // the list update appears when the screen redraws.
@@ -585,13 +585,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Mission_GetPlayerMissionList>, coMissionGetPlayerMissionList());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<MissionDataProcess>.Instance.SetMissionList(web.rp.body.data);
             }
@@ -629,13 +629,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Mission_GetIncentive>, coMissionGetIncentive(mission_id));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // The level is read before the refreshes. The home data refresh may update
                 // MyPageData, and comparing the two readings is the only way a level-up is
@@ -716,13 +716,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Vip_Top>, coVipTop());
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 MonoSingleton<VipDataProcess>.Instance.setPlayerData(web.rp.body.data.playerData);
                 MonoSingleton<VipDataProcess>.Instance.setNextVipData(web.rp.body.data.next_vip_data);
@@ -753,13 +753,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Vip_AddActionPoint>, coPlayerAddActionPoint(_nBuyCount));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // The home data is refreshed first so the header and quest screen show the new
                 // action point total.
@@ -816,13 +816,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Unit_FealtyUp>, coUnitFealtyUp(unitarray, cb));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 MyPageScreen scr = MonoSingletonDontDestroyed<ScreenManager>.Instance.Get<MyPageScreen>();
                 // The loyalty result goes only to the my-page screen when it is open. On other
@@ -873,13 +873,13 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Debug_UnitGrant>, coDebugUnitGrant(unit_id));
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 // After a successful grant, the whole unit list is reloaded so the new unit
                 // appears in the local data.
@@ -925,14 +925,14 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
-            if (web.rp.code != 0)
+            if (web.rp.code != GD.httpPacket.success)
                 OnError(web.rp as ResponseDefault<Rank_GetList>, coRankGetList(nType, _nTargetID));
 
 
-            if (web.rp.code == 0)
+            if (web.rp.code == GD.httpPacket.success)
             {
                 RankingScreen screen = MonoSingletonDontDestroyed<ScreenManager>.Instance.Get<RankingScreen>();
 

@@ -33,7 +33,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)

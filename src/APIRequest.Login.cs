@@ -33,7 +33,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -119,7 +119,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -166,7 +166,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -208,7 +208,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -245,7 +245,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -282,7 +282,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -325,7 +325,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (cb != null)
@@ -362,7 +362,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -408,7 +408,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -466,7 +466,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -511,7 +511,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -550,7 +550,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -599,7 +599,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -637,7 +637,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -673,7 +673,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -709,7 +709,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -747,7 +747,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -794,7 +794,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -841,7 +841,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -879,7 +879,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)

@@ -34,7 +34,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -83,7 +83,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -131,7 +131,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -166,7 +166,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -201,7 +201,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -250,7 +250,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -297,7 +297,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)

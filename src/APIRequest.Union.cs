@@ -34,7 +34,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -79,7 +79,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -124,7 +124,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -166,7 +166,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             // The request only waits on the server; the wait list is read when its tab opens.
@@ -196,7 +196,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -238,7 +238,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -280,7 +280,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -322,7 +322,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -351,7 +351,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -393,7 +393,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -435,7 +435,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -485,7 +485,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -534,7 +534,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -582,7 +582,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -621,7 +621,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -660,7 +660,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -698,7 +698,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -742,7 +742,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -801,7 +801,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
@@ -846,7 +846,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
             MonoSingleton<GlobalGameDataProcess>.Instance.SetServerTime(web.rp.time);
 
-            if (CheckMaintenance(web.rp) == 1)
+            if (CheckMaintenance(web.rp) == GetResponseError.Type.ErrorMaintenance)
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)

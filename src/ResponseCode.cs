@@ -9,7 +9,7 @@ public enum RESPONSE_CODE
 }
 
 /// <summary>
-/// What APIRequest.CheckMaintenance returns; int-valued so it compares with both 1 and this name.
+/// What APIRequest.CheckMaintenance returns.
 /// </summary>
 public static class GetResponseError
 {
