@@ -114,7 +114,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         // ViewTagType 1 sends the parameters as one encrypted JSON body. Any other value sends
         // them as plain form fields. Both branches must carry the same field names for the server
         // to read them.
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQPlayerGetPlayerObjects data = new RQPlayerGetPlayerObjects();
             // A single string is sent in the array field. Several ids, if any, must already be
@@ -260,7 +260,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPvpColosseoResult, RDPvpColosseoResult> web = new DkWebJSON<apiPvpColosseoResult, RDPvpColosseoResult>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQPvpColosseoResult data = new RQPvpColosseoResult();
             data.state = state;
@@ -407,7 +407,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiShopGetShopObjects, RDShopGetShopObjects> web = new DkWebJSON<apiShopGetShopObjects, RDShopGetShopObjects>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQShopGetShopObjects data = new RQShopGetShopObjects();
             data.type = shopType;
@@ -460,7 +460,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiShopBuyShopItem, RDShopBuyShopItem> web = new DkWebJSON<apiShopBuyShopItem, RDShopBuyShopItem>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQShopBuyShopItem data = new RQShopBuyShopItem();
             data.type = shopType;
@@ -519,7 +519,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiShopUpdateList, RDShopUpdateList> web = new DkWebJSON<apiShopUpdateList, RDShopUpdateList>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQShopUpdateList data = new RQShopUpdateList();
             data.type = shopType;
@@ -610,7 +610,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiMissionGetIncentive, RDMissionGetIncentive> web = new DkWebJSON<apiMissionGetIncentive, RDMissionGetIncentive>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQMissionGetIncentive data = new RQMissionGetIncentive();
             // One id string is sent in the plural field, and the same string is handed to the
@@ -799,7 +799,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitFealtyUp, RDUnitFealtyUp> web = new DkWebJSON<apiUnitFealtyUp, RDUnitFealtyUp>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnitFealtyUp data = new RQUnitFealtyUp();
             data.playerUnitIdArray = unitarray;
@@ -856,7 +856,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiDebugUnitGrant, RDDebugUnitGrant> web = new DkWebJSON<apiDebugUnitGrant, RDDebugUnitGrant>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQDebugUnitGrant data = new RQDebugUnitGrant();
             data.unit_id = unit_id;
@@ -904,7 +904,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiRankGetList, RDRankGetList> web = new DkWebJSON<apiRankGetList, RDRankGetList>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQRankGetList data = new RQRankGetList();
             data.type = nType;

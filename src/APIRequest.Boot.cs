@@ -20,7 +20,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         DkWebJSON<apiBootVersion, RDBootVersion> web = new DkWebJSON<apiBootVersion, RDBootVersion>();
         web.AddField("version", Setting.instance.GameClientVersion);
         web.AddField("platform", "android");
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }

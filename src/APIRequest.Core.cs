@@ -89,7 +89,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             for (int i = 0; i + 1 < fields.Length; i += 2)
                 web.AddField(fields[i].ToString(), fields[i + 1]);
         }
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, false, encryptData));

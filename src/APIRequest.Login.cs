@@ -14,7 +14,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiServerIndex, RDServerIndex> web = new DkWebJSON<apiServerIndex, RDServerIndex>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQServerIndex();
             reqData.player_server_id = MonoSingleton<AccountManager>.Instance.ServerIndex;
@@ -77,7 +77,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         DkWebJSON<apiLogin, RDLogin> web = new DkWebJSON<apiLogin, RDLogin>();
         if (id == 0)
         {
-            if (Setting.instance.ViewTagType == 1)
+            if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             {
                 var reqData = new RQLoginFirst();
                 reqData.platform = "android";
@@ -97,7 +97,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             if (savedAuth.Length > 0)
                 auth = JsonUtility.FromJson<PlayerAuth>(savedAuth);
 
-            if (Setting.instance.ViewTagType == 1)
+            if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             {
                 var reqData = new RQLoginDefault();
                 reqData.hash = auth.hash;
@@ -153,7 +153,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiServerSelect, RDServerSelect> web = new DkWebJSON<apiServerSelect, RDServerSelect>();
         web.AddField("player_server_id", player_server_id);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -312,7 +312,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiDataConfirm, RDDataConfirm> web = new DkWebJSON<apiDataConfirm, RDDataConfirm>();
         web.AddField("code", code);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -349,7 +349,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         DkWebJSON<apiDataConnect, RDDataConnect> web = new DkWebJSON<apiDataConnect, RDDataConnect>();
         web.AddField("code", code);
         web.AddField("player_id", player_id);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -395,7 +395,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiDataLoginSNS, RDDataLoginSNS> web = new DkWebJSON<apiDataLoginSNS, RDDataLoginSNS>();
         web.AddField("provider", provider);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -781,7 +781,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiTutorialSetData, RDTutorialSetData> web = new DkWebJSON<apiTutorialSetData, RDTutorialSetData>();
         web.AddField("name", value);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -828,7 +828,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiTutorialSetData_FacilityCreate, RDTutorialSetData_FacilityCreate> web = new DkWebJSON<apiTutorialSetData_FacilityCreate, RDTutorialSetData_FacilityCreate>();
         web.AddField("player_unit_id", actor != null ? actor.WorldCharData.CharData.Data.id : 0);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }

@@ -15,7 +15,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiGachaGetProvision, RDGachaGetProvision> web = new DkWebJSON<apiGachaGetProvision, RDGachaGetProvision>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQGachaGetProvision();
             reqData.gacha_id = gacha_id;
@@ -62,7 +62,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiGachaReceiveReward, RDGachaReceiveReward> web = new DkWebJSON<apiGachaReceiveReward, RDGachaReceiveReward>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQGachaReceiveReward();
             reqData.gacha_id = gacha_id;
@@ -155,7 +155,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiSpecialShopGetShopObjects, RDSpecialShopGetShopObjects> web = new DkWebJSON<apiSpecialShopGetShopObjects, RDSpecialShopGetShopObjects>();
         web.AddField("special_shop_id", special_shop_id);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url));
@@ -190,7 +190,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiSpecialShopBuyShopItem, RDSpecialShopBuyShopItem> web = new DkWebJSON<apiSpecialShopBuyShopItem, RDSpecialShopBuyShopItem>();
         web.AddField("special_shop_item_pack_id", special_shop_item_pack_id);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url));
@@ -286,7 +286,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiPlayerUpdateBirthday, RDPlayerUpdateBirthday> web = new DkWebJSON<apiPlayerUpdateBirthday, RDPlayerUpdateBirthday>();
         web.AddField("birthday", birthday);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url));

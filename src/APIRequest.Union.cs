@@ -23,7 +23,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiUnionCreate, RDUnionCreate> web = new DkWebJSON<apiUnionCreate, RDUnionCreate>();
         web.AddField("name", name);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -60,7 +60,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionGetData, RDUnionGetData> web = new DkWebJSON<apiUnionGetData, RDUnionGetData>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionGetData data = new RQUnionGetData();
             data.union_id = union_id;
@@ -105,7 +105,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionMyFamilyList, RDUnionMyFamilyList> web = new DkWebJSON<apiUnionMyFamilyList, RDUnionMyFamilyList>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionMyFamilyList data = new RQUnionMyFamilyList();
             data.player_id = player_id;
@@ -147,7 +147,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionOfficerRequest, RDUnionOfficerRequest> web = new DkWebJSON<apiUnionOfficerRequest, RDUnionOfficerRequest>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionOfficerRequest data = new RQUnionOfficerRequest();
             data.officer_id = officer_id;
@@ -219,7 +219,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionOfficerAgree, RDUnionOfficerAgree> web = new DkWebJSON<apiUnionOfficerAgree, RDUnionOfficerAgree>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionOfficerAgree data = new RQUnionOfficerAgree();
             data.union_officer_request_id = union_officer_request_id;
@@ -261,7 +261,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionOfficerCancel, RDUnionOfficerCancel> web = new DkWebJSON<apiUnionOfficerCancel, RDUnionOfficerCancel>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionOfficerCancel data = new RQUnionOfficerCancel();
             data.union_officer_request_id = union_officer_request_id;
@@ -303,7 +303,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionServantRequest, RDUnionServantRequest> web = new DkWebJSON<apiUnionServantRequest, RDUnionServantRequest>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionServantRequest data = new RQUnionServantRequest();
             data.servant_id = servant_id;
@@ -374,7 +374,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionServantAgree, RDUnionServantAgree> web = new DkWebJSON<apiUnionServantAgree, RDUnionServantAgree>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionServantAgree data = new RQUnionServantAgree();
             data.union_servant_request_id = union_servant_request_id;
@@ -416,7 +416,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnionServantCancel, RDUnionServantCancel> web = new DkWebJSON<apiUnionServantCancel, RDUnionServantCancel>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQUnionServantCancel data = new RQUnionServantCancel();
             data.union_servant_request_id = union_servant_request_id;
@@ -464,7 +464,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiChatIndex, RDChatIndex> web = new DkWebJSON<apiChatIndex, RDChatIndex>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQChatIndex data = new RQChatIndex();
             data.room_id = room_id;
@@ -523,7 +523,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         web.AddField("room_type", room_type);
         web.AddField("target_player_id", target_player_id);
         web.AddField("message", message);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -610,7 +610,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiPlayerGetGuestProfile, RDPlayerGetGuestProfile> web = new DkWebJSON<apiPlayerGetGuestProfile, RDPlayerGetGuestProfile>();
         web.AddField("player_id", player_id);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -649,7 +649,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiPlayerUpdateName, RDPlayerUpdateName> web = new DkWebJSON<apiPlayerUpdateName, RDPlayerUpdateName>();
         web.AddField("name", name);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -687,7 +687,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 
         DkWebJSON<apiPlayerUpdateComment, RDPlayerUpdateComment> web = new DkWebJSON<apiPlayerUpdateComment, RDPlayerUpdateComment>();
         web.AddField("comment", comment);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -723,7 +723,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPlayerUpdateRecommendUnit, RDPlayerUpdateRecommendUnit> web = new DkWebJSON<apiPlayerUpdateRecommendUnit, RDPlayerUpdateRecommendUnit>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQPlayerUpdateRecommendUnit data = new RQPlayerUpdateRecommendUnit();
             data.player_unit_id = player_unit_id;
@@ -790,7 +790,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         web.AddField("email", email);
         web.AddField("category", category);
         web.AddField("content", content);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
             web.MakeEncrypt();
 
         yield return StartCoroutine(web.Parse(url, encryptData: true));
@@ -827,7 +827,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiDebugUpdatePlayerLevel, RDDebugUpdatePlayerLevel> web = new DkWebJSON<apiDebugUpdatePlayerLevel, RDDebugUpdatePlayerLevel>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQDebugUpdatePlayerLevel data = new RQDebugUpdatePlayerLevel();
             data.level = level;

@@ -20,7 +20,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitGetPlayerUnitObjects, RDUnitGetPlayerUnitObjects> web = new DkWebJSON<apiUnitGetPlayerUnitObjects, RDUnitGetPlayerUnitObjects>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitGetPlayerUnitObjects();
             reqData.playerUnitIdArray = playerUnitIdArray;
@@ -72,7 +72,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitUpdateTotalPower, RDUnitUpdateTotalPower> web = new DkWebJSON<apiUnitUpdateTotalPower, RDUnitUpdateTotalPower>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitUpdateTotalPower();
             reqData.playerUnitIdArray = unitIds;
@@ -126,7 +126,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitUseExpItem, RDUnitUseExpItem> web = new DkWebJSON<apiUnitUseExpItem, RDUnitUseExpItem>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitUseExpItem();
             reqData.player_unit_id = unit_id;
@@ -188,7 +188,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitGradeUp, RDUnitGradeUp> web = new DkWebJSON<apiUnitGradeUp, RDUnitGradeUp>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitGradeUp();
             reqData.player_unit_id = unit_id;
@@ -238,7 +238,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitSkillLvUp, RDUnitSkillLvUp> web = new DkWebJSON<apiUnitSkillLvUp, RDUnitSkillLvUp>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitSkillLvUp();
             reqData.player_unit_id = unit_id;
@@ -297,7 +297,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitConvertFragment, RDUnitConvertFragment> web = new DkWebJSON<apiUnitConvertFragment, RDUnitConvertFragment>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitConvertFragment();
             reqData.player_unit_id = unit_id;
@@ -357,7 +357,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitOpen, RDUnitOpen> web = new DkWebJSON<apiUnitOpen, RDUnitOpen>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitOpen();
             reqData.item_id = item_id;
@@ -408,7 +408,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitGetPlayerDeck, RDUnitGetPlayerDeck> web = new DkWebJSON<apiUnitGetPlayerDeck, RDUnitGetPlayerDeck>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitGetPlayerDeck();
             reqData.deck_type = deck_type;
@@ -464,7 +464,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiDeckUpdatePlayerDeck, RDDeckUpdatePlayerDeck> web = new DkWebJSON<apiDeckUpdatePlayerDeck, RDDeckUpdatePlayerDeck>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQDeckUpdatePlayerDeck();
             reqData.deck_type = deck_type;
@@ -522,7 +522,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPlayerGetItemList, RDPlayerGetItemList> web = new DkWebJSON<apiPlayerGetItemList, RDPlayerGetItemList>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQPlayerGetItemList();
             reqData.category = category;
@@ -575,7 +575,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPlayerUseItemBox, RDPlayerUseItemBox> web = new DkWebJSON<apiPlayerUseItemBox, RDPlayerUseItemBox>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQPlayerUseItemBox();
             reqData.box_item_id = box_item_id;
@@ -649,7 +649,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiDebugItemGrant, RDDebugItemGrant> web = new DkWebJSON<apiDebugItemGrant, RDDebugItemGrant>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             RQDebugItemGrant data = new RQDebugItemGrant();
             data.item_category = category;

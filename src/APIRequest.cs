@@ -25,7 +25,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         DkWebJSON<apiUnitPowerUp, RDUnitPowerUp> web = new DkWebJSON<apiUnitPowerUp, RDUnitPowerUp>();
         // ViewTagType 1 sends the parameters as one encrypted JSON payload; any other value sends
         // them as plain form fields. Both branches must carry the same field names.
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitPowerUp();
             reqData.player_unit_id = unit_id;
@@ -133,7 +133,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitGetPlayerUnitEquipList, RDUnitGetPlayerUnitEquipList> web = new DkWebJSON<apiUnitGetPlayerUnitEquipList, RDUnitGetPlayerUnitEquipList>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitGetPlayerUnitEquipList();
             reqData.playerUnitIdArray = unit_id;
@@ -227,7 +227,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitSetEquipment, RDUnitSetEquipment> web = new DkWebJSON<apiUnitSetEquipment, RDUnitSetEquipment>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitSetEquipment();
             reqData.player_unit_id = unit_id;
@@ -301,7 +301,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         string url = "unit/setEquipments";
 
         DkWebJSON<apiUnitSetEquipments, RDUnitSetEquipments> web = new DkWebJSON<apiUnitSetEquipments, RDUnitSetEquipments>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitSetEquipments();
             reqData.player_unit_id = unit_id;
@@ -383,7 +383,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitDetachEquipment, RDUnitDetachEquipment> web = new DkWebJSON<apiUnitDetachEquipment, RDUnitDetachEquipment>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitDetachEquipment();
             reqData.player_unit_id = unit_id;
@@ -460,7 +460,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiUnitDetachEquipments, RDUnitDetachEquipments> web = new DkWebJSON<apiUnitDetachEquipments, RDUnitDetachEquipments>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitDetachEquipments();
             reqData.player_unit_id = unit_id;
@@ -518,7 +518,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
     {
         string url = "unit/detachEquipment";
         DkWebJSON<apiUnitDetachEquipment, RDUnitDetachEquipment> web = new DkWebJSON<apiUnitDetachEquipment, RDUnitDetachEquipment>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQUnitDetachEquipment();
             reqData.player_unit_id = playerUnitEquipment.player_unit_id;

@@ -29,7 +29,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiGachaGetGachaObjects, RDGachaGetGachaObjects> web = new DkWebJSON<apiGachaGetGachaObjects, RDGachaGetGachaObjects>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQGachaGetGachaObjects();
             reqData.gacha_id = gacha_id;
@@ -108,7 +108,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
         // together by MakeEncrypt, unlike other requests that build a JSON object.
         web.AddField("gacha_id", gacha_id);
         web.AddField("count", count);
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             web.MakeEncrypt();
         }
@@ -183,7 +183,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPlayerUseItem, RDPlayerUseItem> web = new DkWebJSON<apiPlayerUseItem, RDPlayerUseItem>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQPlayerUseItem();
             reqData.item_id = item_id;
@@ -251,7 +251,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
             yield break;
 
         DkWebJSON<apiPlayerUseItemAP, RDPlayerUseItemAP> web = new DkWebJSON<apiPlayerUseItemAP, RDPlayerUseItemAP>();
-        if (Setting.instance.ViewTagType == 1)
+        if (Setting.instance.ViewTagType == (int)Setting.view_tag.Release)
         {
             var reqData = new RQPlayerUseItem();
             reqData.item_id = item_id;

@@ -285,13 +285,13 @@ public class PvPTopScreen : ScreenBase
 
 	private void onEventRefresh(int value)
 	{
-		if (value == 0)
+		if (value == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.OK)
 		{
 			TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPvpUpdateTargetList());
 		}
-		else if (value == 1)
+		else if (value == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.Buy)
 		{
-			// 1 means too little currency, so the player is sent to the currency tab of the VIP
+			// Buy means too little currency, so the player is sent to the currency tab of the VIP
 			// shop.
 			MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend = VipShopMenu.platform_coin;
 			MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.VipShop, null);

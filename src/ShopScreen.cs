@@ -437,15 +437,15 @@ public class ShopScreen : ScreenBase
 	}
 
 	/// <summary>
-	/// 0 refreshes the shop list; 1 opens the VIP shop on the platform currency tab.
+	/// OK refreshes the shop list; Buy opens the VIP shop on the platform currency tab.
 	/// </summary>
 	void onEventRefresh( int _nValue )
 	{
-		if( _nValue == 0 )
+		if( _nValue == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.OK )
 		{
 			TransparentLoading.Process( true, MonoSingleton<APIRequest>.Instance.coShopUpdateList( currentShop.type ) );
 		}
-		else if( _nValue == 1 )
+		else if( _nValue == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.Buy )
 		{
 			MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend = VipShopMenu.platform_coin;
 			MonoSingletonDontDestroyed<ScreenManager>.Instance.Set( ScreenState.VipShop );

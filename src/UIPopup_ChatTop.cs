@@ -359,9 +359,9 @@ public class UIPopup_ChatTop : UIPopup
 	{
 		select_player_id = player_id;
 		labelTell.text = SB.FormatStr( SystemString.Get( "label_chat_tell_to" ), player_name );
-		// The literal 3 is both the Tell room type checked here and the menu index passed on, so
-		// this works only while the Tell room is the fourth entry.
-		if( ChatDataProcess.Instance.CurrentChatRoom.room_type != 3 )
+		// The menu index 3 passed on is taken to be the Tell room, so this works only while the
+		// Tell room is the fourth entry.
+		if( ChatDataProcess.Instance.CurrentChatRoom.room_type != (int)ChatDataProcess.ChatRoomType.Tell )
 		{
 			SetMenu( 3, AccountManager.Instance.UserID );
 		}

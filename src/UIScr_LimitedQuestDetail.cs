@@ -208,11 +208,11 @@ public class UIScr_LimitedQuestDetail : UIRecycleScrollItem
 
 		if (popup != null)
 		{
-			// The popup reports 0 to buy a recovery with platform coin, which refreshes the card
-			// through callbackRefresh once the request completes. It reports 1 to go to the VIP
+			// The popup reports OK to buy a recovery with platform coin, which refreshes the card
+			// through callbackRefresh once the request completes. It reports Buy to go to the VIP
 			// shop coin page.
 			popup.Set(UIPopup_PvPBuyRefreshCount.Type.Quest, (x) => {
-				if(x == 0)
+				if(x == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.OK)
 				{
 
 					TransparentLoading.Process(true,
@@ -221,7 +221,7 @@ public class UIScr_LimitedQuestDetail : UIRecycleScrollItem
 							callbackRefresh(Data.Base.id);
 						}));
 				}
-				else if(x == 1)
+				else if(x == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.Buy)
 				{
 					MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend = VipShopMenu.platform_coin;
 					MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.VipShop);

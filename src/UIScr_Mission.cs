@@ -85,7 +85,7 @@ public class UIScr_Mission : UIRecycleScrollItem
 
 		// 報酬は進捗数が０以上かつ報酬を受け取っていない際に受け取れる.
 		bool bClear     = (m_cData.status == 0) ? false : true;
-		bool bIncentive = (m_cData.status == 2) ? true : false;
+		bool bIncentive = (m_cData.status == (int)MissionStatus.Achieved) ? true : false;
 		m_btnGet.isEnabled = ( bIncentive == false );
 		// MEMO : 報酬内容はマスターに存在する複数であっても１つ目のみ表示する.
 		if( listRewardData != null )

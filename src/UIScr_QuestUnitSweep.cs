@@ -228,13 +228,13 @@ public class UIScr_QuestUnitSweep : UIRecycleScrollItem
 					if( dialogRecovery != null )
 					{
 						QuestBase recoveryQuest	= progressQuestDataList[ i ];
-						// Choice 0 buys more attempts and redraws the row once the request
-						// returns; choice 1 opens the VIP shop on the coin tab.
+						// OK buys more attempts and redraws the row once the request
+						// returns; Buy opens the VIP shop on the coin tab.
 						dialogRecovery.Set( UIPopup_PvPBuyRefreshCount.Type.Quest, ( x ) =>
 							{
 								switch( x )
 								{
-								case 0:
+								case (int)UIPopup_PvPBuyRefreshCount.ResultStatus.OK:
 									// The recovery request passes the id of the quest in the
 									// clicked slot.
 									TransparentLoading.Process( true, MonoSingleton<APIRequest>.Instance.coQuestRecoveryLimitCount(
@@ -244,7 +244,7 @@ public class UIScr_QuestUnitSweep : UIRecycleScrollItem
 																												RefreshRemainCount();
 																											} ) );
 									break;
-								case 1:
+								case (int)UIPopup_PvPBuyRefreshCount.ResultStatus.Buy:
 									{
 										MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend	= VipShopMenu.platform_coin;
 										MonoSingletonDontDestroyed<ScreenManager>.Instance.Set( ScreenState.VipShop );

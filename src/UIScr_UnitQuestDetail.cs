@@ -187,9 +187,9 @@ public class UIScr_UnitQuestDetail : UIRecycleScrollItem
 		{
 			uIPopup_PvPBuyRefreshCount.Set(UIPopup_PvPBuyRefreshCount.Type.Quest, delegate(int x)
 			{
-				// Choice 0 buys a recovery and refreshes the count once the request finishes;
-				// choice 1 opens the VIP shop on its platform coin tab.
-				if (x == 0)
+				// OK buys a recovery and refreshes the count once the request finishes;
+				// Buy opens the VIP shop on its platform coin tab.
+				if (x == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.OK)
 				{
 					IEnumerator recoveryRoutine = MonoSingleton<APIRequest>.Instance.coQuestRecoveryLimitCount(Data.Base.id, delegate
 					{
@@ -197,7 +197,7 @@ public class UIScr_UnitQuestDetail : UIRecycleScrollItem
 					});
 					TransparentLoading.Process(blockInput: true, recoveryRoutine);
 				}
-				else if (x == 1)
+				else if (x == (int)UIPopup_PvPBuyRefreshCount.ResultStatus.Buy)
 				{
 					MonoSingletonDontDestroyed<ScreenManager>.Instance.objMenuSend = VipShopMenu.platform_coin;
 					MonoSingletonDontDestroyed<ScreenManager>.Instance.Set(ScreenState.VipShop);
