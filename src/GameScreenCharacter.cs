@@ -178,7 +178,7 @@ public class GameScreenCharacter : MonoBehaviour
 				{
 					this.bubbleStateToggle.SetToggleState( 2 );
 				}
-				else if ( states[(int)BattleActor.BuffType.Silence] || states[(int)BattleActor.BuffType.Silence] )
+				else if ( states[(int)BattleActor.BuffType.Silence] )
 				{
 					this.bubbleStateToggle.SetToggleState( 3 );
 				}
