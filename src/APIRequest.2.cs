@@ -50,7 +50,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
 			// success branch below is guarded separately, so only one of the two branches ever
 			// runs.
 			if (web.rp.code != GD.httpPacket.success)
-				OnError(web.rp as ResponseDefault<Pvp_Top>, coPvpTop());
+				OnError<Pvp_Top>(web.rp, coPvpTop());
 
 			if (web.rp.code == GD.httpPacket.success)
             {
@@ -87,7 +87,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Player_GetSelfObjects>, coPlayerGetSelfObjects());
+                OnError<Player_GetSelfObjects>(web.rp, coPlayerGetSelfObjects());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -137,7 +137,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Player_GetPlayerObjects>, coPlayerGetPlayerObjects(player_id, cb));
+                OnError<Player_GetPlayerObjects>(web.rp, coPlayerGetPlayerObjects(player_id, cb));
 
             // The callback runs only on success. On a nonzero code or a transport failure the
             // caller is never notified.
@@ -176,7 +176,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Pvp_UpdateTargetList>, coPvpUpdateTargetList());
+                OnError<Pvp_UpdateTargetList>(web.rp, coPvpUpdateTargetList());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -223,7 +223,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Pvp_GetColosseoPersonalRecord>, coPvpGetColosseoPersonalRecord());
+                OnError<Pvp_GetColosseoPersonalRecord>(web.rp, coPvpGetColosseoPersonalRecord());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -286,7 +286,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Pvp_ColosseoResult>, coPvpColosseoResult(state, seed, force));
+                OnError<Pvp_ColosseoResult>(web.rp, coPvpColosseoResult(state, seed, force));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -321,7 +321,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Pvp_AddColosseoPoint>, coPvpAddColosseoPoint());
+                OnError<Pvp_AddColosseoPoint>(web.rp, coPvpAddColosseoPoint());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -380,7 +380,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Shop_GetShopListObjects>, coShopGetShopListObjects());
+                OnError<Shop_GetShopListObjects>(web.rp, coShopGetShopListObjects());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -428,7 +428,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Shop_GetShopObjects>, coShopGetShopObjects(shopType));
+                OnError<Shop_GetShopObjects>(web.rp, coShopGetShopObjects(shopType));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -485,7 +485,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Shop_BuyShopItem>, coShopBuyShopItem(shopType, array_index));
+                OnError<Shop_BuyShopItem>(web.rp, coShopBuyShopItem(shopType, array_index));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -540,7 +540,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Shop_UpdateList>, coShopUpdateList(shopType));
+                OnError<Shop_UpdateList>(web.rp, coShopUpdateList(shopType));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -589,7 +589,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Mission_GetPlayerMissionList>, coMissionGetPlayerMissionList());
+                OnError<Mission_GetPlayerMissionList>(web.rp, coMissionGetPlayerMissionList());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -633,7 +633,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Mission_GetIncentive>, coMissionGetIncentive(mission_id));
+                OnError<Mission_GetIncentive>(web.rp, coMissionGetIncentive(mission_id));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -720,7 +720,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Vip_Top>, coVipTop());
+                OnError<Vip_Top>(web.rp, coVipTop());
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -757,7 +757,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Vip_AddActionPoint>, coPlayerAddActionPoint(_nBuyCount));
+                OnError<Vip_AddActionPoint>(web.rp, coPlayerAddActionPoint(_nBuyCount));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -820,7 +820,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Unit_FealtyUp>, coUnitFealtyUp(unitarray, cb));
+                OnError<Unit_FealtyUp>(web.rp, coUnitFealtyUp(unitarray, cb));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -877,7 +877,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Debug_UnitGrant>, coDebugUnitGrant(unit_id));
+                OnError<Debug_UnitGrant>(web.rp, coDebugUnitGrant(unit_id));
 
             if (web.rp.code == GD.httpPacket.success)
             {
@@ -929,7 +929,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Rank_GetList>, coRankGetList(nType, _nTargetID));
+                OnError<Rank_GetList>(web.rp, coRankGetList(nType, _nTargetID));
 
 
             if (web.rp.code == GD.httpPacket.success)

@@ -678,7 +678,7 @@ public partial class APIRequest : MonoSingleton<APIRequest>
                 yield break;
 
             if (web.rp.code != GD.httpPacket.success)
-                OnError(web.rp as ResponseDefault<Debug_ItemGrant>, coDebugItemGrant(category, effect_type, item_id, item_count));
+                OnError<Debug_ItemGrant>(web.rp, coDebugItemGrant(category, effect_type, item_id, item_count));
 
             if (web.rp.code == GD.httpPacket.success)
             {

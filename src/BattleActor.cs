@@ -1404,14 +1404,14 @@ public class BattleActor : MonoBehaviour
         waitForAttack = (90 - UnitData.Base.base_agility) * 2;
         Actor = base.gameObject.AddComponent<Actor>();
         yield return Actor.LoadAsync(unitResource, npc_id, 0.001f);
-        GameObject headObject = ((Component)Actor).gameObject.FindByNameRecursively("Bip01 Head");
+        GameObject headObject = Actor.gameObject.FindByNameRecursively("Bip01 Head");
         if (headObject == null)
         {
             HeadOffset = Vector3.zero;
         }
         else
         {
-            HeadOffset = headObject.transform.position - ((Component)Actor).gameObject.transform.position;
+            HeadOffset = headObject.transform.position - Actor.gameObject.transform.position;
         }
         yield return MonoSingletonDontDestroyed<ResourceManager>.Instance.LoadAssetAsync<Texture>(UnitData.Base.character_img);
         List<master_unit_attack_orderRow> orderList = Singleton<TableManager>.Instance.GetUnitAttackOrderList(UnitData.Base.id, UnitData.Data.grade);
@@ -1621,7 +1621,7 @@ public class BattleActor : MonoBehaviour
                     {
                         userData.Timeline = skillObject.GetComponent<Timeline>();
                         userData.Timeline.Caster = GetComponent<BattleActor>();
-                        ((Component)userData.Timeline).transform.SetParent(base.transform, worldPositionStays: false);
+                        userData.Timeline.transform.SetParent(base.transform, worldPositionStays: false);
                         userData.Timeline.Speed = 1f;
                         loadedInstances.Add(skillObject);
                     }
@@ -1876,7 +1876,7 @@ public class BattleActor : MonoBehaviour
                                             else if (attackOrderData.SkillType == AttackSkillType.Mystique)
                                             {
                                                 SetCurrentSkill(attackOrderData.SkillData, value: false);
-                                                if (CameraWork.IsInterfaceShowable(((Component)Actor).gameObject))
+                                                if (CameraWork.IsInterfaceShowable(Actor.gameObject))
                                                 {
                                                     SkillNameObject.Create(base.transform.position + HeadOffset * 0.5f, attackOrderData.SkillData.Name);
                                                 }
@@ -2002,11 +2002,11 @@ public class BattleActor : MonoBehaviour
                                 Timeline timeline = Timeline.RunningTimeline[index];
                                 if (timeline != null)
                                 {
-                                    foreach (CameraAnimationAction cameraAnimationAction in ((Component)timeline).GetComponents<CameraAnimationAction>())
+                                    foreach (CameraAnimationAction cameraAnimationAction in timeline.GetComponents<CameraAnimationAction>())
                                     {
                                         cameraAnimationAction.ShouldPlayAction = false;
                                     }
-                                    foreach (CameraShakeAction cameraShakeAction in ((Component)timeline).GetComponents<CameraShakeAction>())
+                                    foreach (CameraShakeAction cameraShakeAction in timeline.GetComponents<CameraShakeAction>())
                                     {
                                         cameraShakeAction.ShouldPlayAction = false;
                                     }
@@ -2020,7 +2020,7 @@ public class BattleActor : MonoBehaviour
                             // hit.
                             shouldRecoverySp = true;
                         }
-                        HitBaseAction[] hitActions = ((Component)currentSkill.Timeline).GetComponents<HitBaseAction>();
+                        HitBaseAction[] hitActions = currentSkill.Timeline.GetComponents<HitBaseAction>();
                         for (int k = 0; k < currentSkill.Effects.Count; k++)
                         {
                             List<HitBaseAction> groupActions = new List<HitBaseAction>();
@@ -2254,7 +2254,7 @@ public class BattleActor : MonoBehaviour
                 break;
         }
         // Freeze shows no name popup; PostFreeze already showed one when applied.
-        if (type != BuffType.Freeze && CameraWork.IsInterfaceShowable(((Component)Actor).gameObject))
+        if (type != BuffType.Freeze && CameraWork.IsInterfaceShowable(Actor.gameObject))
         {
             BuffNameObject.Create(base.transform.position + HeadOffset * 0.5f, type);
         }
@@ -2498,7 +2498,7 @@ public class BattleActor : MonoBehaviour
             else
             {
                 MonoSingleton<BattleManager>.Instance.MysterySkillEnd(this);
-                MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(((Component)currentSkillCamera).gameObject);
+                MonoSingletonDontDestroyed<InstanceManager>.Instance.Return(currentSkillCamera.gameObject);
                 currentSkillCamera = null;
             }
             CameraWork.RefreshHighlights();

@@ -323,9 +323,9 @@ public class EquipmentScreen : ScreenBase
 		if( m_listSearch == null )
 		{
 			m_listSearch = new List<SearchType>();
-			for( int i = 0; i < (int)(byte)SearchType.End; i++ )
+			for( int i = 0; i < (int)SearchType.End; i++ )
 			{
-				m_listSearch.Add((SearchType)(byte)i);
+				m_listSearch.Add((SearchType)i);
 			}
 		}
 		setInfoEnable();

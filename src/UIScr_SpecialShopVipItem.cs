@@ -114,7 +114,7 @@ public class UIScr_SpecialShopVipItem : UIRecycleScrollItem
 			// button stops taking clicks.
 			if (!flag)
 			{
-				Debug.Log((object)(base.gameObject.name + " : " + _cData.buyable_vip_id + " : " + flag + " : Disable"));
+				Debug.Log(base.gameObject.name + " : " + _cData.buyable_vip_id + " : " + flag + " : Disable");
 				m_labelBuyCount.text = SB.FormatStr(SystemString.Get("msg_buy_count_limit"), 0, _cData.buyable_number.ToString());
 				m_btnSelect.GetComponent<BoxCollider>().enabled = false;
 				m_goSoldOut.SetActive(value: true);
