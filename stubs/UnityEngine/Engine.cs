@@ -377,7 +377,7 @@ namespace UnityEngine
                 if (y is WaitForSeconds) co.m_WakeTime = Time.time + ((WaitForSeconds)y).m_Seconds;
                 if (y is CustomYieldInstruction)
                 {
-                    bool unused = ((CustomYieldInstruction)y).keepWaiting;
+                    _ = ((CustomYieldInstruction)y).keepWaiting;
                 }
                 return;
             }
