@@ -283,33 +283,42 @@ public class UIRecycleScrollView : MonoBehaviour
 
 		this.transform.localPosition = mStartPos;
 
+		for (int i = mItemSize; i < mObjectPool.Count; ++i)
+		{
+			mObjectPool[i].SetActive(false);
+		}
+		AddItems();
+        
+        mGrid.Reposition();
+		mInit = true;
+		CheckScrollbars();
+		UpdateScrollbars(true);
+	}
+
+	/// <summary>
+	/// Takes pool objects up to mItemSize and makes an item for each slot past mItems, each showing
+	/// the index after the last item's (from 0 when there is none).
+	/// </summary>
+	void AddItems()
+	{
 		for (int i = mObjectPool.Count; i < mItemSize; i++)
 		{
 			GameObject obj = MonoSingletonDontDestroyed<UIPool>.Instance.
 				GetGameObject(m_assetpath, mGrid.gameObject);
 			mObjectPool.Add(obj);
 		}
-
-		for (int i = mItemSize; i < mObjectPool.Count; ++i)
-		{
-			mObjectPool[i].SetActive(false);
-		}
-		for (int i = 0; i < mItemSize; ++i)
+		for (int i = mItems.Count; i < mItemSize; ++i)
 		{
 			UIRecycleScrollItem item = mObjectPool[i].GetComponent<UIRecycleScrollItem>();
 			if (null == item)
 			{
 				item = mObjectPool[i].AddComponent<UIRecycleScrollItem>();
 			}
+			int index = (0 < mItems.Count) ? mItems[mItems.Count - 1].scrollitem_Index + 1 : i;
 			item.SetActive(true);
-			item.Init(this, i, IndexofName(i), eve);
+			item.Init(this, index, IndexofName(index), mItemEvent);
 			mItems.Add(item);
 		}
-        
-        mGrid.Reposition();
-		mInit = true;
-		CheckScrollbars();
-		UpdateScrollbars(true);
 	}
 
 	public void Resize(int size)
@@ -342,24 +351,7 @@ public class UIRecycleScrollView : MonoBehaviour
 			{
 				mObjectPool[i].SetActive(false);
 			}
-			for (int i = mObjectPool.Count; i < mItemSize; i++)
-			{
-				GameObject obj = MonoSingletonDontDestroyed<UIPool>.Instance.
-					GetGameObject(m_assetpath, mGrid.gameObject);
-				mObjectPool.Add(obj);
-			}
-			for (int i = mItems.Count; i < mItemSize; ++i)
-			{
-				UIRecycleScrollItem item = mObjectPool[i].GetComponent<UIRecycleScrollItem>();
-				if (null == item)
-				{
-					item = mObjectPool[i].AddComponent<UIRecycleScrollItem>();
-				}
-				int index = (0 < mItems.Count) ? mItems[mItems.Count - 1].scrollitem_Index + 1 : i;
-				item.SetActive(true);
-				item.Init(this, index, IndexofName(index), mItemEvent);
-				mItems.Add(item);
-			}
+			AddItems();
 			for (int i = 0; i < mItemSize; ++i)
 			{
 				mItems[i].SetActive(true);
