@@ -165,7 +165,6 @@ public class GlobalGameDataProcess : MonoSingleton<GlobalGameDataProcess>
 					using (FileStream fs = new FileStream(SB.Str(localFilePath), FileMode.Create))
 					{
 						fs.Write(req.downloadHandler.data, 0, (int)req.downloadedBytes);
-						fs.Close();
 					}
 				}
 				catch (Exception)
