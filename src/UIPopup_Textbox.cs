@@ -551,7 +551,7 @@ public class UIPopup_Textbox : UIPopup
 			// a part with no colon throws IndexOutOfRange.
 			foreach (var set in arguments[2].Split(',').Select(x => x.Split(':')))
 			{
-				data[set[0]] = float.Parse(set[1]);
+				data[set[0]] = float.Parse(set[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			float flipRate = data.GetValueOrDefault("flip");
 			float fadeRate = data.GetValueOrDefault("fade");
@@ -796,7 +796,7 @@ public class UIPopup_Textbox : UIPopup
 				Dictionary<string, float> data = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
 				foreach (var set in arguments[i].Split(',').Select(x => x.Split(':')))
 				{
-					data[set[0]] = float.Parse(set[1]);
+					data[set[0]] = float.Parse(set[1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 
 				float optionalDelay = data.GetValueOrDefault("delay");
@@ -973,7 +973,7 @@ public class UIPopup_Textbox : UIPopup
 				Dictionary<string, float> data = new Dictionary<string, float>(StringComparer.OrdinalIgnoreCase);
 				foreach (var set in arguments[2].Split(',').Select(x => x.Split(':')))
 				{
-					data[set[0]] = float.Parse(set[1]);
+					data[set[0]] = float.Parse(set[1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				int position = (int)data.GetValueOrDefault("pos", -1f);
 				int character = (int)data.GetValueOrDefault("char", -1f);
@@ -1008,7 +1008,7 @@ public class UIPopup_Textbox : UIPopup
 		}
 
 		int count = int.Parse(arguments[1]);
-		float length = float.Parse(arguments[2]);
+		float length = float.Parse(arguments[2], System.Globalization.CultureInfo.InvariantCulture);
 		Color newColor;
 		if (ColorUtility.TryParseHtmlString("#" + arguments[3], out newColor))
 		{
@@ -1053,7 +1053,7 @@ public class UIPopup_Textbox : UIPopup
 
 	void CommandScreenFadeIn(string[] arguments)
 	{
-		float length = float.Parse(arguments[1]);
+		float length = float.Parse(arguments[1], System.Globalization.CultureInfo.InvariantCulture);
 		Color newColor;
 		if (ColorUtility.TryParseHtmlString("#" + arguments[2], out newColor))
 		{
@@ -1068,7 +1068,7 @@ public class UIPopup_Textbox : UIPopup
 
 	void CommandScreenFadeOut(string[] arguments)
 	{
-		float length = float.Parse(arguments[1]);
+		float length = float.Parse(arguments[1], System.Globalization.CultureInfo.InvariantCulture);
 		Color newColor;
 		if (ColorUtility.TryParseHtmlString("#" + arguments[2], out newColor))
 		{

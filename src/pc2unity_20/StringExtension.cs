@@ -17,7 +17,7 @@ namespace pc2unity_20
 		public static float ToFloat(this string s)
 		{
 			float res = 0;
-			float.TryParse(s, out res);
+			float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out res);
 			return res;
 		}
 	}
