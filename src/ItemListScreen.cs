@@ -84,6 +84,7 @@ public class ItemListScreen : ScreenBase
 	List<ItemBase> m_listCurItem;
 
 	ItemIcon m_scrSelectIcon = null;
+	ItemBase m_cSelectItem = null;
 
 	/// <summary>
 	/// Maps each tab to the search types its filter popup may offer. It is rebuilt by setMenuFilter
@@ -131,6 +132,7 @@ public class ItemListScreen : ScreenBase
 		m_listCurItem.Clear();
 
 		m_scrSelectIcon = null;
+		m_cSelectItem = null;
 		m_listSearch.Clear();
 
 		if(m_goInfoIcon != null)
@@ -362,11 +364,17 @@ public class ItemListScreen : ScreenBase
 			itemIcon.SetDisplay(m_listCurItem[index], cbSelectedItem);
 			itemIcon.SetSize(0.85f);
 			itemIcon.SetColliderEnable(true);
-			itemIcon.setStatusEnable(ItemIcon.StatusType.Selected, false);
+			// Recycled icons are highlighted only when they show the selected item.
+			bool bSelected = m_cSelectItem != null && m_listCurItem[index].ItemIndex == m_cSelectItem.ItemIndex;
+			itemIcon.setStatusEnable(ItemIcon.StatusType.Selected, bSelected);
+			if(bSelected)
+				m_scrSelectIcon = itemIcon;
+			else if(itemIcon == m_scrSelectIcon)
+				m_scrSelectIcon = null;
 
 			// When nothing is selected, the first cell that gets bound at index 0 becomes the
 			// selection. After a tab change, this selects the first item.
-			if(m_scrSelectIcon == null)
+			if(m_cSelectItem == null)
 			{
 				if(index == 0)
 					cbSelectedItem(itemIcon);
@@ -388,6 +396,7 @@ public class ItemListScreen : ScreenBase
 				
 				m_nSelectItemCount = 1;
 				m_scrSelectIcon = null;
+				m_cSelectItem = null;
 
 				setSearchInit();
 				RefreshItemList(i);
@@ -399,7 +408,7 @@ public class ItemListScreen : ScreenBase
 
 	void EventUseItem(GameObject go)
 	{
-		if(m_scrSelectIcon.Item.Category != Item_Category.box_item && m_scrSelectIcon.Item.Category != Item_Category.use_item )
+		if(m_cSelectItem.Category != Item_Category.box_item && m_cSelectItem.Category != Item_Category.use_item )
 		{
 			MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowMsgBox("You can use [box_item] only now.");
 			return;
@@ -411,25 +420,25 @@ public class ItemListScreen : ScreenBase
 		if(m_nSelectItemCount <= 0)
 			return;
 
-		if(m_scrSelectIcon.Item.EffectType == Item_EffectType.select_box)
+		if(m_cSelectItem.EffectType == Item_EffectType.select_box)
 		{
 			UIPopup_ItemExchange popup = MonoSingletonDontDestroyed<UIPopupManager>.Instance.ShowPopup<UIPopup_ItemExchange>(PopupType.ItemExchange);
 
 			if(popup != null)
 			{
-				popup.Set(m_scrSelectIcon.Item, m_nSelectItemCount);
+				popup.Set(m_cSelectItem, m_nSelectItemCount);
 			}
 		}
 		else
 		{
 			// The check uses the player item's effect-type string, not the EffectType enum.
-			if(m_scrSelectIcon.Item.PlayerItem.item_effect_type == Item_EffectType.action_point.ToString())
+			if(m_cSelectItem.PlayerItem.item_effect_type == Item_EffectType.action_point.ToString())
 			{
-				TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItem_AP(m_scrSelectIcon.Item.ItemIndex, m_nSelectItemCount));
+				TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItem_AP(m_cSelectItem.ItemIndex, m_nSelectItemCount));
 			}
 			else
 			{
-				TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItem(m_scrSelectIcon.Item.ItemIndex, m_nSelectItemCount));
+				TransparentLoading.Process(true, MonoSingleton<APIRequest>.Instance.coPlayerUseItem(m_cSelectItem.ItemIndex, m_nSelectItemCount));
 			}
 		}
 	}
@@ -554,6 +563,7 @@ public class ItemListScreen : ScreenBase
 		}
 
 		m_scrSelectIcon = item;
+		m_cSelectItem = item.Item;
 
 		m_scrSelectIcon.setStatusEnable(ItemIcon.StatusType.Selected, true);
 
@@ -561,33 +571,33 @@ public class ItemListScreen : ScreenBase
 	}
 
 	/// <summary>
-	/// The selected icon may hold a stale ItemBase after a refresh, so it is matched again by
+	/// The selected item may be a stale ItemBase after a refresh, so it is matched again by
 	/// ItemIndex in the current list. If the item is no longer listed, the selection and the info
 	/// panel are cleared.
 	/// </summary>
 	void RefreshInfoItem()
 	{
-		if(m_scrSelectIcon == null || m_scrSelectIcon.Item == null)
+		if(m_cSelectItem == null)
 		{ 
 			m_goSelectedInfoRoot.SetActive(false);
 			return;
 		}
 			
 		ItemBase item;
-		if(m_scrSelectIcon != null && m_scrSelectIcon.Item != null)
+		if(m_cSelectItem != null)
 		{
 			item = m_listCurItem.Find (delegate(ItemBase x) {
-				return x.ItemIndex == m_scrSelectIcon.Item.ItemIndex;
+				return x.ItemIndex == m_cSelectItem.ItemIndex;
 			});
 
-			if(item != null && item.Count != m_scrSelectIcon.Item.Count)
+			if(item != null && item.Count != m_cSelectItem.Count)
 			{
-				m_scrSelectIcon.Item = item;
+				m_cSelectItem = item;
 				m_goSelectedInfoRoot.SetActive(true);
 			}
 			else if( item == null )
 			{
-				m_scrSelectIcon = null;
+				m_cSelectItem = null;
 				m_goSelectedInfoRoot.SetActive(false);
 				return;
 			}
@@ -596,7 +606,7 @@ public class ItemListScreen : ScreenBase
 		}
 		else
 		{
-			m_scrSelectIcon = null;
+			m_cSelectItem = null;
 			m_goSelectedInfoRoot.SetActive(false);
 			return;
 		}
@@ -604,19 +614,19 @@ public class ItemListScreen : ScreenBase
 
 
 
-		if(m_scrSelectIcon != null && m_scrSelectIcon.Item != null)
+		if(m_cSelectItem != null)
 		{
 
 
 			// Same lookup as above. By this point the item is known to exist, so item is not null
 			// here.
 			item = m_listCurItem.Find (delegate(ItemBase x) {
-				return x.ItemIndex == m_scrSelectIcon.Item.ItemIndex;
+				return x.ItemIndex == m_cSelectItem.ItemIndex;
 			});
 
-			if(item.Count != m_scrSelectIcon.Item.Count)
+			if(item.Count != m_cSelectItem.Count)
 			{
-				m_scrSelectIcon.Item = item;
+				m_cSelectItem = item;
 			}
 		}
 
@@ -626,17 +636,18 @@ public class ItemListScreen : ScreenBase
 			MonoSingletonDontDestroyed<UIPool>.Instance.Return("UI/Prefab/Ico_ItemIcon",m_goInfoIcon);
 		m_goInfoIcon = null;
 	
-		m_scrSelectIcon.setStatusEnable(ItemIcon.StatusType.Selected, true);
+		if(m_scrSelectIcon != null)
+			m_scrSelectIcon.setStatusEnable(ItemIcon.StatusType.Selected, true);
 		m_goInfoIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/Ico_ItemIcon", m_goInfoIconRoot);
 
 		ItemIcon itemIcon = m_goInfoIcon.GetComponent<ItemIcon>();
-		itemIcon.SetDisplay(m_scrSelectIcon.Item);
+		itemIcon.SetDisplay(m_cSelectItem);
 
 
-		m_labelInfoName.text = m_scrSelectIcon.Item.Name;
-		m_labelInfoHaveCount.text = m_scrSelectIcon.Item.Count.ToString();
-		m_labelInfoDesc.text = m_scrSelectIcon.Item.Desc;
-		m_labelInfoCurHaveCount.text = string.Concat("/", m_scrSelectIcon.Item.Count);
+		m_labelInfoName.text = m_cSelectItem.Name;
+		m_labelInfoHaveCount.text = m_cSelectItem.Count.ToString();
+		m_labelInfoDesc.text = m_cSelectItem.Desc;
+		m_labelInfoCurHaveCount.text = string.Concat("/", m_cSelectItem.Count);
 
 		// Each refresh resets the amount to use back to 1.
 		m_nSelectItemCount = 1;
@@ -646,16 +657,16 @@ public class ItemListScreen : ScreenBase
 
 		// The use controls appear only for box items and for action-point use items with a
 		// positive count.
-		if(m_scrSelectIcon.Item.Count > 0 )
+		if(m_cSelectItem.Count > 0 )
 		{
-			if(m_scrSelectIcon.Item.Category == Item_Category.use_item )
+			if(m_cSelectItem.Category == Item_Category.use_item )
 			{
-				if(m_scrSelectIcon.Item.EffectType == Item_EffectType.action_point)
+				if(m_cSelectItem.EffectType == Item_EffectType.action_point)
 				{
 					bCheckAP = true;
 				}
 			}
-			else if(m_scrSelectIcon.Item.Category == Item_Category.box_item )
+			else if(m_cSelectItem.Category == Item_Category.box_item )
 				bCheckAP = true;
 		}
 		
@@ -670,14 +681,14 @@ public class ItemListScreen : ScreenBase
 	void setSlilder(int _nCur)
 	{
 		m_nSelectItemCount = _nCur;
-		m_sliderInfoUse.value = Mathf.InverseLerp(1, m_scrSelectIcon.Item.Count, _nCur);
+		m_sliderInfoUse.value = Mathf.InverseLerp(1, m_cSelectItem.Count, _nCur);
 		m_labelInfoCurUseCount.text = m_nSelectItemCount.ToString();
 	}
 
 	#region UISlider
 	private void onSliderDrag()
 	{
-		if(m_scrSelectIcon == null)
+		if(m_cSelectItem == null)
 			return;
 
 		// A plus or minus press sets the slider value, which raises onChange. This flag swallows
@@ -689,7 +700,7 @@ public class ItemListScreen : ScreenBase
 		}
 		// Truncation means the maximum is reached only at the far right. With a count of 5, a
 		// value of 0.9 gives 4.6, which becomes 4.
-		float per = Mathf.Lerp(1, m_scrSelectIcon.Item.Count, m_sliderInfoUse.value);
+		float per = Mathf.Lerp(1, m_cSelectItem.Count, m_sliderInfoUse.value);
 
 		int nCur = (int)per;
 
@@ -719,7 +730,7 @@ public class ItemListScreen : ScreenBase
 		int nCur = m_nSelectItemCount+1;
 
 		// The amount never goes above the owned count.
-		if(nCur > m_scrSelectIcon.Item.Count)
+		if(nCur > m_cSelectItem.Count)
 			return;
 
 		m_bIsBtnClick = true;
@@ -732,7 +743,7 @@ public class ItemListScreen : ScreenBase
 
 		if(popup != null)
 		{
-			popup.Set(m_scrSelectIcon.Item);
+			popup.Set(m_cSelectItem);
 		}
 
 	}
