@@ -2159,6 +2159,9 @@ public class CharInfoScreen : ScreenBase
             else
             {
                 scrProf.SetSelect(false);
+                // A reused icon no longer shows the selected unit, so a level-up isn't drawn on it.
+                if (selectedCharIcon == scrProf)
+                    selectedCharIcon = null;
             }
 
             // The lookup matches the index + 1 values stored by setLampUnit; a result of 0 means

@@ -303,6 +303,13 @@ public class EquipmentScreen : ScreenBase
 			scrItem.setPlay(EquipItemIcon.ShowType.Inventory);
 			scrItem.setEquip(m_listSortData[_nIndex].m_bIsEquip);
 			scrItem.SetSize(0.85f);
+			// A reused icon gives up the selection, so equip and release never act on the row it
+			// shows now.
+			if( scrItem == m_scrSelectedItem )
+			{
+				m_scrSelectedItem = null;
+				setEnableInfo(false);
+			}
 			// The first row to appear selects itself when nothing is selected yet. This fills the
 			// info panel after every rebuild.
 			if( m_scrSelectedItem == null && _nIndex == 0 )
