@@ -229,6 +229,10 @@ public class UIBannerMyPage : MonoBehaviour
     {
         m_fDuration = 0f;
 
+        // With no banners listed there is nothing to open.
+        if (listBanner.Count == 0)
+            return;
+
         mypage_bannerRow data = listBanner[m_nSel].data;
 
         // A scene name takes priority; URL is only used when scene is empty.
