@@ -142,6 +142,8 @@ public class EquipItemIcon : MonoBehaviour
 		}
 		m_cItem = null;
 		m_cUnitEquip = null;
+		// A pooled icon keeps no selection callback from the screen that used it before.
+		m_ActionSelected = null;
 
 		m_slider.gameObject.SetActive(false);
 		m_goProficiencyMaster.SetActive(false);

@@ -124,6 +124,8 @@ public class UIScr_UnitQuest : UIRecycleScrollItem
 		goLock.SetActive(dataList[0].PlayerQuest == null);
 		if (dataList[0].PlayerQuest == null)
 		{
+			// A locked chain takes no tap, also on a row that showed an unlocked one before.
+			callback = null;
 			master_questRow unlockQuestRow = Singleton<TableManager>.Instance.questList.GetRow(dataList[0].Base.required_quest_id);
 			if (unlockQuestRow != null)
 			{
