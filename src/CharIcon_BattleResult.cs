@@ -87,6 +87,8 @@ public class CharIcon_BattleResult : MonoBehaviour
 		// _cEquipData must be no longer than m_toggleEquip and m_goEquipEff.
 		for(int i = 0; i < _cEquipData.Length; i++)
 		{
+			// A pooled row drops the master effect of an earlier result.
+			m_goEquipEff[i].SetActive( false );
 			if(_cEquipData[i] != null)
 			{
 				if(_cEquipData[i].is_master == TableCode.YesNo.YES)
@@ -115,7 +117,6 @@ public class CharIcon_BattleResult : MonoBehaviour
 			}
 			else
 			{
-				m_goEquipEff[i].SetActive( false );
 				m_toggleEquip[i].SetToggleState((int)EQUIPMENT_EXP_TYPE.INVALID);
 			}
 		}

@@ -123,6 +123,8 @@ public class UIPopup_CharLvUp : UIPopup
 
 		for (int i = 0; i < toggleSelect.Length; i++)
 		{
+			// An item not owned at an earlier opening may be owned now.
+			toggleSelect[i].enabled = true;
 			toggleSelect[i].Set(true);
 		}
 

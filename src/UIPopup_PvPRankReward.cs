@@ -33,6 +33,10 @@ public class UIPopup_PvPRankReward : UIPopup {
         Data = data;
 
         // Opens on the rank tab each time.
+        for(int i = 0 ; i < toggleMenu.Length ; ++i) {
+            toggleMenu[i].value = false;
+        }
+        toggleMenu[0].value = true;
         SetMenu(0);
 
         UIPanel panel = transform.GetComponent<UIPanel>();

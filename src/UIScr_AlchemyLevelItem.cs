@@ -57,12 +57,8 @@ public class UIScr_AlchemyLevelItem : UIRecycleScrollItem
 
         m_cData = _cData;
         m_Action = _Action;
-        // Odd rows hide the background; nothing here sets alpha back, so it relies on the row's
-        // prior state for even rows.
-        if (_nIndex % 2 == 1)
-        {
-            m_sprBG.alpha = 0;
-        }
+        // Odd rows hide the background, even rows show it, whichever index the row showed before.
+        m_sprBG.alpha = (_nIndex % 2 == 1) ? 0 : 1;
 
         m_goComplete.SetActive(false);
         m_labelGet.text = string.Empty;

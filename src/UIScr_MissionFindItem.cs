@@ -25,9 +25,8 @@ public class UIScr_MissionFindItem : UIRecycleScrollItem
 		m_cData   = _cData;
 		m_Action  = _Action;
 		m_label.text = _cData.m_strLabel;
-		// Keeps the toggle's current value and only syncs the sprite, because recycling must not
-		// reset a selection.
-		setSelect( m_toggle.value );
+		// A reused row starts unselected; cbUpdateItem selects it when its type is chosen.
+		setSelect( false );
 	}
 
 	public void setToggleGroup( int _nIndex )
