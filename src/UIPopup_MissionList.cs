@@ -47,7 +47,7 @@ public class UIPopup_MissionList : UIPopup
 	{
 		cToggleContentData data = new cToggleContentData();
 		// The byte value of the enum is the row's identity; cbUpdateItem and cbItemSelect compare
-		// against it, so enum values must match the order rows are added here.
+		// against it.
 		data.m_nIndex = (byte)_eType;
 		data.m_strLabel = SystemString.Get(_str);
 		m_listData.Add(data);
@@ -79,10 +79,10 @@ public class UIPopup_MissionList : UIPopup
 		{
 			script.Set(m_listData[_nIndex], cbItemSelect);
 			script.setToggleGroup(0);
-			// Marks the row selected if its index is among the current selections.
+			// Marks the row selected if its type is among the current selections.
 			for( int i = 0; i < m_listSelect.Count; ++i )
 			{
-				if( (byte)m_listSelect[i] == _nIndex ) script.setSelect(true);
+				if( (byte)m_listSelect[i] == m_listData[_nIndex].m_nIndex ) script.setSelect(true);
 			}
 		}
 	}

@@ -88,9 +88,8 @@ public class UIPopup_PresentSearch : UIPopup
 	void setItemData( PresentScreen.SearchType _eType, string _str )
 	{
 		cToggleContentData data = new cToggleContentData();
-		// The rows' byte values must equal their position in m_listData, because cbItemUpdate
-		// compares the selection with the row index; so the add order here must match the enum
-		// order.
+		// The byte value of the enum is the row's identity; cbItemUpdate and cbItemSelect compare
+		// against it.
 		data.m_nIndex = (byte)_eType;
 		data.m_strLabel = SystemString.Get(_str);
 		m_listData.Add(data);
@@ -105,7 +104,7 @@ public class UIPopup_PresentSearch : UIPopup
 			for (int i = 0; i < m_listSelect.Count; ++i)
 			{
 				// Marks the row as selected if its type is among the current selections.
-				if ((byte)m_listSelect[i] == _nIndex)
+				if ((byte)m_listSelect[i] == m_listData[_nIndex].m_nIndex)
 				{
 					script.setSelect(true);
 				}
