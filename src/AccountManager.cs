@@ -486,7 +486,7 @@ public class AccountManager : MonoSingleton<AccountManager>
             }
             else
             {
-                localUserData.player_server_dataList = new List<LocalServerData>();
+                CachedUserData.player_server_dataList = new List<LocalServerData>();
                 LocalServerData server = new LocalServerData();
                 server.level = MyPageData.level;
                 server.recommend_unit_id = MyPageData.recommend_unit_id;

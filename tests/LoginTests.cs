@@ -45,6 +45,9 @@ public class LoginTests
     public void LoginWithLocalIdAndServerSelectFillAccountAndMyPage()
     {
         MonoSingleton<CharacterDataProcess>.Instance.CharList.Clear();
+        // A profile kept on the device with no per-server list yet, as the title loads it.
+        GlobalUtils.SetLocalData("local_user_data", "{\"player_id\":1}");
+        MonoSingleton<AccountManager>.Instance.LoadLocalUserData();
         LogIn(2);
 
         AccountManager account = MonoSingleton<AccountManager>.Instance;
