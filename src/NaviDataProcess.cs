@@ -171,7 +171,7 @@ public class NaviDataProcess : MonoSingleton<NaviDataProcess>
 					break;
 				case "unit_powerup":
 					var pres = MonoSingleton<ContentsDataProcess>.Instance.CheckLockContent(GD.ContentType.toStr(ContentType.unit_power), string.Empty);
-					if(pres == 0 && MonoStaticUI<UIStaticHeader>.Instance.isBadgeOn_Grade)
+					if(pres == 0 && MonoStaticUI<UIStaticHeader>.Instance.isBadgeOn_Ability)
 					{
 						if(!bCheckOn) {
 							GlobalUtils.SetLocalData(id, "true");
