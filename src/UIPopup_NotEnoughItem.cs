@@ -74,8 +74,8 @@ public class UIPopup_NotEnoughItem : UIPopup
 		}
 		else
 		{
-			// Gold has no icon, and mItemIndex keeps its previous value, so "how to get" then uses
-			// that stale index.
+			// Gold has no icon and no item index, so "how to get" finds no item row.
+			mItemIndex = 0;
 			m_labelName.text = SB.FormatStr(SystemString.Get("label_not_enough"), "Gold ");
 		}
 	}
