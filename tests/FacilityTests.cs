@@ -561,6 +561,11 @@ public class FacilityTests
             Engine.Step(0.5f);
             Assert.Equal(3f, player.Frame);
 
+            // The quad as two triangles in one smoothing group shares the corners of their edge.
+            File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 1 0 1\nv 0 0 1\ns 1\nf 1 2 3\nf 1 3 4\n");
+            Assert.True(player.ImportRuntime(obj, pc2));
+            Assert.Equal(4, player.Frames[0].vertexCount);
+
             // A point cache for another model is refused and the frames stay.
             File.WriteAllText(obj, "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
             Assert.False(player.ImportRuntime(obj, pc2));

@@ -49,7 +49,6 @@ namespace pc2unity_20
 		{
 			UMeshVertex poly = new UMeshVertex();
 			int currentIdx = items.Count;
-			poly.ThisIdx = items.Count;
 			poly.Position = position;
 			poly.Normal = normalVertex;
 			poly.UV = mapVertex;
@@ -60,7 +59,9 @@ namespace pc2unity_20
 				return items[idx];
 			}
 
+			// The key leaves ThisIdx at 0, so a later probe of the same vertex finds it.
 			itemsDict.Add(poly, currentIdx);
+			poly.ThisIdx = currentIdx;
 			items.Add(poly);
 
 			return poly;
