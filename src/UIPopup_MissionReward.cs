@@ -36,7 +36,18 @@ public class UIPopup_MissionReward : UIPopup
 			// loses it.
 			goRewardIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", tsmRewardIcon);
 			RewardIcon icon = goRewardIcon.GetComponent<RewardIcon>();
-			icon.SetItem(missionReward.contents_id, missionReward.amount);
+			switch(GD.MissionContentsType.toEnum(missionReward.contents_type))
+			{
+			case MissionContentsType.item:
+				icon.SetItem(missionReward.contents_id, missionReward.amount);
+				break;
+			case MissionContentsType.unit:
+				icon.SetUnit(missionReward.contents_id, missionReward.amount);
+				break;
+			case MissionContentsType.player_exp:
+				icon.SetETCItem("item_000", missionReward.amount);
+				break;
+			}
 			
 			labelContents.text = data.description;			
 			// Tears down any rows from a previous Set before building the single reward row.

@@ -30,15 +30,13 @@ public class UIScr_MissionReward : UIRecycleScrollItem
 				goRewardIcon = MonoSingletonDontDestroyed<UIPool>.Instance.GetGameObject("UI/Prefab/RewardIcon", tsmRewardIcon);
 				rewardIcon = goRewardIcon.GetComponent<RewardIcon>();
 				
-				// The icon is always drawn as an item, whatever contents_type says; only the name
-				// lookup depends on the type.
-				rewardIcon.SetItem(rewardData.contents_id, rewardData.amount);
-
 				MissionContentsType type = GD.MissionContentsType.toEnum(rewardData.contents_type);
 
+				// The icon is drawn by contents_type, as UIPopup_MissionDetail draws it.
 				switch(type)
 				{
 				case MissionContentsType.item:
+											rewardIcon.SetItem(rewardData.contents_id, rewardData.amount);
 											master_itemRow itemRow = Singleton<TableManager>.Instance.itemList.GetRow(rewardData.contents_id);
 
 											if(itemRow != null)
@@ -47,12 +45,17 @@ public class UIScr_MissionReward : UIRecycleScrollItem
 											}
 											break;
 				case MissionContentsType.unit:
+											rewardIcon.SetUnit(rewardData.contents_id, rewardData.amount);
 											master_unitRow unitRow = Singleton<TableManager>.Instance.unitList.GetRow(rewardData.contents_id);
 
 											if(unitRow != null)
 											{
 													labelName.text	= SB.Str(unitRow.name_ja);
 											}
+											break;
+				case MissionContentsType.player_exp:
+											rewardIcon.SetETCItem("item_000", rewardData.amount);
+											labelName.text	= string.Empty;
 											break;
 				// Other types clear the name. A missing item or unit row leaves the name from the
 				// previous use in place.
