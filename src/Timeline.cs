@@ -165,13 +165,17 @@ public class Timeline : MonoBehaviour
 
 	/// <summary>
 	/// Only an empty Keyframes list leaves the timeline idle. Calling Play while already playing
-	/// stops the old run first, which fires its finish callback.
+	/// stops the old run first, which fires its finish callback; the targets set for the new run
+	/// are kept through that stop.
 	/// </summary>
 	public void Play(Action finishCallback = null)
 	{
 		if (isPlaying)
 		{
+			TargetList targets = Targets;
+			Targets = new TargetList();
 			Stop();
+			Targets = targets;
 		}
 		Pause = false;
 		if (Keyframes.Count >= 1)

@@ -268,6 +268,15 @@ public class QuestTests
         Assert.Equal(baseDelay / 1.25f, actor.TurnDelay, 3);
         actor.Buffs.Add(new BattleActor.BuffData { Type = BattleActor.BuffType.Slowness, Rate = 0.5f });
         Assert.Equal(baseDelay / 1.25f * 1.5f, actor.TurnDelay, 3);
+
+        // A skill's timeline started again before its last run ends keeps the targets set for the new run.
+        Timeline timeline = new GameObject("skill").AddComponent<Timeline>();
+        timeline.Keyframes.Add(timeline.gameObject.AddComponent<TimelineAction>());
+        timeline.Play();
+        timeline.Targets.Add(actor, 1);
+        timeline.Play();
+        Assert.Equal(new[] { actor }, timeline.Targets.Actors());
+        UnityEngine.Object.Destroy(timeline.gameObject);
     }
 
     // ---------------------------------------------------------------- pvp
